@@ -1,0 +1,204 @@
+using DG.Tweening;
+using LeanCloud;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RTObmeLioLeanCloud : MonoBehaviour
+{
+    public Transform loadingPanel;
+    public Text loadingText;
+
+    bool uploadDataSuccessFlag = false;
+    bool downloadDataFailFlag = false;
+    bool savingData = false;
+    public bool canEnterGameFlag = false;
+    AVObject gameDataFetched;
+
+    public RTStartScene startScene;
+    bool isUploadingData = false;
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    public string getUserUniqId()
+    {
+        return PersistentSingleton<RTObmeLioPay>.Instance.p_userId;
+    }
+
+    public void downloadData()
+    {
+        loadingText.text = SDGameManager.T("正在获取云端存档...");
+        showLoading();
+
+        AVQuery<AVObject> query = new AVQuery<AVObject>("gameData")
+        .WhereEqualTo("userName", getUserUniqId());
+
+        try
+        {
+            query.FindAsync().ContinueWith(t =>
+            {
+                if (t.IsCanceled || t.IsFaulted)
+                {
+                    downloadDataFailFlag = true;
+                    Debug.Log("Cathy获取云端存档失败1");
+                    return;
+                }
+                IEnumerable<AVObject> result = t.Result;
+                if (result != null)
+                {
+                    IEnumerator<AVObject> e = result.GetEnumerator();
+                    e.MoveNext();
+                    AVObject d = e.Current;
+                    if (d != null)
+                    {
+                        gameDataFetched = d;
+                        savingData = true;
+                    }
+                    else
+                    {
+                        Debug.Log("Cathy获取云端存档失败2");
+                        downloadDataFailFlag = true;
+                    }
+                }
+                else
+                {
+                    Debug.Log("Cathy获取云端存档失败3");
+                    downloadDataFailFlag = true;
+                }
+            });
+        }
+        catch (AVException)
+        {
+            Debug.Log("Cathy获取云端存档失败4");
+            downloadDataFailFlag = true;
+        }
+    }
+
+    public void showLoading()
+    {
+        loadingPanel.gameObject.SetActive(true);
+        Invoke("hideLoading", 30);
+    }
+
+    public void hideLoading()
+    {
+        loadingPanel.gameObject.SetActive(false);
+    }
+
+    public void popOutMsg(string msg)
+    {
+        string contextStr = msg;
+        SLPopoutController.CreatePopoutAlert(string.Empty, contextStr, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, null, string.Empty);
+    }
+
+    public void uploadData()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        if (uploadDataSuccessFlag)
+        {
+            uploadDataSuccessFlag = false;
+            isUploadingData = false;
+            Debug.Log("Cathy自动上传数据成功！");
+        }
+        else if (savingData)
+        {
+            savingData = false;
+            if (gameDataFetched != null)
+            {
+                int onlineTime = gameDataFetched.Get<int>("onlineTime");
+                string gdesaveStr = gameDataFetched.Get<string>("GDEData");
+                int firstTimePass100 = gameDataFetched.Get<int>("firstTimePass100");
+                int firstTimePass500 = gameDataFetched.Get<int>("firstTimePass500");
+                int tut_reborn = gameDataFetched.Get<int>("tut_reborn");
+                int tut_ending = gameDataFetched.Get<int>("tut_ending");
+                int jobsLocked = gameDataFetched.Get<int>("JobsLockState");
+                int forgeLocked = gameDataFetched.Get<int>("ForgeLockState");
+                int missionPro = gameDataFetched.Get<int>("mainMissionProgress");
+                int tut_reborn_congress = gameDataFetched.Get<int>("tut_reborn_enter_congress");
+                if (onlineTime >= PersistentSingleton<SDDataManager>.Instance.GetPlayerOnlineTime() + 60)
+                {
+                    Debug.Log("Cathy获取云端" + onlineTime + "比本地存档要新" + (PersistentSingleton<SDDataManager>.Instance.GetPlayerOnlineTime() + 60));
+                    GameDataEditor.GDEDataManager.SaveByLeanCloudDData(gdesaveStr);
+
+                    StartCoroutine(IESaveData());
+                    enterGame(5);
+                }
+                else if (PersistentSingleton<RTObmeLioPay>.Instance.p_userId != PersistentSingleton<SDDataManager>.Instance.playerData.ZYAccount)
+                {
+                    GameDataEditor.GDEDataManager.SaveByLeanCloudDData(gdesaveStr);
+                    StartCoroutine(IESaveData());
+
+                    enterGame(5f);
+                }
+                else
+                {
+                    enterGame(.1f);
+                }
+            }
+        }
+        else if (downloadDataFailFlag)
+        {
+            hideLoading();
+            downloadDataFailFlag = false;
+            Debug.Log("Cathy获取云端存档失败");
+            if (PersistentSingleton<SDDataManager>.Instance.playerData.ZYAccount != string.Empty && PersistentSingleton<RTObmeLioPay>.Instance.p_userId != PersistentSingleton<SDDataManager>.Instance.playerData.ZYAccount)
+            {
+                //本地存档数据 和 云端的数据不一致。
+                PersistentSingleton<SDDataManager>.Instance.playerData.kingdomName = string.Empty;
+                startScene.kingdomNamePanel.gameObject.SetActive(true);
+                PlayerPrefs.DeleteAll();
+
+                GameDataEditor.GDEDataManager.ClearSaved();
+                PersistentSingleton<SDDataManager>.Instance.SetupDatas();
+                PersistentSingleton<SDDataManager>.Instance.playerData.ZYAccount = PersistentSingleton<RTObmeLioPay>.Instance.p_userId;
+            }
+            else if (PersistentSingleton<SDDataManager>.Instance.playerData.kingdomName != string.Empty)
+            {
+                enterGameWithEmptySaveData(PersistentSingleton<SDDataManager>.Instance.playerData.kingdomName);
+            }
+            else
+            {
+                startScene.kingdomNamePanel.gameObject.SetActive(true);
+            }
+        }
+    }
+
+    public void enterGameWithEmptySaveData(string kingdomName)
+    {
+        PlayerPrefs.DeleteAll();
+
+        GameDataEditor.GDEDataManager.ClearSaved();
+        PersistentSingleton<SDDataManager>.Instance.SetupDatas();
+        PersistentSingleton<SDDataManager>.Instance.playerData.kingdomName = kingdomName;
+        enterGame(.1f);
+    }
+
+    public void enterGame(float delayTime)
+    {
+        StartCoroutine(IEEnterGame(delayTime));
+    }
+
+    public IEnumerator IESaveData()
+    {
+        yield return new WaitForSeconds(2);
+        GameDataEditor.GDEDataManager.Save();
+        yield return new WaitForSeconds(1.5f);
+        GameDataEditor.GDEDataManager.Init("gde_data", false);
+        PersistentSingleton<SDDataManager>.Instance.SetupDatas();
+    }
+    public IEnumerator IEEnterGame(float delayTime)
+    {
+        yield return new WaitForSeconds(delayTime);
+        hideLoading();
+        canEnterGameFlag = true;
+        startScene.startBtnTapped();
+        PersistentSingleton<SDDataManager>.Instance.playerData.ZYAccount = PersistentSingleton<RTObmeLioPay>.Instance.p_userId;
+    }
+}
