@@ -10,8 +10,8 @@ public class SplashScene : MonoBehaviour {
 	}
 
 	public void LoadFirstScreen() {
-		// Loading by name needs "SLHome" in the build settings.
-		Application.LoadLevel("SLHome");
+		// The start scene "Open", the one the game returns to.
+		Application.LoadLevel("Open");
 	}
 
 	public IEnumerator WaitAndGotoFirstScene()
@@ -22,5 +22,6 @@ public class SplashScene : MonoBehaviour {
 		// The delay starts after the first frame has rendered.
 		yield return new WaitForSeconds(0.4f);
 
+		LoadFirstScreen();
 	}
 }

@@ -1,0 +1,25 @@
+using System;
+
+namespace GamePlayer
+{
+	public static class Program
+	{
+		/// <summary>dotnet run --project player [-- --channel OFFICIAL]; then typed commands on standard input.</summary>
+		public static int Main(string[] args)
+		{
+			string channel = "OFFICIAL";
+			for (int i = 0; i + 1 < args.Length; i++)
+				if (args[i] == "--channel") channel = args[i + 1];
+			var session = new Session(channel);
+			session.Start();
+			string line;
+			while (!UnityEngine.Host.Engine.QuitRequested && (line = Console.ReadLine()) != null)
+			{
+				string output = session.Execute(line);
+				if (output.Length > 0) Console.WriteLine(output);
+			}
+			if (!UnityEngine.Host.Engine.QuitRequested) session.Execute("quit");
+			return 0;
+		}
+	}
+}

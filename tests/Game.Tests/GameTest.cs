@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using System.Linq;
+using GamePlayer;
+using UnityEngine;
+using UnityEngine.Host;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+	/// <summary>Each test starts the game as the player does, with a save folder of its own.</summary>
+	public abstract class GameTest : IDisposable
+	{
+		protected readonly string DataDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+		protected Session Session;
+
+		protected GameTest()
+		{
+			Directory.CreateDirectory(DataDir);
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", DataDir);
+			Engine.Reset();
+		}
+
+		protected void StartGame(string channel = "OFFICIAL")
+		{
+			Session = new Session(channel);
+			Session.Start();
+		}
+
+		protected string Run(string command) { return Session.Execute(command); }
+
+		protected static bool Logged(string text) { return Engine.Log.Any(l => l.Contains(text)); }
+
+		public virtual void Dispose()
+		{
+			Engine.Reset();
+			Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
+			try { Directory.Delete(DataDir, true); } catch (IOException) { }
+		}
+	}
+}
