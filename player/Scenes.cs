@@ -15,7 +15,18 @@ namespace GamePlayer
 		public static void Register(string channel)
 		{
 			Engine.RegisterScene(new SceneDefinition(Splash, typeof(SplashScene)));
-			Engine.RegisterScene(new SceneDefinition("Open"));
+			var channelType = (SDConstants.ChannelType)Enum.Parse(typeof(SDConstants.ChannelType), channel);
+			Engine.RegisterScene(new SceneDefinition("Open", typeof(RTStartScene), typeof(SDDataManager), typeof(SDGameManager),
+					typeof(UIEffectManager), typeof(SLEffectManager), typeof(RTTimeManager))
+				.Set<SDGameManager>(gm => gm.channelType = channelType)
+				.Array<SLEffectManager>("equipFrameSps", 5)
+				.Array<SLEffectManager>("storeItemBgSps", 2)
+				.Array<SLEffectManager>("rarityFrameSps", 5)
+				.Array<SLEffectManager>("rarityBigFrameSps", 5)
+				.Array<SLEffectManager>("careerIconSps", 9)
+				.Array<SLEffectManager>("careerRareTagSps", 4)
+				.Array<SLEffectManager>("heroDetailFrameSps", 5)
+				.Array<SLEffectManager>("heroStatusSps", 5));
 			Engine.RegisterScene(new SceneDefinition("HomeScene"));
 			Engine.RegisterScene(new SceneDefinition("GameScene"));
 		}

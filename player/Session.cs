@@ -17,17 +17,31 @@ namespace GamePlayer
 	{
 		public string Channel { get; private set; }
 
+		private Servers.ServerHost servers;
+
 		public Session(string channel = "OFFICIAL")
 		{
 			Channel = channel;
 		}
 
-		public void Start()
+		/// <summary>Starts the server stand-ins (unless told not to), then the game from its splash scene.</summary>
+		public void Start(bool withServers = true)
 		{
 			Engine.Reset();
+			servers?.Dispose();
+			servers = withServers ? Servers.ServerHost.Start() : null;
+			// Without the stand-ins every request goes to a closed local port and fails, as offline.
+			if (!withServers) Environment.SetEnvironmentVariable("GAME_HTTP_BASE", "http://127.0.0.1:9/");
 			Scenes.Register(Channel);
 			UnityEngine.SceneManagement.SceneManager.LoadScene(Scenes.Splash);
 			Engine.RunSeconds(1f);
+		}
+
+		/// <summary>Stops the server stand-ins.</summary>
+		public void Stop()
+		{
+			servers?.Dispose();
+			servers = null;
 		}
 
 		/// <summary>Carries out one typed command and returns what it prints.</summary>
@@ -50,6 +64,7 @@ namespace GamePlayer
 					return Show(words[1]);
 				case "quit":
 					Application.Quit();
+					Stop();
 					return string.Empty;
 				default:
 					return "unknown command: " + words[0];
@@ -78,8 +93,11 @@ namespace GamePlayer
 				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
 			if (method == null) return typeName + " has no public " + methodName + " taking " + args.Length + " argument(s)";
 			object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
-			try { method.Invoke(target, values); }
-			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			Engine.Invoke(() =>
+			{
+				try { method.Invoke(target, values); }
+				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			});
 			Engine.RunSeconds(1f);
 			return string.Empty;
 		}

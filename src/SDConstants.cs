@@ -163,6 +163,41 @@ public class SDConstants : MonoBehaviour
 
     public static string CURR_VERSION_CODE = "20180913";//当前版本号
 
+	public static int BUTTON_SOUND_CONFIRM = 1;
+
+	// Sorting orders passed where a popout's int sortingoder is taken, 901 as every other caller.
+	public static class CommonAlertType
+	{
+		public const int ErrorAlert = 901;
+	}
+
+	public static class PopoutWindowActionType
+	{
+		public const int TRAIN_KNIGHT = 901;
+		public const int WAKE_KNIGHT_INFO = 901;
+	}
+
+	// Hero state codes saved in GDEHeroData.state: 0 idle; 1 battle; 2 dispatch; 3 mission; 4 employ.
+	public enum HeroState
+	{
+		Idle,
+		Battle,
+		Dispatch,
+		Mission,
+		StayInTavern
+	}
+
+	public enum DimensionType
+	{
+		Main = 0
+	}
+
+	// Guide targets sit on NPCs 3 to 7.
+	public enum JobType
+	{
+		Alloy = 3
+	}
+
 	/// <summary>
 	/// Enum members are numbered from 0 in declaration order, so inserting or reordering one
 	/// changes the underlying value of every later member.
@@ -298,7 +333,8 @@ public class SDConstants : MonoBehaviour
 		GoodsRefresh,//刷新铁匠铺
 		RandomEquip,//免费购买神装
 		FreeCoin,//赌场免费开箱
-		UpgadeEquip//免费强化神装
+		UpgadeEquip,//免费强化神装
+		DAILYREWARD
 	}
 
 	public enum ItemsType{
@@ -377,12 +413,14 @@ public class SDConstants : MonoBehaviour
 	{
 		LightArmor,//轻甲
 		HeavyArmor,//重甲
-		LeatherArmor//皮甲
+		LeatherArmor,//皮甲
+		UnEquiped
 	}
 	public enum StoneType{
 		Stone1,//c类练金石
 		Stone2,//b类练金石
 		Stone3,//a类练金石
+		UnEquiped
 	}
 
 	public enum NPCState{

@@ -192,7 +192,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
                 // The bound is inclusive and applies in both directions. A local clock 599 s ahead
                 // shows nothing; one 600 s behind shows the alert.
                 string strMessage = SDGameManager.T("检测到本地时间异常，可能会对游戏造成问题。");
-                SLPopoutController.CreatePopoutAlert(string.Empty, strMessage, 901);
+                SLPopoutController.CreatePopoutAlert(string.Empty, strMessage, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage);
 			}
 		}
 	}

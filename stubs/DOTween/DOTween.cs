@@ -34,9 +34,16 @@ namespace DG.Tweening
 			{
 				s_Hooked = true;
 				Engine.FrameUpdate += UpdateAll;
-				Engine.ResetHooks += () => { s_Running.Clear(); s_Hooked = false; };
+				Engine.ResetHooks += Clear;
 			}
 			s_Running.Add(this);
+		}
+
+		private static void Clear()
+		{
+			s_Running.Clear();
+			s_Hooked = false;
+			Engine.ResetHooks -= Clear;
 		}
 
 		private static void UpdateAll()

@@ -96,6 +96,7 @@ namespace UnityEngine
 		{
 			Debug.Log("Application.Quit");
 			Engine.SendToAll("OnApplicationQuit", null);
+			Engine.FlushAll();
 			Engine.QuitRequested = true;
 		}
 
@@ -198,6 +199,20 @@ namespace UnityEngine
 		public TextAsset() { }
 		public TextAsset(string text) { this.text = text; }
 		public override string ToString() { return text; }
+	}
+
+	/// <summary>Plays nothing; keeps what it was told to play.</summary>
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		public bool mute { get; set; }
+		public bool loop { get; set; }
+		public float volume { get; set; } = 1f;
+		public bool isPlaying { get; private set; }
+		public AudioClip lastOneShot { get; private set; }
+		public void Play() { isPlaying = clip != null; }
+		public void Stop() { isPlaying = false; }
+		public void PlayOneShot(AudioClip oneShot) { lastOneShot = oneShot; }
 	}
 
 	public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }

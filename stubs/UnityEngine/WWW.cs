@@ -50,7 +50,7 @@ namespace UnityEngine.Host
 	/// <summary>The HTTP all stand-ins share: GAME_HTTP_BASE replaces the scheme and host of every URL.</summary>
 	public static class Http
 	{
-		public static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+		public static readonly System.Net.Http.HttpClient Client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 
 		public static string Rewrite(string url)
 		{

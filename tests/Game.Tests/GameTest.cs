@@ -23,10 +23,10 @@ namespace Game.Tests
 			Engine.Reset();
 		}
 
-		protected void StartGame(string channel = "OFFICIAL")
+		protected void StartGame(string channel = "OFFICIAL", bool withServers = true)
 		{
 			Session = new Session(channel);
-			Session.Start();
+			Session.Start(withServers);
 		}
 
 		protected string Run(string command) { return Session.Execute(command); }
@@ -35,7 +35,9 @@ namespace Game.Tests
 
 		public virtual void Dispose()
 		{
+			Session?.Stop();
 			Engine.Reset();
+			Environment.SetEnvironmentVariable("GAME_HTTP_BASE", null);
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", null);
 			try { Directory.Delete(DataDir, true); } catch (IOException) { }
 		}

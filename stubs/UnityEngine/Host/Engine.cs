@@ -35,8 +35,33 @@ namespace UnityEngine.Host
 		}
 	}
 
+	/// <summary>The main thread's task scheduler: queued tasks run at the start of the next frame.</summary>
+	internal sealed class MainThreadScheduler : System.Threading.Tasks.TaskScheduler
+	{
+		private int m_Running;
+
+		public void Run(Action action)
+		{
+			var task = new System.Threading.Tasks.Task(action);
+			m_Running++;
+			try { task.RunSynchronously(this); }
+			finally { m_Running--; }
+			if (task.IsFaulted) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(task.Exception.InnerException).Throw();
+		}
+
+		protected override void QueueTask(System.Threading.Tasks.Task task) { Engine.Post(() => TryExecuteTask(task)); }
+
+		protected override bool TryExecuteTaskInline(System.Threading.Tasks.Task task, bool taskWasPreviouslyQueued)
+		{
+			return m_Running > 0 && TryExecuteTask(task);
+		}
+
+		protected override IEnumerable<System.Threading.Tasks.Task> GetScheduledTasks() { return null; }
+	}
+
 	public static class Engine
 	{
+		private static readonly MainThreadScheduler MainThread = new MainThreadScheduler();
 		public const float FrameStep = 1f / 30f;
 
 		private static readonly List<GameObject> s_Objects = new List<GameObject>();
@@ -44,6 +69,7 @@ namespace UnityEngine.Host
 		private static readonly Dictionary<string, SceneDefinition> s_Scenes = new Dictionary<string, SceneDefinition>();
 		private static string s_PendingScene;
 		private static bool s_InFrame;
+		private static readonly List<Action> s_Posted = new List<Action>();
 		internal static SceneDefinition s_Current;
 
 		/// <summary>Errors and exceptions logged since the last Reset (tests read them).</summary>
@@ -62,11 +88,13 @@ namespace UnityEngine.Host
 		/// <summary>Drops every object, the scene list, the saved-prefs cache and the clock: a fresh start.</summary>
 		public static void Reset()
 		{
+			Flush?.Invoke();
 			foreach (GameObject go in s_Objects.ToList()) DestroyNow(go, false);
 			s_Objects.Clear();
 			s_DestroyQueue.Clear();
 			s_Scenes.Clear();
 			s_PendingScene = null;
+			s_Posted.Clear();
 			s_Current = null;
 			s_InFrame = false;
 			Errors.Clear();
@@ -84,6 +112,11 @@ namespace UnityEngine.Host
 
 		/// <summary>Stand-ins that keep static state clear it here.</summary>
 		public static event Action ResetHooks;
+
+		/// <summary>Stand-ins that keep unsaved state write it here: at the end of each frame, at Quit and before a Reset.</summary>
+		public static event Action Flush;
+
+		internal static void FlushAll() { Flush?.Invoke(); }
 
 		public static void RegisterScene(SceneDefinition scene) { s_Scenes[scene.Name] = scene; }
 
@@ -115,7 +148,7 @@ namespace UnityEngine.Host
 				return;
 			}
 			s_PendingScene = name;
-			if (!s_InFrame) LoadPendingScene();
+			if (!s_InFrame) MainThread.Run(LoadPendingScene);
 		}
 
 		private static void LoadPendingScene()
@@ -154,12 +187,23 @@ namespace UnityEngine.Host
 
 		public static void RunSeconds(float seconds) { RunFrames(Mathf.Max(1, Mathf.RoundToInt(seconds / FrameStep))); }
 
-		public static void RunFrame()
+		public static void RunFrame() { MainThread.Run(Frame); }
+
+		/// <summary>
+		/// Runs game code on the main thread's task scheduler, as a tap or a frame does: a task
+		/// continuation the code starts (ContinueWith) then runs at the start of the next frame.
+		/// </summary>
+		public static void Invoke(Action action) { MainThread.Run(action); }
+
+		private static void Frame()
 		{
 			s_InFrame = true;
 			try
 			{
 				Time.Advance(FrameStep);
+				List<Action> posted;
+				lock (s_Posted) { posted = s_Posted.ToList(); s_Posted.Clear(); }
+				foreach (Action action in posted) action();
 				List<MonoBehaviour> behaviours = Behaviours();
 				// Start before the first Update; behaviours added by a Start get theirs in the same pass.
 				for (int pass = 0; pass < 10; pass++)
@@ -185,6 +229,7 @@ namespace UnityEngine.Host
 				Input.EndFrame();
 				ProcessDestroys();
 				if (s_PendingScene != null) LoadPendingScene();
+				Flush?.Invoke();
 			}
 			finally { s_InFrame = false; }
 		}
@@ -199,6 +244,28 @@ namespace UnityEngine.Host
 					foreach (Component c in go.m_Components)
 						if (c is MonoBehaviour mb && !mb.m_Destroyed) list.Add(mb);
 			return list;
+		}
+
+		/// <summary>Runs an action at the start of the next frame, on the main thread (how native callbacks arrive).</summary>
+		public static void Post(Action action)
+		{
+			lock (s_Posted) s_Posted.Add(action);
+		}
+
+		/// <summary>UnitySendMessage: calls the method by name on every loaded behaviour that has it, at the start of the next frame.</summary>
+		public static void SendMessageToGame(string method, string arg)
+		{
+			Post(() =>
+			{
+				bool found = false;
+				foreach (MonoBehaviour mb in Behaviours())
+				{
+					if (!mb.m_Awoken || Lifecycle.Find(mb.GetType(), method) == null) continue;
+					found = true;
+					Lifecycle.Call(mb, method, arg);
+				}
+				if (!found) Debug.Log("SendMessage: no receiver for " + method);
+			});
 		}
 
 		/// <summary>Calls a message such as OnApplicationPause(true) on every loaded behaviour.</summary>
