@@ -1,5 +1,5 @@
 using UnityEngine;
-using SDConstants;
+using static SDConstants;
 using UnityEngine.Events;
 
 

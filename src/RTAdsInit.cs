@@ -153,7 +153,7 @@ public class RTAdsInit : MonoBehaviour {
 
             Umeng.Analytics.Event("adsComplete", type.ToString());
 
-            if (type == SDConstants.AdsRewardType.BATTLERECOVER)
+            if (type == SDConstants.AdsRewardType.REVIVE)
             {
                 revive();
             }
@@ -292,7 +292,7 @@ public class RTAdsInit : MonoBehaviour {
     public void doubleCoin()
     {
         Debug.Log("Callback:doubleCoin");
-        if (PersistentSingleton<SDGameManager>.Instance.gameType == SDConstants.GameType.Battle)
+        if (PersistentSingleton<SDGameManager>.Instance.gameType == SDConstants.GameType.Normal)
         {
             if (gameSuccess != null)
             {

@@ -412,7 +412,7 @@ public class RTHeroInfo : SDBasicProperty
     /// </summary>
     public void addSkillByCareerType(int careerType, int level)
     {
-        if (careerType == (int)SDConstants.CareerType.Warrior)
+        if (careerType == (int)SDConstants.CareerType.Soldier)
         {
             skills.Add("Taunt");
 

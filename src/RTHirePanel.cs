@@ -222,7 +222,7 @@ public class RTHirePanel : MonoBehaviour
             // Keep the band width at 20000 or existing ids will decode to the wrong star.
             int heroId = 100000 * rndCareerIndex + UnityEngine.Random.Range((starNum - 1) * 20000, starNum * 20000);
 
-            PersistentSingleton<SDDataManager>.Instance.setEmployer(i, heroId, starNum, randomExp);
+            PersistentSingleton<SDDataManager>.Instance.setEmployer(i, heroId, starNum, randomExp, false);
         }
         updateEmployersState();
     }

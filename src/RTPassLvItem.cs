@@ -144,13 +144,13 @@ public class RTPassLvItem : MonoBehaviour
 		if (!this.isCurrGetReward)
 		{
 			string message = string.Format(SDGameManager.T("PassLevelMsg"), this.reqLv);
-			SLPopoutController.CreatePopoutMessage(message, 901, null, false);
+			SLPopoutController.CreatePopoutMessage(message, 901, null);
 			return;
 		}
 		if (this.isRewardReceived)
 		{
 			string message2 = SDGameManager.T("已领取");
-			SLPopoutController.CreatePopoutMessage(message2, 901, null, false);
+			SLPopoutController.CreatePopoutMessage(message2, 901, null);
 			return;
 		}
 		// The claimed flag is set before the reward is granted, so a second tap is blocked even
@@ -179,7 +179,7 @@ public class RTPassLvItem : MonoBehaviour
 		else if (this.type == SDConstants.SignUpType.ElfStone)
 		{
 			string message3 = string.Format(SDGameManager.T("获得{0}次元灵石"), this.rewardNum);
-			SLPopoutController.CreatePopoutMessage(message3, 901, null, false);
+			SLPopoutController.CreatePopoutMessage(message3, 901, null);
 			PersistentSingleton<SDDataManager>.Instance.addElfStoneNum(new Number(this.rewardNum));
 			this.initPassLvRewardItem();
 		}
@@ -215,7 +215,7 @@ public class RTPassLvItem : MonoBehaviour
 		else
 		{
 			string message = SDGameManager.T("GuildFull");
-			SLPopoutController.CreatePopoutMessage(message, 901, null, false);
+			SLPopoutController.CreatePopoutMessage(message, 901, null);
 		}
 	}
 

@@ -26,7 +26,7 @@ public class RTSingleBagGroup : MonoBehaviour
         // balance covers unlockPrice.
         if (PersistentSingleton<SDDataManager>.Instance.GetCoin() >= unlockPrice)
         {
-            if (type == SDConstants.UnlockItemType.HandHeld)
+            if (type == SDConstants.UnlockItemType.Handheld)
             {
                 PersistentSingleton<SDDataManager>.Instance.addHandheldUnlockedNum();
             }

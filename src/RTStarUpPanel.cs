@@ -372,7 +372,7 @@ public class RTStarUpPanel : MonoBehaviour {
 		skills = new List<string> ();
 
 		SDConstants.CareerType temp = (SDConstants.CareerType)careerType;
-		if (temp == SDConstants.CareerType.Warrior) {
+		if (temp == SDConstants.CareerType.Soldier) {
 			skills.Add ("Taunt");
 			if (level >= 2) {
 				skills.Add ("Block");

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using I2.Loc;
 
@@ -58,11 +59,88 @@ public class SDGameManager : PersistentSingleton<SDGameManager>
 	public bool isFromKnightManagerPanel;
 	public int currentEmployerIndex;
 
+	// set by the home scene
+	[NonSerialized]
+	public RTPurchasePanel inPurchaseStorePanelIOS;
+	[NonSerialized]
+	public RTPurchasePanel inPurchaseStorePanelGP;
+	[NonSerialized]
+	public RTPurchasePanel inPurchaseStorePanelOfficial;
+	[NonSerialized]
+	public RTPurchasePanel inPurchaseStorePanelAdsOnly;
+	[NonSerialized]
+	public RTSettingPanel settingPanelObmelio;
+
 	// accounts
 	public bool isZYLogin;
 	public bool isChangeZYAccount;
 	public string lastZYLoginAccount = string.Empty;
 	public bool isFirstTimePopExit;
+
+	/// <summary>
+	/// Opens the purchase store of the build's channel, as the home scene set it up.
+	/// </summary>
+	public void goToStore(SLPlayerInfoController playerInfoController)
+	{
+		RTPurchasePanel store = inPurchaseStorePanelOfficial;
+		if (channelType == SDConstants.ChannelType.IOS)
+		{
+			store = inPurchaseStorePanelIOS;
+		}
+		else if (channelType == SDConstants.ChannelType.GP)
+		{
+			store = inPurchaseStorePanelGP;
+		}
+		else if (channelType == SDConstants.ChannelType.ADSONLY)
+		{
+			store = inPurchaseStorePanelAdsOnly;
+		}
+		if (store == null)
+		{
+			return;
+		}
+		isGamePaused = true;
+		PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(store.transform);
+		store.initInPurchaseStore();
+	}
+
+	/// <summary>
+	/// The version's changelog.
+	/// </summary>
+	public void popVersionContent()
+	{
+		SLPopoutController.CreatePopoutAlert(SDGameManager.T("VERSION_CONTENT_TITLE"), SDGameManager.T("VERSION_CONTENT"), 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, null, "con");
+	}
+
+	/// <summary>
+	/// Opens the settings panel (with its cloud save) from the home scene.
+	/// </summary>
+	public void gotoSettingPanelObmeLio()
+	{
+		if (settingPanelObmelio == null)
+		{
+			return;
+		}
+		PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(settingPanelObmelio.transform);
+		settingPanelObmelio.initSettingPanel();
+	}
+
+	/// <summary>
+	/// In battle the settings panel is not at hand: a message says where to upload the save.
+	/// </summary>
+	public void popUpploadingMessage()
+	{
+		SLPopoutController.CreatePopoutMessage(SDGameManager.T("UPLOAD_DATA_HINT"), 901, null);
+	}
+
+	/// <summary>
+	/// Mutes the music and the sound effects as the settings say.
+	/// </summary>
+	public void UpdateMusicAndSoundState()
+	{
+		audioManager.musicSource.mute = !PersistentSingleton<SDDataManager>.Instance.settingData.isMusicOn;
+		audioManager.soundSource.mute = !PersistentSingleton<SDDataManager>.Instance.settingData.isSoundEffectOn;
+	}
 
 	/// <summary>
 	/// The text of a localization term in the current language; a term without a translation shows

@@ -766,7 +766,7 @@ public class SDHeroDetail : SDBasicProperty
     {
         PersistentSingleton<SDDataManager>.Instance.fireHeroOwned(heroHashcode);
 
-        if (PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Knight || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Train || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.TrainConsume || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.StarUp || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Wake || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.UsePotion)
+        if (PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Battle || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Train || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.TrainConsume || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.StarUp || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Wake || PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.UsePotion)
         {
             if (PersistentSingleton<SDGameManager>.Instance.knightSelectType != SDConstants.KnightSelectType.TrainConsume && heroesSelect && heroesSelect.gameObject.activeSelf)
             {
@@ -776,7 +776,7 @@ public class SDHeroDetail : SDBasicProperty
             {
                 heroesSelect.closeBtnTapped();
             }
-            if (PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Knight && heroSelect && heroSelect.gameObject.activeSelf)
+            if (PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Battle && heroSelect && heroSelect.gameObject.activeSelf)
             {
                 heroSelect.HeroPanelInit();
             }
@@ -822,7 +822,7 @@ public class SDHeroDetail : SDBasicProperty
             PersistentSingleton<SDDataManager>.Instance.removeHeroFromEmployeeTeam(heroHashcode);
         }
 
-        if (PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Knight)
+        if (PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Battle)
         {
             if (heroSelect)
             {
@@ -1053,7 +1053,7 @@ public class SDHeroDetail : SDBasicProperty
 
         // Rebuilds the panel so the new gear, totals, fight force and red dot all show.
         InitHeroDetailPanel(heroHashcode);
-        if (PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Knight && heroSelect)
+        if (PersistentSingleton<SDGameManager>.Instance.knightSelectType == SDConstants.KnightSelectType.Battle && heroSelect)
         {
             heroSelect.HeroPanelInit();
         }
@@ -1075,7 +1075,7 @@ public class SDHeroDetail : SDBasicProperty
     {
         skills = new List<string>();
 
-        if (careerType == (int)CareerType.Warrior)
+        if (careerType == (int)CareerType.Soldier)
         {
             skills.Add("Taunt");
             if (level >= SKILL2_UNLOCK_REQ_STARNUM)
