@@ -14,9 +14,8 @@ namespace GamePlayer
 
 		public static void Register(string channel)
 		{
-			Engine.RegisterScene(new SceneDefinition(Splash, typeof(SplashScene)));
 			var channelType = (SDConstants.ChannelType)Enum.Parse(typeof(SDConstants.ChannelType), channel);
-			Engine.RegisterScene(new SceneDefinition("Open", typeof(RTStartScene), typeof(SDDataManager), typeof(SDGameManager),
+			var open = new SceneDefinition("Open", typeof(RTStartScene), typeof(SDDataManager), typeof(SDGameManager),
 					typeof(UIEffectManager), typeof(SLEffectManager), typeof(RTTimeManager))
 				.Set<SDGameManager>(gm => gm.channelType = channelType)
 				.Array<SLEffectManager>("equipFrameSps", 5)
@@ -26,9 +25,82 @@ namespace GamePlayer
 				.Array<SLEffectManager>("careerIconSps", 9)
 				.Array<SLEffectManager>("careerRareTagSps", 4)
 				.Array<SLEffectManager>("heroDetailFrameSps", 5)
-				.Array<SLEffectManager>("heroStatusSps", 5));
-			Engine.RegisterScene(new SceneDefinition("HomeScene"));
-			Engine.RegisterScene(new SceneDefinition("GameScene"));
+				.Array<SLEffectManager>("heroStatusSps", 5);
+			var home = new SceneDefinition("HomeScene", typeof(SDHomeScene))
+				.Array<SDHomeScene>("watchAdsSps", 4);
+			var game = new SceneDefinition("GameScene", typeof(SDBattleManager));
+
+			HomeWidgets(home);
+			Settings(open, home, game);
+			Hiring(home);
+			KnightGrowth(home);
+			BagStoreForge(home, game);
+			Rewards(home);
+			HomeHub(home);
+			Quests(home);
+			CloudSave(open, home);
+			Battle(game);
+
+			Engine.RegisterScene(new SceneDefinition(Splash, typeof(SplashScene)));
+			Engine.RegisterScene(open);
+			Engine.RegisterScene(home);
+			Engine.RegisterScene(game);
+		}
+
+		/// <summary>Red dots, reborn info, skins, dialogs and the small helpers of the home screen.</summary>
+		private static void HomeWidgets(SceneDefinition home)
+		{
+			// The red dots the home screen refreshes; index 11 is the novice gift's.
+			home.Array<SDHomeScene>("reddotsController", typeof(RTRedDotHire), typeof(RTRedDotStore), typeof(RTRedDotAchievement),
+				typeof(RTRedDotSignUp), typeof(RTReddotActivity), typeof(RTReddotForge), typeof(RTRedDotLeague), typeof(RTReddotTrain),
+				typeof(RTRedDotDeco), typeof(RTRedDotTarget), typeof(RTReddotChargeConsume), typeof(RTRedDotNoviceGift),
+				typeof(RTReddotShare), typeof(RTRedDotExchange), typeof(RTRedDotAltar), typeof(RTRedDotCongress));
+		}
+
+		/// <summary>Settings, language, push, rate, debug, back key, channel login and the pay bridge.</summary>
+		private static void Settings(SceneDefinition open, SceneDefinition home, SceneDefinition game)
+		{
+		}
+
+		/// <summary>Hiring, recruit info, the ten-pull and hero skills.</summary>
+		private static void Hiring(SceneDefinition home)
+		{
+		}
+
+		/// <summary>Hero detail, equipment, training, star-up, awakening, gallery, summon.</summary>
+		private static void KnightGrowth(SceneDefinition home)
+		{
+			home.Array<RTSummonPanel>("logoSps", 3);
+		}
+
+		/// <summary>Bag, potions, store and forge results.</summary>
+		private static void BagStoreForge(SceneDefinition home, SceneDefinition game)
+		{
+		}
+
+		/// <summary>Sign-up, activity milestones, achievements, rebate, weekly reward, jobs, redeem.</summary>
+		private static void Rewards(SceneDefinition home)
+		{
+		}
+
+		/// <summary>The home screen hub, the purchase store and ads.</summary>
+		private static void HomeHub(SceneDefinition home)
+		{
+		}
+
+		/// <summary>Main quest, NPC targets, the tutorial, rebirth and the level list.</summary>
+		private static void Quests(SceneDefinition home)
+		{
+		}
+
+		/// <summary>Cloud save, account login, auto-save and invites.</summary>
+		private static void CloudSave(SceneDefinition open, SceneDefinition home)
+		{
+		}
+
+		/// <summary>The battle scene.</summary>
+		private static void Battle(SceneDefinition game)
+		{
 		}
 	}
 }

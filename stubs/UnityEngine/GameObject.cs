@@ -1,6 +1,7 @@
 // Stand-in for the engine's GameObject: a node with components, an active flag and a transform.
 // A placeholder stands for a scene object whose components are unknown: asking it for a game
-// component adds that component the first time, as the scene would have held it.
+// component (or an engine component such as a Button) adds that component the first time, as the
+// scene would have held it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,7 +82,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in m_Components)
 				if (!c.m_Destroyed && type.IsInstanceOfType(c)) return c;
-			if (m_IsPlaceholder && Filler.IsGameComponentType(type)) return Filler.AddToPlaceholder(this, type);
+			if (m_IsPlaceholder && Filler.IsPlaceholderComponentType(type)) return Filler.AddToPlaceholder(this, type);
 			return null;
 		}
 

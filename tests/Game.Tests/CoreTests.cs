@@ -19,8 +19,6 @@ namespace Game.Tests
 
 	public class CoreTests : GameTest
 	{
-		private static SDDataManager DM { get { return PersistentSingleton<SDDataManager>.Instance; } }
-
 		[Fact]
 		public void FirstStartBuildsANewSaveLoadsEveryTableAndASecondStartReadsItBack()
 		{

@@ -29,6 +29,20 @@ namespace Game.Tests
 			Session.Start(withServers);
 		}
 
+		/// <summary>Starts the game and enters the home scene, as the start button does.</summary>
+		protected void StartHome(string channel = "OFFICIAL", bool withServers = true)
+		{
+			StartGame(channel, withServers);
+			Run("tap RTStartScene.startBtnTapped");
+		}
+
+		protected static SDDataManager DM { get { return PersistentSingleton<SDDataManager>.Instance; } }
+
+		protected static SDGameManager GM { get { return PersistentSingleton<SDGameManager>.Instance; } }
+
+		/// <summary>The scene's instance of a component type, as `tap` finds it.</summary>
+		protected static T Find<T>() where T : Component { return (T)Engine.FindInstance(typeof(T)); }
+
 		protected string Run(string command) { return Session.Execute(command); }
 
 		protected static bool Logged(string text) { return Engine.Log.Any(l => l.Contains(text)); }

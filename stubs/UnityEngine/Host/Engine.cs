@@ -22,9 +22,20 @@ namespace UnityEngine.Host
 			Roots.AddRange(roots);
 		}
 
+		/// <summary>Element types by (component type, field name), for an array whose elements are of several game types.</summary>
+		public readonly Dictionary<(Type, string), Type[]> ArrayTypes = new Dictionary<(Type, string), Type[]>();
+
 		public SceneDefinition Array<T>(string field, int length)
 		{
 			ArrayLengths[(typeof(T), field)] = length;
+			return this;
+		}
+
+		/// <summary>An array of game components whose elements are these types, in order.</summary>
+		public SceneDefinition Array<T>(string field, params Type[] elementTypes)
+		{
+			ArrayLengths[(typeof(T), field)] = elementTypes.Length;
+			ArrayTypes[(typeof(T), field)] = elementTypes;
 			return this;
 		}
 
@@ -123,6 +134,11 @@ namespace UnityEngine.Host
 		public static bool HasScene(string name) { return s_Scenes.ContainsKey(name); }
 
 		internal static void Register(GameObject go) { s_Objects.Add(go); }
+
+		internal static bool IsRootOfOtherScene(Type type)
+		{
+			return s_Scenes.Values.Any(d => d != s_Current && d.Roots.Contains(type));
+		}
 
 		internal static IEnumerable<GameObject> LiveObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToList(); }
 

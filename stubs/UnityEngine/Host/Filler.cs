@@ -19,6 +19,12 @@ namespace UnityEngine.Host
 			return typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly != typeof(Filler).Assembly;
 		}
 
+		/// <summary>What a placeholder adds when asked for it: a game component, or an engine component (UI and the like).</summary>
+		internal static bool IsPlaceholderComponentType(Type t)
+		{
+			return IsGameComponentType(t) || (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && !typeof(Transform).IsAssignableFrom(t));
+		}
+
 		internal static bool IsSerialized(FieldInfo f)
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute))) return false;
@@ -61,11 +67,17 @@ namespace UnityEngine.Host
 				if (ft.IsArray)
 				{
 					int length = 0;
+					Type[] types = null;
 					SceneDefinition def = scope == null ? Engine.s_Current : null;
 					for (Type t = c.GetType(); def != null && t != null; t = t.BaseType)
-						if (def.ArrayLengths.TryGetValue((t, f.Name), out length)) break;
+						if (def.ArrayLengths.TryGetValue((t, f.Name), out length))
+						{
+							def.ArrayTypes.TryGetValue((t, f.Name), out types);
+							break;
+						}
 					Array array = Array.CreateInstance(ft.GetElementType(), length);
-					for (int i = 0; i < length; i++) array.SetValue(Make(ft.GetElementType(), f.Name + i, c, scope, false), i);
+					for (int i = 0; i < length; i++)
+						array.SetValue(Make(types == null ? ft.GetElementType() : types[i], f.Name + i, c, scope, false), i);
 					f.SetValue(c, array);
 				}
 				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
@@ -93,6 +105,8 @@ namespace UnityEngine.Host
 					Component existing = Existing(type, scope);
 					if (existing != null) return existing;
 				}
+				// The root of another scene is not in this one: a reference to it stays unset.
+				if (scope == null && Engine.IsRootOfOtherScene(type)) return null;
 				GameObject child = Child(fieldName, owner);
 				Component c = child.AddComponent(type);
 				Fill(c, scope);
