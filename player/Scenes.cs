@@ -60,6 +60,25 @@ namespace GamePlayer
 		/// <summary>Settings, language, push, rate, debug, back key, channel login and the pay bridge.</summary>
 		private static void Settings(SceneDefinition open, SceneDefinition home, SceneDefinition game)
 		{
+			// The build: a Chinese-market version that takes its language from the device, with paying on.
+			open.Set<SDGameManager>(gm => { gm.DEBUG_CN_VERSION = true; gm.DEBUG_ENBLE_PAY = true; });
+			// The start scene: the language set-up, the channel login callbacks, and the persistent back
+			// key, role submits and pay bridge.
+			open.Roots.Add(typeof(RTSetupLanguage));
+			open.Roots.Add(typeof(RTGooglePlayManager));
+			open.Roots.Add(typeof(RTAndroidBackController));
+			open.Roots.Add(typeof(RTSubmitController));
+			open.Roots.Add(typeof(RTObmeLioPay));
+			// The home scene: push (manager and the settings toggle), rate prompt, debug cheats, the
+			// purchase bridge the stores share, and the login callbacks (account switch).
+			home.Roots.Add(typeof(RTPushManager));
+			home.Roots.Add(typeof(RTAndroidPush));
+			home.Roots.Add(typeof(RTRateController));
+			home.Roots.Add(typeof(RTDebugManager));
+			home.Roots.Add(typeof(RTIPAManager));
+			home.Roots.Add(typeof(RTGooglePlayManager));
+			game.Roots.Add(typeof(RTPushManager));
+			game.Roots.Add(typeof(RTGooglePlayManager));
 		}
 
 		/// <summary>Hiring, recruit info, the ten-pull and hero skills.</summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays the music and the button sounds. Clips load by name from Resources (Music/, Sounds/); the
-/// settings' music and sound switches mute the two sources.
+/// settings' music and sound switches mute the two sources, from the saved settings at start.
 /// </summary>
 public class AudioManager : MonoBehaviour
 {
@@ -13,6 +13,11 @@ public class AudioManager : MonoBehaviour
 
 	public AudioSource musicSource;
 	public AudioSource soundSource;
+
+	void Start()
+	{
+		PersistentSingleton<SDGameManager>.Instance.UpdateMusicAndSoundState();
+	}
 
 	public void PlayButtonSound(int id)
 	{
