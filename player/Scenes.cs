@@ -55,6 +55,24 @@ namespace GamePlayer
 				typeof(RTRedDotSignUp), typeof(RTReddotActivity), typeof(RTReddotForge), typeof(RTRedDotLeague), typeof(RTReddotTrain),
 				typeof(RTRedDotDeco), typeof(RTRedDotTarget), typeof(RTReddotChargeConsume), typeof(RTRedDotNoviceGift),
 				typeof(RTReddotShare), typeof(RTRedDotExchange), typeof(RTRedDotAltar), typeof(RTRedDotCongress));
+			// The target badge switches between its done (0) and count (1) sprites.
+			home.Array<RTRedDotTarget>("redDotSprites", 2);
+			// The home skin, the top-down menu and the dialog layer with its dialog sets.
+			home.Roots.Add(typeof(RTHomeSkin));
+			home.Roots.Add(typeof(RTShowTopDownAnim));
+			home.Roots.Add(typeof(RTHomeUIController));
+			home.Roots.Add(typeof(SLDialogsManager));
+			home.Array<RTShowTopDownAnim>("topdownSps", 2);
+			home.Array<SLDialogManager>("characterImage", 5);
+			// Five decorations, one a group: a dimension shows one group and hides the rest.
+			home.Array<RTHomeSkin>("chickens", 5)
+				.Set<RTHomeSkin>(s => {
+					s.chickensGroup1 = new[] { s.chickens[0] };
+					s.chickensGroup2 = new[] { s.chickens[1] };
+					s.chickensGroup3 = new[] { s.chickens[2] };
+					s.chickensGroup4 = new[] { s.chickens[3] };
+					s.chickensGroup5 = new[] { s.chickens[4] };
+				});
 		}
 
 		/// <summary>Settings, language, push, rate, debug, back key, channel login and the pay bridge.</summary>
