@@ -1,4 +1,5 @@
 using System;
+using UnityEngine;
 using UnityEngine.Host;
 
 namespace GamePlayer
@@ -65,6 +66,41 @@ namespace GamePlayer
 		/// <summary>Hiring, recruit info, the ten-pull and hero skills.</summary>
 		private static void Hiring(SceneDefinition home)
 		{
+			// The home screen's league panel is the guild hall holding the hire panel.
+			home.Set<SDHomeScene>(scene => scene.leaguePanel.GetComponent<RTLeague>());
+			// The recruit slots (SDConstants.maxHireNumPerTime), the ten-pull's cards and lights.
+			home.Array<RTHirePanel>("hireItems", 9)
+				.Array<RTHireHalfHour>("hireItems", 9)
+				.Array<RTHireTenPanel>("lightsAnim", 10)
+				.Array<SDPageController>("items", 10);
+			// Three skill slots; one icon a RTBattleSkillManager.SkillType.
+			home.Array<SDSkillPanelController>("skillImgs", 3)
+				.Array<SDSkillPanelController>("skillNames", 3)
+				.Array<SDSkillPanelController>("skillIds", 3)
+				.Array<SDSkillPanelController>("allSkillsSprites", 27)
+				.Array<SDSkillDetailController>("skillImgs", 3)
+				.Array<SDSkillDetailController>("skillNameTexts", 3)
+				.Array<SDSkillDetailController>("skillMpConsumeTexts", 3)
+				.Array<SDSkillDetailController>("skillTexts", 3)
+				.Array<SDSkillDetailController>("allSkillsSprites", 27);
+			// Each recruit-info panel holds the hero it shows (RTHeroInfo.Awake looks in its children).
+			home.Set<RTHeroInfo>(info =>
+			{
+				if (info.GetComponentInChildren<SDHero>() == null)
+				{
+					var hero = new GameObject("hero");
+					hero.transform.SetParent(info.transform, false);
+					hero.AddComponent<SDHero>();
+				}
+			});
+			// The half-hour recruit list: another hire panel on the same recruits, closed until opened.
+			home.Roots.Add(typeof(RTHireHalfHour));
+			home.Set<RTHireHalfHour>(panel =>
+			{
+				panel.gameObject.SetActive(false);
+				// Its recruit info is the detail panel it opens (closed when the recruits reroll).
+				panel.heroInfo = panel.employerDetailPanel.GetComponent<RTHeroInfo>();
+			});
 		}
 
 		/// <summary>Hero detail, equipment, training, star-up, awakening, gallery, summon.</summary>

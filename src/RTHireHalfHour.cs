@@ -149,7 +149,7 @@ public class RTHireHalfHour : MonoBehaviour {
             Random.InitState(seed * 10 + i);
             var career = unlockedList[Random.Range(0, unlockedCount)];
             var level = getKnightRandomLevel(PersistentSingleton<SDDataManager>.Instance.getMaxCareerLv(career));
-            var employerId = 100000 * career + Random.Range(level * 20000, level * 20000 + 20000);
+            var employerId = 100000 * career + Random.Range((level - 1) * 20000, level * 20000);
 
             var levelExp = getRandomExpByLevel(level);
             PersistentSingleton<SDDataManager>.Instance.setEmployer(i, employerId, level, levelExp, false);

@@ -960,7 +960,7 @@ public class RTHirePanel : MonoBehaviour
             SDHero heroObj = new SDHero();
             heroObj.initHeroData(
             (SDConstants.CareerType)rndCareerIndex,
-            starNum,
+            PersistentSingleton<SDDataManager>.Instance.getLevelByExp(randomExp),
             heroInfo.starNum,
             heroInfo.hp,
             heroInfo.str,
