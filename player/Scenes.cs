@@ -96,6 +96,17 @@ namespace GamePlayer
 		/// <summary>Cloud save, account login, auto-save and invites.</summary>
 		private static void CloudSave(SceneDefinition open, SceneDefinition home)
 		{
+			// The start-up sync of the OBMELIO channel, before the game is entered.
+			open.Roots.Add(typeof(RTObmeLioLeanCloud));
+			// The settings panel's phone account, cloud save and invites; the Game Center backup; the
+			// auto-save, which uploads through an RTObmeLioLeanCloud of its own scene.
+			home.Roots.Add(typeof(RTSaveManager));
+			home.Roots.Add(typeof(RTLeanCloudManager));
+			home.Roots.Add(typeof(RTObmeLioLeanCloud));
+			home.Roots.Add(typeof(RTSaveDataPerMin));
+			home.Array<RTSaveManager>("btSprites", 2);
+			home.Array<RTInvitePanel>("invites", 6);
+			home.Array<RTInvitePanel>("btSprites", 2);
 		}
 
 		/// <summary>The battle scene.</summary>

@@ -94,8 +94,85 @@ public class RTObmeLioLeanCloud : MonoBehaviour
         SLPopoutController.CreatePopoutAlert(string.Empty, contextStr, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, null, string.Empty);
     }
 
+    /// <summary>
+    /// The auto-save's upload (RTSaveDataPerMin, every minute on OBMELIO): the save and the synced
+    /// settings go to the player's "gameData" record with the fields RTSaveManager uploads, the
+    /// record being made on the first upload. One upload at a time; a failed one lets the next run.
+    /// </summary>
     public void uploadData()
     {
+        if (isUploadingData)
+        {
+            return;
+        }
+        isUploadingData = true;
+        string gdesaveStr = GameDataEditor.GDEDataManager.GetSavedData();
+        int onlineTime = PersistentSingleton<SDDataManager>.Instance.GetPlayerOnlineTime();
+        int gem = PersistentSingleton<SDDataManager>.Instance.GetGem();
+        int firstTimePass100 = PersistentSingleton<SDDataManager>.Instance.settingData.firstTimePass100;
+        int firstTimePass500 = PersistentSingleton<SDDataManager>.Instance.settingData.firstTimePass500;
+        int tut_reborn = PersistentSingleton<SDDataManager>.Instance.settingData.tut_reborn;
+        int tut_ending = PersistentSingleton<SDDataManager>.Instance.settingData.tut_ending;
+        int jobsLocked = PersistentSingleton<SDDataManager>.Instance.settingData.JobsLockState;
+        int forgeLocked = PersistentSingleton<SDDataManager>.Instance.settingData.ForgeLockState;
+        int missionPro = PersistentSingleton<SDDataManager>.Instance.settingData.mainMissionProgress;
+        int tut_reborn_congress = PersistentSingleton<SDDataManager>.Instance.settingData.tut_reborn_enter_congress;
+        string userId = getUserUniqId();
+
+        AVQuery<AVObject> query = new AVQuery<AVObject>("gameData")
+        .WhereEqualTo("userName", userId);
+
+        try
+        {
+            query.FindAsync().ContinueWith(t =>
+            {
+                if (t.IsCanceled || t.IsFaulted)
+                {
+                    Debug.Log("Cathy自动上传数据失败1");
+                    isUploadingData = false;
+                    return;
+                }
+                AVObject d = null;
+                if (t.Result != null)
+                {
+                    IEnumerator<AVObject> e = t.Result.GetEnumerator();
+                    e.MoveNext();
+                    d = e.Current;
+                }
+                if (d == null)
+                {
+                    d = new AVObject("gameData");
+                }
+                d["userName"] = userId;
+                d["coin"] = 0;
+                d["onlineTime"] = onlineTime;
+                d["gem"] = gem;
+                d["GDEData"] = gdesaveStr;
+                d["firstTimePass100"] = firstTimePass100;
+                d["firstTimePass500"] = firstTimePass500;
+                d["tut_reborn"] = tut_reborn;
+                d["tut_ending"] = tut_ending;
+                d["JobsLockState"] = jobsLocked;
+                d["ForgeLockState"] = forgeLocked;
+                d["mainMissionProgress"] = missionPro;
+                d["tut_reborn_enter_congress"] = tut_reborn_congress;
+                d.SaveAsync().ContinueWith(t2 =>
+                {
+                    if (t2.IsCanceled || t2.IsFaulted)
+                    {
+                        Debug.Log("Cathy自动上传数据失败2");
+                        isUploadingData = false;
+                        return;
+                    }
+                    uploadDataSuccessFlag = true;
+                });
+            });
+        }
+        catch (AVException)
+        {
+            Debug.Log("Cathy自动上传数据失败3");
+            isUploadingData = false;
+        }
     }
 
     // Update is called once per frame

@@ -479,6 +479,7 @@ public class RTSaveManager : MonoBehaviour{
                                             {
                                                 popOutMsg(SDGameManager.T("一天只能同步两次数据"));
                                                 hideLoading();
+                                                lastUploadTime = string.Empty;
                                             }
                                             else
                                             {
@@ -835,7 +836,7 @@ public class RTSaveManager : MonoBehaviour{
                     if (current != null)
                     {
                         gameDataFetched = current;
-                        current["downloadTimes"] = (int)current["downloadTimes"] + 1;
+                        current["downloadTimes"] = current.Get<int>("downloadTimes") + 1;
                         current["lastDownloadTime"] = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyy-MM-dd");
                         current.SaveAsync().ContinueWith(delegate (Task t6)
                         {
@@ -1098,7 +1099,7 @@ public class RTSaveManager : MonoBehaviour{
                     }
                     else
                     {
-                        current["inviteCodeNum"] = (int.Parse(current["inviteCodeNum"].ToString())+1);
+                        current["inviteCodeNum"] = current.Get<int>("inviteCodeNum") + 1;
                         current.SaveAsync().ContinueWith(delegate (Task t6)
                         {
                             inviterCodeExistFlag = true;
@@ -1194,7 +1195,7 @@ public class RTSaveManager : MonoBehaviour{
                     }
                     else
                     {
-                        current["inviteCodeGetNum"] = (int.Parse(current["inviteCodeGetNum"].ToString()) + 1);
+                        current["inviteCodeGetNum"] = current.Get<int>("inviteCodeGetNum") + 1;
                         current.SaveAsync().ContinueWith(delegate (Task t6)
                         {
                             inviteRewardAddNumSuccessFlag = true;
