@@ -70,7 +70,31 @@ namespace GamePlayer
 		/// <summary>Hero detail, equipment, training, star-up, awakening, gallery, summon.</summary>
 		private static void KnightGrowth(SceneDefinition home)
 		{
+			// The training grounds, the altar (star-up) and the gallery are panels of the home screen.
+			home.Roots.Add(typeof(RTTrainPanel));
+			home.Roots.Add(typeof(RTStarUpPanel));
+			home.Roots.Add(typeof(RTIllustarionPanel));
 			home.Array<RTSummonPanel>("logoSps", 3);
+			home.Array<RTIllustarionPanel>("items", 5);
+			// A skill panel has three skill slots and an icon for each of the 27 skills.
+			home.Array<SDSkillPanelController>("skillImgs", 3)
+				.Array<SDSkillPanelController>("skillNames", 3)
+				.Array<SDSkillPanelController>("skillIds", 3)
+				.Array<SDSkillPanelController>("allSkillsSprites", 27);
+			home.Set<SDHeroDetail>(detail =>
+			{
+				// Its stat blocks are its own children (Awake finds them there): the hero, the armor,
+				// both hands and the two stone slots in order.
+				foreach (Type part in new[] { typeof(SDHero), typeof(SDArmor), typeof(SDMasterHand), typeof(SDSlaveHand), typeof(SDStone), typeof(SDStone) })
+				{
+					var child = new UnityEngine.GameObject(part.Name);
+					child.transform.SetParent(detail.transform, false);
+					child.AddComponent(part);
+				}
+				// A ten-pull result panel of its own stays hidden until a ten-pull shows it.
+				if (detail.hireTenPanel != null && detail.hireTenPanel.transform.IsChildOf(detail.transform))
+					detail.hireTenPanel.gameObject.SetActive(false);
+			});
 		}
 
 		/// <summary>Bag, potions, store and forge results.</summary>

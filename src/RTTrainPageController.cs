@@ -26,6 +26,20 @@ public class RTTrainPageController : MonoBehaviour
 		refreshItems();
 	}
 
+	/// <summary>
+	/// An empty slot's add button: opens the knight picker to choose a knight to feed.
+	/// </summary>
+	public void addBtnTapped()
+	{
+		PersistentSingleton<SDGameManager>.Instance.isSelectKnight = true;
+		PersistentSingleton<SDGameManager>.Instance.knightSelectType = SDConstants.KnightSelectType.TrainConsume;
+		heroesSelectPanel.localScale = Vector3.one;
+		PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(heroesSelectPanel);
+		SDHeroesSelect heroSelect = heroesSelectPanel.GetComponent<SDHeroesSelect>();
+		heroSelect.resetScollViewPosition();
+		heroSelect.heroesInit();
+	}
+
 	public void addTrainKnight(int hashcode)
 	{
 		// A knight takes one slot only, a full page takes no more, the knight being trained cannot

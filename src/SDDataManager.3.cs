@@ -644,7 +644,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 					armorHP += new Number(item["hp"])*(float)(Instance.getHpPerc()+100)/100f;
 					armorSTR += new Number(item["str"])*(float)(Instance.getStrPerc()+100)/100f;
 					handMP += new Number(item["mp"])*(float)(Instance.getMpPerc()+100)/100f;
-					handMGDamage = handMP + new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
+					handMGDamage += new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
 				}
 			}
 		}
@@ -660,7 +660,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 					armorHP += new Number(item["hp"])*(float)(Instance.getHpPerc()+100)/100f;
 					armorSTR += new Number(item["str"])*(float)(Instance.getStrPerc()+100)/100f;
 					handMP += new Number(item["mp"])*(float)(Instance.getMpPerc()+100)/100f;
-					handMGDamage = handMP + new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
+					handMGDamage += new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
 				}
 			}
 		}
@@ -675,7 +675,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 					armorHP += new Number(item["hp"])*(float)(Instance.getHpPerc()+100)/100f;
 					armorSTR += new Number(item["str"])*(float)(Instance.getStrPerc()+100)/100f;
 					handMP += new Number(item["mp"])*(float)(Instance.getMpPerc()+100)/100f;
-					handMGDamage = handMP + new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
+					handMGDamage += new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
 				}
 			}
 		}
@@ -690,7 +690,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 					armorHP += new Number(item["hp"])*(float)(Instance.getHpPerc()+100)/100f;
 					armorSTR += new Number(item["str"])*(float)(Instance.getStrPerc()+100)/100f;
 					handMP += new Number(item["mp"])*(float)(Instance.getMpPerc()+100)/100f;
-					handMGDamage = handMP + new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
+					handMGDamage += new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
 				}
 			}
 		}
@@ -705,7 +705,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 					armorHP += new Number(item["hp"])*(float)(Instance.getHpPerc()+100)/100f;
 					armorSTR += new Number(item["str"])*(float)(Instance.getStrPerc()+100)/100f;
 					handMP += new Number(item["mp"])*(float)(Instance.getMpPerc()+100)/100f;
-					handMGDamage = handMP + new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
+					handMGDamage += new Number(item["mgDamage"])*(float)(Instance.getMgDmgPerc()+100)/100f;
 				}
 			}
 		}	

@@ -657,6 +657,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 			gDEStoneData.id = playerData.stones[i].id;
 			gDEStoneData.lv = playerData.stones[i].lv;
 			gDEStoneData.upLv = playerData.stones[i].upLv;
+			gDEStoneData.stoneType = playerData.stones[i].stoneType;
 			gDEStoneData.num = playerData.stones[i].num;
 			list.Add(gDEStoneData);
 		}

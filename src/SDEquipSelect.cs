@@ -10,8 +10,8 @@ using UnityEngine.UI;
 /// the career, best first. equipBtnTapped puts the chosen piece on the hero through the data
 /// manager, which keeps every piece in the bag and counts a worn one as equipped, so a piece
 /// already worn in the slot goes back among the unequipped ones; the swap is refused when the bag
-/// could not take it back. The detail panel that opened the picker is then refreshed. The rows are
-/// copies of itemPrefab.
+/// could not take it back; unequipBtnTapped empties the slot. The detail panel that opened the
+/// picker is then refreshed. The rows are copies of itemPrefab.
 /// </summary>
 public class SDEquipSelect : MonoBehaviour
 {
@@ -140,6 +140,44 @@ public class SDEquipSelect : MonoBehaviour
 				return;
 			}
 			dataManager.equipStone(heroHashcode, data.id, data.lv, data.upLv, data.stoneType, dataManager.getStoneFightForce(data.id, data.upLv), isSecondStone);
+		}
+
+		PersistentSingleton<UIEffectManager>.Instance.hideAnimFadeOut(transform);
+		refreshHeroDetail();
+	}
+
+	/// <summary>
+	/// Takes off the piece worn in the slot the panel was opened for; it stays in the bag, now
+	/// unequipped. Closes the panel and refreshes the hero detail.
+	/// </summary>
+	public void unequipBtnTapped()
+	{
+		SDDataManager dataManager = PersistentSingleton<SDDataManager>.Instance;
+		if (_type == SDConstants.EquipType.Armor)
+		{
+			dataManager.removeEquipedArmor(heroHashcode);
+		}
+		else if (_type == SDConstants.EquipType.Handheld)
+		{
+			if (isMasterHand)
+			{
+				dataManager.removeEquipedMasterHand(heroHashcode);
+			}
+			else
+			{
+				dataManager.removeEquipedSlaveHand(heroHashcode);
+			}
+		}
+		else if (_type == SDConstants.EquipType.Stone)
+		{
+			if (isSecondStone)
+			{
+				dataManager.removeEquipedStone2(heroHashcode);
+			}
+			else
+			{
+				dataManager.removeEquipedStone1(heroHashcode);
+			}
 		}
 
 		PersistentSingleton<UIEffectManager>.Instance.hideAnimFadeOut(transform);
