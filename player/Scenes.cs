@@ -76,6 +76,71 @@ namespace GamePlayer
 		/// <summary>Bag, potions, store and forge results.</summary>
 		private static void BagStoreForge(SceneDefinition home, SceneDefinition game)
 		{
+			// The bag: no code opens it, its home button calls the panel directly. A page lists up to
+			// bagMaxNumPerPage slots; the row unlock control sits above the slots (one for the page,
+			// so a tap reaches the row showUnlockItem priced).
+			home.Roots.Add(typeof(RTBagPanel));
+			home.Array<RTPageController>("items", 100)
+				.Set<RTPageController>(page => page.GetComponent<RTSingleBagGroup>());
+			// The summoned knight's info panel holds the hero it shows (RTHeroInfo.Awake looks in its
+			// children) and its three skill slots, as the recruit-info panels do.
+			home.Array<SDSkillPanelController>("skillImgs", 3)
+				.Array<SDSkillPanelController>("skillNames", 3)
+				.Array<SDSkillPanelController>("skillIds", 3)
+				.Array<SDSkillPanelController>("allSkillsSprites", 27)
+				.Set<RTHeroInfo>(info =>
+				{
+					if (info.GetComponentInChildren<SDHero>() == null)
+					{
+						var hero = new UnityEngine.GameObject("hero");
+						hero.transform.SetParent(info.transform, false);
+						hero.AddComponent<SDHero>();
+					}
+				});
+
+			// The store's 14 daily goods and the ten-forge's ten result slots. The store the home
+			// button opens is the one the ads manager holds; the store and the forge results are
+			// panels of the screen, not children of what first referred to them.
+			home.Array<RTStorePanel>("storeItems", 14)
+				.Array<RTForgeTenSuccess>("items", 10)
+				.Set<SDHomeScene>(scene => scene.storePanel = scene.adsManger.storePanel.transform)
+				.Set<RTStorePanel>(panel => panel.transform.SetParent(null, false))
+				.Set<RTForgeSuccess>(panel => panel.transform.SetParent(null, false))
+				.Set<RTForgeTenSuccess>(panel => panel.transform.SetParent(null, false));
+			// The forge result's upgrade control pays (ad ticket, gems, gold), then upgrades the item.
+			home.Set<RTCommonAdsBtn>(btn =>
+			{
+				RTForgeSuccess forgeSuccess = btn.GetComponentInParent<RTForgeSuccess>();
+				if (forgeSuccess != null) btn.onSuccessEvent.AddListener(forgeSuccess.upgradeBtnTapped);
+			});
+			// A purchase refused for gems opens the purchase store: its tabs, the daily gift's two looks,
+			// the three novice gifts, the six gem packs and the four ads-only tiers (the hub's entries).
+			home.Array<RTPurchasePanel>("btnImgs", 2)
+				.Array<RTPurchasePanel>("btnSps", 2)
+				.Array<RTPurchasePanel>("dailyGiftSps", 2)
+				.Array<RTPurchasePanel>("noviceGiftSps", 3)
+				.Array<RTPurchasePanel>("singlePurchaseItems", 6)
+				.Array<RTSinglePurchase>("bgSps", 2)
+				.Array<RTPurchasePanel>("singleAds", 4)
+				.Array<RTSingleAds>("sprites", 2);
+
+			// The hut lists the materials its run drops, the five rare-knight summon stones (the only
+			// ids RTSingleDrop describes); the mountain lists none (its permanent potions have their
+			// own description buttons).
+			home.Array<RTHousePanel>("drops", 5)
+				.Set<RTHousePanel>(house =>
+				{
+					if (house.name == "hutPanel") house.dropsId = new[] { 10068, 10069, 10070, 10071, 10072 };
+					else house.drops = new RTSingleDrop[0];
+				});
+
+			// The battle's potion list; its detail holds no potion slot of its own until one is tapped.
+			game.Array<RTPageController>("items", 100)
+				.Set<RTPotionDetail>(detail =>
+				{
+					if (detail.currPotion != null && detail.currPotion.transform.parent == detail.transform)
+						detail.currPotion.gameObject.SetActive(false);
+				});
 		}
 
 		/// <summary>Sign-up, activity milestones, achievements, rebate, weekly reward, jobs, redeem.</summary>

@@ -59,8 +59,8 @@ public class RTBagItemDetail : MonoBehaviour
     void Start()
     {
         // Awakening stones per copy when resolving materials 10025..10035, indexed by itemId -
-        // 10025. Only ten entries exist for eleven ids, so 10035 indexes past the end.
-        awakeStoneNum = new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 };
+        // 10025.
+        awakeStoneNum = new int[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11 };
         // The two heroes are reused scratch objects for the before and after stat preview of a
         // potion, so Start must run before getKnightDataAddNumByUsePowerUpStone is called.
         originTrainHero = new SDHero();
@@ -597,7 +597,7 @@ public class RTBagItemDetail : MonoBehaviour
                 //满星骑士分解后获得觉醒石
                 if (bagItem.itemId >= 10025 && bagItem.itemId <= 10035)
                 {
-                    // Indexes awakeStoneNum, so ids 10025..10034 map to 1..10 stones per copy.
+                    // Indexes awakeStoneNum, so ids 10025..10035 map to 1..11 stones per copy.
                     itemDes.text = string.Format(SDGameManager.T("分解可获得{0}觉醒石"),
                         (object) awakeStoneNum[bagItem.itemId - 10025]);
                 }

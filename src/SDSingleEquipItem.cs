@@ -211,9 +211,7 @@ public class SDSingleEquipItem : MonoBehaviour
 			if (PersistentSingleton<SDDataManager>.Instance.getElfStoneNum() >= buyPrice)
 			{
 
-				// The whole buyPrice is passed to changeStoneNum as a positive int, and that call
-				// does the deduction.
-				PersistentSingleton<SDDataManager>.Instance.changeStoneNum(buyPrice.ConvertNumberToInt(buyPrice));
+				PersistentSingleton<SDDataManager>.Instance.subElfStoneNum(buyPrice);
 				PersistentSingleton<SDDataManager>.Instance.setGoodSold(itemIndex);
 				PersistentSingleton<SDDataManager>.Instance.addMaterial(10073, 5);
 				string popoutContent = SDGameManager.T("PurchaseSuccess");
