@@ -105,6 +105,22 @@ namespace GamePlayer
 		/// <summary>The home screen hub, the purchase store and ads.</summary>
 		private static void HomeHub(SceneDefinition home)
 		{
+			// The purchase store: two tabs, the daily gift's two looks, the three novice gifts, the six
+			// gem packs (first purchase doubled) and the four ads-only tiers.
+			home.Array<RTPurchasePanel>("btnImgs", 2)
+				.Array<RTPurchasePanel>("btnSps", 2)
+				.Array<RTPurchasePanel>("dailyGiftSps", 2)
+				.Array<RTPurchasePanel>("noviceGiftSps", 3)
+				.Array<RTPurchasePanel>("singlePurchaseItems", 6)
+				.Array<RTSinglePurchase>("bgSps", 2)
+				.Array<RTPurchasePanel>("singleAds", 4)
+				.Array<RTSingleAds>("sprites", 2);
+			// The home screen's double-coin panels are the ones the store's double-coin purchase updates.
+			home.Set<SDHomeScene>(scene =>
+			{
+				scene.doubleCoinOfficial = scene.inPurchaseStorePanelOfficial.doubleCoinPanelOfficial.transform;
+				scene.doubleCoinAdsOnly = scene.inPurchaseStorePanelAdsOnly.doubleCoinPanelAdsOnly.transform;
+			});
 		}
 
 		/// <summary>Main quest, NPC targets, the tutorial, rebirth and the level list.</summary>

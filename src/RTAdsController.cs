@@ -31,7 +31,7 @@ public class RTAdsController : MonoBehaviour
 			return true;
 		}
 
-		return false;
+		return adsManger.ALI_GetVideoAdsReady ();
 	}
 
 	public void checkPermission ()
@@ -86,7 +86,7 @@ public class RTAdsController : MonoBehaviour
 
 	public void showAds (AdsRewardType type)
 	{
-		
+		adsManger.ALI_ShowVideoAds (type.ToString ());
 	}
 
 

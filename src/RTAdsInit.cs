@@ -237,6 +237,7 @@ public class RTAdsInit : MonoBehaviour {
     }
 
 	public void initADsSDK(){
+		ALI_CheckVideoAdsReady();
 	}
 
 	//激励视频播放完成

@@ -192,6 +192,7 @@ public class SDHomeScene : MonoBehaviour {
 		if(PersistentSingleton<SDGameManager>.Instance.channelType == SDConstants.ChannelType.OBMELIO){
 			return ;
 		}
+		adsManger.ALI_ShowInsertAds();
 	}
 
 	public void checkVersion(){
