@@ -1,5 +1,7 @@
 using System;
+using UnityEngine;
 using UnityEngine.Host;
+using UnityEngine.UI;
 
 namespace GamePlayer
 {
@@ -101,6 +103,53 @@ namespace GamePlayer
 		/// <summary>The battle scene.</summary>
 		private static void Battle(SceneDefinition game)
 		{
+			// The ads of the battle (revive, double coin, free coin).
+			game.Roots.Add(typeof(RTAdsInit));
+			game.Roots.Add(typeof(RTAdsController));
+			// The 27 skill buttons in SkillType order, as the scene's prefabs hold them: icon, button and the
+			// skill. Block raises the user's defence and Bless restores a hero's MP, each for 2 MP a hero level;
+			// the others, whose own skill classes are not in src, strike as the basic attack does, for no MP.
+			game.Set<SDBattleManager>(bm =>
+				{
+					bm.allSkillsPrefab = new Transform[Enum.GetValues(typeof(RTBattleSkillManager.SkillType)).Length];
+					for (int i = 0; i < bm.allSkillsPrefab.Length; i++)
+					{
+						var button = new GameObject(((RTBattleSkillManager.SkillType)i).ToString());
+						button.transform.SetParent(bm.transform, false);
+						button.AddComponent<Image>().sprite = Resources.Load<Sprite>("Sprites/RTSkillIcon_assets/RTSkillIcon_" + i);
+						button.AddComponent<Button>();
+						SDBasicSkillController skill;
+						if (i == (int)RTBattleSkillManager.SkillType.Block)
+						{
+							skill = button.AddComponent<RTAddDef>();
+							skill.isSkillOnlyUseForSelf = true;
+							skill.TargetTag = SDConstants.HERO_TAG;
+							skill.ConsumeMpPerLevel = 2;
+						}
+						else if (i == (int)RTBattleSkillManager.SkillType.Bless)
+						{
+							skill = button.AddComponent<RTAddHpMp>();
+							skill.TargetTag = SDConstants.HERO_TAG;
+							skill.ConsumeMpPerLevel = 2;
+						}
+						else
+						{
+							skill = button.AddComponent<SDAttack>();
+							skill.TargetTag = SDConstants.ENERMY_TAG;
+						}
+						skill.skillIndex = i;
+						bm.allSkillsPrefab[i] = button.transform;
+					}
+				})
+				// The bonus chest sprites (closed, open) and the slots of the battle potion panel, whose detail holds
+				// no potion until one is tapped.
+				.Array<SDBonus>("boxState", 2)
+				.Array<RTPageController>("items", 100)
+				.Set<RTPotionDetail>(detail =>
+				{
+					UnityEngine.Object.Destroy(detail.currPotion.gameObject);
+					detail.currPotion = null;
+				});
 		}
 	}
 }

@@ -64,6 +64,7 @@ public class SDHomeScene : MonoBehaviour {
 
 
 	void Start () {
+		PersistentSingleton<SDGameManager>.Instance.gameType = SDConstants.GameType.Normal;
 		PersistentSingleton<SDGameManager>.Instance.isZYLogin = false;
 		Debug.Log ("Homescene Current Language:" + I2.Loc.LocalizationManager.CurrentLanguage);
 		Time.timeScale = 1.0f;
@@ -92,7 +93,6 @@ public class SDHomeScene : MonoBehaviour {
 		checkLoginDays();
 		refreshDoubleCoin();
 		refreshStorePanel();
-		PersistentSingleton<SDGameManager>.Instance.gameType = SDConstants.GameType.Normal;
 	}
 
 	public void refreshKindomName(){
