@@ -10,6 +10,7 @@ namespace UnityEngine.Host
 	public sealed class SceneDefinition
 	{
 		public string Name;
+		/// <summary>The game components at the scene's root; the first is the scene's own controller, which no other scene holds.</summary>
 		public readonly List<Type> Roots = new List<Type>();
 		/// <summary>Array lengths by (component type, field name): the filler makes that many elements.</summary>
 		public readonly Dictionary<(Type, string), int> ArrayLengths = new Dictionary<(Type, string), int>();
@@ -137,7 +138,7 @@ namespace UnityEngine.Host
 
 		internal static bool IsRootOfOtherScene(Type type)
 		{
-			return s_Scenes.Values.Any(d => d != s_Current && d.Roots.Contains(type));
+			return s_Scenes.Values.Any(d => d != s_Current && d.Roots.Count > 0 && d.Roots[0] == type);
 		}
 
 		internal static IEnumerable<GameObject> LiveObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToList(); }

@@ -105,7 +105,7 @@ namespace UnityEngine.Host
 					Component existing = Existing(type, scope);
 					if (existing != null) return existing;
 				}
-				// The root of another scene is not in this one: a reference to it stays unset.
+				// Another scene's own controller is not in this one: a reference to it stays unset.
 				if (scope == null && Engine.IsRootOfOtherScene(type)) return null;
 				GameObject child = Child(fieldName, owner);
 				Component c = child.AddComponent(type);
