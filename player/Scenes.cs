@@ -37,7 +37,7 @@ namespace GamePlayer
 			BagStoreForge(home, game);
 			Rewards(home);
 			HomeHub(home);
-			Quests(home);
+			SceneDefinition reborn = Quests(home);
 			CloudSave(open, home);
 			Battle(game);
 
@@ -45,6 +45,7 @@ namespace GamePlayer
 			Engine.RegisterScene(open);
 			Engine.RegisterScene(home);
 			Engine.RegisterScene(game);
+			Engine.RegisterScene(reborn);
 		}
 
 		/// <summary>Red dots, reborn info, skins, dialogs and the small helpers of the home screen.</summary>
@@ -125,9 +126,48 @@ namespace GamePlayer
 		{
 		}
 
-		/// <summary>Main quest, NPC targets, the tutorial, rebirth and the level list.</summary>
-		private static void Quests(SceneDefinition home)
+		/// <summary>Main quest, NPC targets, the tutorial, rebirth and the level list; returns the scene a rebirth loads.</summary>
+		private static SceneDefinition Quests(SceneDefinition home)
 		{
+			// The home scene's NPC target list, main quest and tutorial flow; the flow holds the quest
+			// and the rebirth door, whose tap opens the rebirth panel.
+			home.Roots.Add(typeof(RTTargetPanel));
+			home.Roots.Add(typeof(RTMainTarget));
+			home.Roots.Add(typeof(RTTutsController));
+			// Button sprites: 0 in progress, 1 done; a level entry's 0 open, 1 locked, 2 current.
+			home.Array<RTMainTarget>("btnBgSps", 2).Array<RTMainTarget>("hintBgSps", 2).Array<RTMainTarget>("scenes", 6);
+			home.Array<RTSingleTarget>("btnBgSps", 2);
+			home.Array<RTSingleLevelItem>("bgSprites", 3);
+			// The quest's shortcuts (hire, train, level list, forge, decoration, targets) open the home's
+			// panels; the tutorial points at the home's level list and target badge.
+			home.Set<RTMainTarget>(m => {
+				SDHomeScene homeScene = UnityEngine.Object.FindObjectOfType<SDHomeScene>();
+				m.scenes[2] = homeScene.levelSelectPanel;
+				m.scenes[3] = homeScene.forgePanel;
+				m.scenes[5] = UnityEngine.Object.FindObjectOfType<RTTargetPanel>().transform;
+			});
+			home.Set<RTTutsController>(t => {
+				t.levelContent = UnityEngine.Object.FindObjectOfType<SDHomeScene>().levelSelectPanel.GetComponent<SDLevelSelect>().scrollRect.content;
+				t.targetRedDot = UnityEngine.Object.FindObjectOfType<RTRedDotTarget>();
+			});
+			// The tutorial's dialog sets, one line each (the text is the set's term).
+			home.Set<SLDialogsManager>(d => {
+				d.dialogs_hire_part1 = d.createADialog("xx1:\"dialogs_hire_part1\"");
+				d.dialogs_hire_part1_2 = d.createADialog("xx1:\"dialogs_hire_part1_2\"");
+				d.dialogs_hire_part2 = d.createADialog("xx1:\"dialogs_hire_part2\"");
+				d.dialogs_hire_part3 = d.createADialog("xx1:\"dialogs_hire_part3\"");
+				d.dialogs_game_start = d.createADialog("xx1:\"dialogs_game_start\"");
+				d.dialogs_deco_part1 = d.createADialog("xx1:\"dialogs_deco_part1\"");
+				d.dialogs_deco_part2 = d.createADialog("xx1:\"dialogs_deco_part2\"");
+				d.dialogs_deco_part3 = d.createADialog("xx1:\"dialogs_deco_part3\"");
+				d.dialogs_target = d.createADialog("xx1:\"dialogs_target\"");
+				d.dialogs_pass100_part1 = d.createADialog("xx1:\"dialogs_pass100_part1\"");
+				d.dialogs_pass100_part2 = d.createADialog("xx1:\"dialogs_pass100_part2\"");
+				d.dialogs_9reborn_ending = d.createADialog("xx1:\"dialogs_9reborn_ending\"");
+			});
+			// A rebirth reloads "new": the start screen of the new dimension, whose start button
+			// enters the home again (the persistent managers carry over).
+			return new SceneDefinition("new", typeof(RTStartScene));
 		}
 
 		/// <summary>Cloud save, account login, auto-save and invites.</summary>

@@ -41,6 +41,30 @@ public class RTCongressPanel : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The tap on an NPC's offer (npcIndex 0-based): its target joins the target list, with its
+	/// progress from 0, and the NPC goes on the mission. An NPC without an offer takes nothing.
+	/// </summary>
+	public void acceptTargetBtnTapped(int npcIndex)
+	{
+		SDDataManager dataManager = PersistentSingleton<SDDataManager>.Instance;
+		if (dataManager.getNpcState(npcIndex) != SDConstants.NPCState.MissionCanDispatch || !dataManager.checkIfNpcCanDispatchTarget(npcIndex)) {
+			return;
+		}
+		int targetId = getNpcTargetId(npcIndex);
+		List<Dictionary<string, string>> targetDatas = dataManager.ReadFromCSV("target");
+		for (int i = 0; i < targetDatas.Count; i++) {
+			Dictionary<string, string> targetData = targetDatas[i];
+			if (dataManager.getInteger(targetData["id"]) == targetId) {
+				string[] missions = targetData["mission"].Split(',');
+				dataManager.addToTargetList(targetId, missions[0], dataManager.getInteger(missions[1]), targetData["type"], npcIndex);
+				dataManager.setNpcState(npcIndex, SDConstants.NPCState.MissionDispatched);
+				break;
+			}
+		}
+		initCongressPanel();
+	}
+
+	/// <summary>
 	/// Uses the same gate as the red dots (tut_deco done and the guide targets finished). An NPC on
 	/// a mission keeps it; an offer not taken is replaced. missionRefreshTime keeps the time of the
 	/// last refresh, like employersRefreshTime, so the epoch value set at rebirth is always due.
