@@ -286,6 +286,8 @@ namespace Game.Tests
 			DM.playerData.heroesTeam[0] = 77;
 			DM.SetCoin(new Number(1234));
 			GM.freeCoinGetTimes = 3;
+			NoErrors();
+			// The battle scene is the battle issue's: only the run and the scene change are checked.
 			Engine.Invoke(() => items[8].levelBtnTapped());
 			Assert.Equal(SDConstants.GameType.Normal, GM.gameType);
 			Assert.Equal(11, GM.startLevel);
