@@ -81,6 +81,80 @@ namespace GamePlayer
 		/// <summary>Sign-up, activity milestones, achievements, rebate, weekly reward, jobs, redeem.</summary>
 		private static void Rewards(SceneDefinition home)
 		{
+			// Panels the home screen's buttons open directly (no field of SDHomeScene holds them).
+			home.Roots.Add(typeof(RTActivityPanel));
+			home.Roots.Add(typeof(RTAchievementPanel));
+			home.Roots.Add(typeof(RTRebatePanel));
+			home.Roots.Add(typeof(RTRedeem));
+			// One sign-up panel: the one the store refreshes after a fund purchase is the one the home
+			// screen opens.
+			home.Set<SDHomeScene>(h =>
+			{
+				RTSignUpPanel panel = h.inPurchaseStorePanelOfficial != null ? h.inPurchaseStorePanelOfficial.signUpPanel : null;
+				if (panel != null)
+				{
+					panel.transform.SetParent(h.transform, false);
+					h.signUpPanel = panel.transform;
+				}
+			});
+			// Sign-up: four tabs (seven-day cycle, daily, fund, daily gems), seven days, ten fund tiers.
+			home.Array<RTSignUpPanel>("signUpItems", 7)
+				.Array<RTSignUpPanel>("signUp7Items", 7)
+				.Array<RTSignUpPanel>("fondItems", 10)
+				.Array<RTSignUpPanel>("btnImgs", 4)
+				.Array<RTSignUpPanel>("signPanels", 4)
+				.Array<RTSignUpPanel>("btnSps", 2)
+				.Array<RTSignUpItem>("bgSprites", 2)
+				.Array<RTSignUpItem>("contentSprites", 3);
+			// The achievement rows are the content of its scroll view (the sort orders them there).
+			home.Set<RTAchievementPanel>(p => p.scrollRect.content = (UnityEngine.RectTransform)p.achieveParent);
+			// Activity: eight floor milestones, each with its progress segment.
+			home.Array<RTActivityPanel>("passLvItems", 8)
+				.Array<RTActivityPanel>("progressItems", 8)
+				.Array<RTPassLvItem>("bgSprites", 2)
+				.Array<RTPassLvItem>("contentSprites", 4);
+			// Rebate: ten charge and ten spending tiers, two tabs; closed until opened (its countdown
+			// runs in Update only once initRebatePanel has set it).
+			home.Set<RTRebatePanel>(p => p.gameObject.SetActive(false))
+				.Array<RTRebatePanel>("chargeItems", 10)
+				.Array<RTRebatePanel>("consumeItems", 10)
+				.Array<RTRebatePanel>("btnImgs", 2)
+				.Array<RTRebatePanel>("btnSps", 2)
+				.Array<RTSingleCharge>("btnBgSps", 2)
+				.Array<RTSingleConsumeGem>("btnBgSps", 2);
+			// Weekly reward: the open and the waiting background.
+			home.Array<RTRewardWeekly>("bgSps", 2);
+			// The rare-knight panels the rewards open (RTHeroInfo): the hero they show (Awake looks in
+			// its children) and three skill slots; the same entries as the hiring area's.
+			home.Array<SDSkillPanelController>("skillImgs", 3)
+				.Array<SDSkillPanelController>("skillNames", 3)
+				.Array<SDSkillPanelController>("skillIds", 3)
+				.Array<SDSkillPanelController>("allSkillsSprites", 27);
+			home.Set<RTHeroInfo>(info =>
+			{
+				if (info.GetComponentInChildren<SDHero>() == null)
+				{
+					var hero = new UnityEngine.GameObject("hero");
+					hero.transform.SetParent(info.transform, false);
+					hero.AddComponent<SDHero>();
+				}
+			});
+			// Jobs: six dispatch jobs, one of each type, each with its own full-storage badge.
+			home.Array<RTJobsPanel>("jobs", 6)
+				.Set<RTJobsPanel>(p =>
+				{
+					for (int i = 0; i < p.jobs.Length; i++)
+					{
+						RTSingleJob job = p.jobs[i];
+						job.jobsType = (SDConstants.JobsType)i;
+						var badge = new UnityEngine.GameObject("redDotController").AddComponent<RTRedDotSingleJob>();
+						badge.transform.SetParent(job.transform, false);
+						badge.redDot = new UnityEngine.GameObject("redDot").transform;
+						badge.redDot.SetParent(badge.transform, false);
+						job.redDotController = badge;
+					}
+				})
+				.Array<RTSingleJob>("bgSps", 6);
 		}
 
 		/// <summary>The home screen hub, the purchase store and ads.</summary>

@@ -156,6 +156,7 @@ public class RTPassLvItem : MonoBehaviour
 		// The claimed flag is set before the reward is granted, so a second tap is blocked even
 		// while the popup is open.
 		PersistentSingleton<SDDataManager>.Instance.playerData.firstTimePassLvReward[this.lvIndex] = 1;
+		PersistentSingleton<SDDataManager>.Instance.playerData.Set_firstTimePassLvReward();
 		if (this.type == SDConstants.SignUpType.Gold)
 		{
 			this.getCoin(this.rewardNum);

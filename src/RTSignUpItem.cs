@@ -230,8 +230,7 @@ public class RTSignUpItem : MonoBehaviour {
             return;
         }
 
-        // The count is raised before the reward is granted. The hero reward (getKnight) raises it
-        // a second time.
+        // The count is raised before the reward is granted, once for every reward kind.
         PersistentSingleton<SDDataManager>.Instance.settingData.signUpTimes += 1;
 
         getSignUpReward();
@@ -314,9 +313,8 @@ public class RTSignUpItem : MonoBehaviour {
             signUpPanel = GetComponentInParent<RTSignUpPanel>();
         }
         // A hero is granted only when another one can be hired; otherwise a guild-full message is
-        // shown and nothing is counted.
+        // shown (getReawrd has already counted the day).
         if (PersistentSingleton<SDDataManager>.Instance.checkIfCanHireKnight()) {
-            PersistentSingleton<SDDataManager>.Instance.settingData.signUpTimes += 1;
             initSignUpItem();
 
             PersistentSingleton<SDDataManager>.Instance.settingData.SignUpDone=1;

@@ -156,6 +156,7 @@ public class RTSingleCharge : MonoBehaviour {
 		}
 		//reset state;
 		SDDataManager.Instance.settingData.chargeGotState [chargeIndex] = 1;
+		SDDataManager.Instance.settingData.Set_chargeGotState ();
 		initCharge ();
 	}
 	public void getStarUpStone (int level,int num)

@@ -125,6 +125,7 @@ public class RTSingleConsumeGem : MonoBehaviour {
 
 		//reset state;
 		SDDataManager.Instance.settingData.consumeGotState [consumeIndex] = 1;
+		SDDataManager.Instance.settingData.Set_consumeGotState ();
 		initConsume ();
 	}
 
