@@ -106,6 +106,11 @@ namespace Game.Tests
 		public void PushToggleShowsItsStateAndPausesStepThroughTheNotices()
 		{
 			StartHome();
+			// A new save's hire tutorial turns push on; the toggle flips it.
+			Assert.True(DM.settingData.enablePush);
+			Run("tap RTAndroidPush.pushBtnTapped");
+			Assert.False(DM.settingData.enablePush);
+			Assert.Equal("OFF", Find<RTAndroidPush>().stateText.text);
 			Run("tap RTAndroidPush.pushBtnTapped");
 			Assert.True(DM.settingData.enablePush);
 			Assert.Equal("ON", Find<RTAndroidPush>().stateText.text);
@@ -116,10 +121,6 @@ namespace Game.Tests
 			Assert.Equal(0, DM.settingData.PushNoti20);
 			Engine.SendToAll("OnApplicationPause", true);
 			Assert.Equal(1, DM.settingData.PushNoti20);
-
-			Run("tap RTAndroidPush.pushBtnTapped");
-			Assert.False(DM.settingData.enablePush);
-			Assert.Equal("OFF", Find<RTAndroidPush>().stateText.text);
 			Assert.Empty(Engine.Errors);
 		}
 
