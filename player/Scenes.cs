@@ -366,7 +366,7 @@ namespace GamePlayer
 				t.levelContent = UnityEngine.Object.FindObjectOfType<SDHomeScene>().levelSelectPanel.GetComponent<SDLevelSelect>().scrollRect.content;
 				t.targetRedDot = UnityEngine.Object.FindObjectOfType<RTRedDotTarget>();
 			});
-			// The tutorial's dialog sets, one line each (the text is the set's term).
+			// The dialog sets (tutorial, houses, congress), one line each (the text is the set's term).
 			home.Set<SLDialogsManager>(d => {
 				d.dialogs_hire_part1 = d.createADialog("xx1:\"dialogs_hire_part1\"");
 				d.dialogs_hire_part1_2 = d.createADialog("xx1:\"dialogs_hire_part1_2\"");
@@ -380,6 +380,9 @@ namespace GamePlayer
 				d.dialogs_pass100_part1 = d.createADialog("xx1:\"dialogs_pass100_part1\"");
 				d.dialogs_pass100_part2 = d.createADialog("xx1:\"dialogs_pass100_part2\"");
 				d.dialogs_9reborn_ending = d.createADialog("xx1:\"dialogs_9reborn_ending\"");
+				d.dialogs_rebornEnterCongress = d.createADialog("xx1:\"dialogs_rebornEnterCongress\"");
+				d.dialogs_hut = d.createADialog("xx1:\"dialogs_hut\"");
+				d.dialogs_mountain = d.createADialog("xx1:\"dialogs_mountain\"");
 			});
 			// A rebirth reloads "new": the start screen of the new dimension, whose start button
 			// enters the home again (the persistent managers carry over).

@@ -390,7 +390,7 @@ namespace Game.Tests
 				hut.drops.Select(d => d.itemName.text));
 			Run("tap RTSingleDrop.SummonStoneBtnTapped");
 			Assert.True(Popped("战士凯斯召唤石说明"));
-			Assert.DoesNotContain(Engine.Errors, e => e.Contains("RTSingleDrop") || e.Contains("RTHousePanel"));
+			Assert.Empty(Engine.Errors);
 		}
 	}
 }

@@ -77,10 +77,9 @@ namespace Game.Tests
 			Run("tap SDHomeScene.refreshFieldBtnState");
 		}
 
-		/// <summary>The home screen's tutorial dialogs and novice gift (other issues') are the only errors.</summary>
-		private static void AssertOnlyHomeScreenErrors()
+		private static void AssertNoErrors()
 		{
-			Assert.All(Engine.Errors, e => Assert.True(e.Contains("at RTTutsController.") || e.Contains("at RTPurchasePanel."), e));
+			Assert.True(Engine.Errors.Count == 0, string.Join("\n", Engine.Errors));
 		}
 
 		private RTHousePanel OpenHouse(string house)
@@ -371,7 +370,7 @@ namespace Game.Tests
 			}
 			Assert.Equal(1, DM.settingData.EnterTimeHUT);
 			Assert.Equal(1, DM.settingData.EnterTimeMOUNTAIN);
-			AssertOnlyHomeScreenErrors();
+			AssertNoErrors();
 		}
 
 		[Fact]
@@ -405,7 +404,7 @@ namespace Game.Tests
 			Assert.Equal("0/3", OpenHouse("hut").enterTimeText.text);
 			Run("tap RTHousePanel.enterBtnTapped");
 			Assert.Equal("GameScene", Engine.ActiveSceneName);
-			AssertOnlyHomeScreenErrors();
+			AssertNoErrors();
 		}
 
 		[Fact]

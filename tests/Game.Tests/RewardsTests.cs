@@ -199,7 +199,7 @@ namespace Game.Tests
 			Run("wait 1");
 			Assert.Equal(knights + 1, DM.getCurrentHireNum());
 			Assert.Equal(Day(0), DM.settingData.lastSubscribedWeeklyRewardTime);
-			Assert.DoesNotContain(Engine.Errors, e => e.Contains("RTRewardWeekly") || e.Contains("RTHeroInfo"));
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
@@ -325,7 +325,7 @@ namespace Game.Tests
 			Assert.False(Find<RTRebatePanel>().chargeItems[0].rewardBtn.enabled);
 			Assert.False(Find<RTRebatePanel>().consumeItems[0].rewardBtn.enabled);
 			Assert.False(Find<RTRewardWeekly>().GetRewardBtn.enabled);
-			Assert.DoesNotContain(Engine.Errors, e => !e.Contains("RTPurchasePanel."));
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
