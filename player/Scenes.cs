@@ -36,7 +36,7 @@ namespace GamePlayer
 			Settings(open, home, game);
 			Hiring(home);
 			KnightGrowth(home);
-			BagStoreForge(home, game);
+			BagStoreForge(home);
 			Rewards(home);
 			HomeHub(home);
 			SceneDefinition reborn = Quests(home);
@@ -122,7 +122,8 @@ namespace GamePlayer
 				.Array<SDSkillDetailController>("skillMpConsumeTexts", 3)
 				.Array<SDSkillDetailController>("skillTexts", 3)
 				.Array<SDSkillDetailController>("allSkillsSprites", 27);
-			// Each recruit-info panel holds the hero it shows (RTHeroInfo.Awake looks in its children).
+			// Each knight-info panel (recruits, rewards, summons) holds the hero it shows (RTHeroInfo.Awake
+			// looks in its children).
 			home.Set<RTHeroInfo>(info =>
 			{
 				if (info.GetComponentInChildren<SDHero>() == null)
@@ -151,18 +152,13 @@ namespace GamePlayer
 			home.Roots.Add(typeof(RTIllustarionPanel));
 			home.Array<RTSummonPanel>("logoSps", 3);
 			home.Array<RTIllustarionPanel>("items", 5);
-			// A skill panel has three skill slots and an icon for each of the 27 skills.
-			home.Array<SDSkillPanelController>("skillImgs", 3)
-				.Array<SDSkillPanelController>("skillNames", 3)
-				.Array<SDSkillPanelController>("skillIds", 3)
-				.Array<SDSkillPanelController>("allSkillsSprites", 27);
 			home.Set<SDHeroDetail>(detail =>
 			{
 				// Its stat blocks are its own children (Awake finds them there): the hero, the armor,
 				// both hands and the two stone slots in order.
 				foreach (Type part in new[] { typeof(SDHero), typeof(SDArmor), typeof(SDMasterHand), typeof(SDSlaveHand), typeof(SDStone), typeof(SDStone) })
 				{
-					var child = new UnityEngine.GameObject(part.Name);
+					var child = new GameObject(part.Name);
 					child.transform.SetParent(detail.transform, false);
 					child.AddComponent(part);
 				}
@@ -173,7 +169,7 @@ namespace GamePlayer
 		}
 
 		/// <summary>Bag, potions, store and forge results.</summary>
-		private static void BagStoreForge(SceneDefinition home, SceneDefinition game)
+		private static void BagStoreForge(SceneDefinition home)
 		{
 			// The bag: no code opens it, its home button calls the panel directly. A page lists up to
 			// bagMaxNumPerPage slots; the row unlock control sits above the slots (one for the page,
@@ -181,21 +177,6 @@ namespace GamePlayer
 			home.Roots.Add(typeof(RTBagPanel));
 			home.Array<RTPageController>("items", 100)
 				.Set<RTPageController>(page => page.GetComponent<RTSingleBagGroup>());
-			// The summoned knight's info panel holds the hero it shows (RTHeroInfo.Awake looks in its
-			// children) and its three skill slots, as the recruit-info panels do.
-			home.Array<SDSkillPanelController>("skillImgs", 3)
-				.Array<SDSkillPanelController>("skillNames", 3)
-				.Array<SDSkillPanelController>("skillIds", 3)
-				.Array<SDSkillPanelController>("allSkillsSprites", 27)
-				.Set<RTHeroInfo>(info =>
-				{
-					if (info.GetComponentInChildren<SDHero>() == null)
-					{
-						var hero = new UnityEngine.GameObject("hero");
-						hero.transform.SetParent(info.transform, false);
-						hero.AddComponent<SDHero>();
-					}
-				});
 
 			// The store's 14 daily goods and the ten-forge's ten result slots. The store the home
 			// button opens is the one the ads manager holds; the store and the forge results are
@@ -212,17 +193,6 @@ namespace GamePlayer
 				RTForgeSuccess forgeSuccess = btn.GetComponentInParent<RTForgeSuccess>();
 				if (forgeSuccess != null) btn.onSuccessEvent.AddListener(forgeSuccess.upgradeBtnTapped);
 			});
-			// A purchase refused for gems opens the purchase store: its tabs, the daily gift's two looks,
-			// the three novice gifts, the six gem packs and the four ads-only tiers (the hub's entries).
-			home.Array<RTPurchasePanel>("btnImgs", 2)
-				.Array<RTPurchasePanel>("btnSps", 2)
-				.Array<RTPurchasePanel>("dailyGiftSps", 2)
-				.Array<RTPurchasePanel>("noviceGiftSps", 3)
-				.Array<RTPurchasePanel>("singlePurchaseItems", 6)
-				.Array<RTSinglePurchase>("bgSps", 2)
-				.Array<RTPurchasePanel>("singleAds", 4)
-				.Array<RTSingleAds>("sprites", 2);
-
 			// The hut lists the materials its run drops, the five rare-knight summon stones (the only
 			// ids RTSingleDrop describes); the mountain lists none (its permanent potions have their
 			// own description buttons).
@@ -231,14 +201,6 @@ namespace GamePlayer
 				{
 					if (house.name == "hutPanel") house.dropsId = new[] { 10068, 10069, 10070, 10071, 10072 };
 					else house.drops = new RTSingleDrop[0];
-				});
-
-			// The battle's potion list; its detail holds no potion slot of its own until one is tapped.
-			game.Array<RTPageController>("items", 100)
-				.Set<RTPotionDetail>(detail =>
-				{
-					if (detail.currPotion != null && detail.currPotion.transform.parent == detail.transform)
-						detail.currPotion.gameObject.SetActive(false);
 				});
 		}
 
@@ -271,7 +233,7 @@ namespace GamePlayer
 				.Array<RTSignUpItem>("bgSprites", 2)
 				.Array<RTSignUpItem>("contentSprites", 3);
 			// The achievement rows are the content of its scroll view (the sort orders them there).
-			home.Set<RTAchievementPanel>(p => p.scrollRect.content = (UnityEngine.RectTransform)p.achieveParent);
+			home.Set<RTAchievementPanel>(p => p.scrollRect.content = (RectTransform)p.achieveParent);
 			// Activity: eight floor milestones, each with its progress segment.
 			home.Array<RTActivityPanel>("passLvItems", 8)
 				.Array<RTActivityPanel>("progressItems", 8)
@@ -288,21 +250,6 @@ namespace GamePlayer
 				.Array<RTSingleConsumeGem>("btnBgSps", 2);
 			// Weekly reward: the open and the waiting background.
 			home.Array<RTRewardWeekly>("bgSps", 2);
-			// The rare-knight panels the rewards open (RTHeroInfo): the hero they show (Awake looks in
-			// its children) and three skill slots; the same entries as the hiring area's.
-			home.Array<SDSkillPanelController>("skillImgs", 3)
-				.Array<SDSkillPanelController>("skillNames", 3)
-				.Array<SDSkillPanelController>("skillIds", 3)
-				.Array<SDSkillPanelController>("allSkillsSprites", 27);
-			home.Set<RTHeroInfo>(info =>
-			{
-				if (info.GetComponentInChildren<SDHero>() == null)
-				{
-					var hero = new UnityEngine.GameObject("hero");
-					hero.transform.SetParent(info.transform, false);
-					hero.AddComponent<SDHero>();
-				}
-			});
 			// Jobs: six dispatch jobs, one of each type, each with its own full-storage badge.
 			home.Array<RTJobsPanel>("jobs", 6)
 				.Set<RTJobsPanel>(p =>
@@ -311,9 +258,9 @@ namespace GamePlayer
 					{
 						RTSingleJob job = p.jobs[i];
 						job.jobsType = (SDConstants.JobsType)i;
-						var badge = new UnityEngine.GameObject("redDotController").AddComponent<RTRedDotSingleJob>();
+						var badge = new GameObject("redDotController").AddComponent<RTRedDotSingleJob>();
 						badge.transform.SetParent(job.transform, false);
-						badge.redDot = new UnityEngine.GameObject("redDot").transform;
+						badge.redDot = new GameObject("redDot").transform;
 						badge.redDot.SetParent(badge.transform, false);
 						job.redDotController = badge;
 					}
