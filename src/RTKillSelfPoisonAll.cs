@@ -1,42 +1,13 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// Potion effect (killSelfPoisonAll:damage,turns): the performer gives its life to poison every
 /// remaining opponent, each taking dmg at the start of each of its next turns, for turns turns.
 /// </summary>
-public class RTKillSelfPoisonAll : SDBasicSkillController
+public class RTKillSelfPoisonAll : RTPoisonAll
 {
-	/// <summary>
-	/// The potion path: no MP cost, the amounts come from the potion.
-	/// </summary>
-	public void PotionStartSkill(SDBattleUnit performer, Number dmg, int turns)
+	protected override void afterPoisonAll(SDBattleUnit performer)
 	{
-		base.StartSkill(performer, performer);
-		if (isProcessing)
-		{
-			return;
-		}
-
-		isProcessing = true;
-		isUsed = true;
-		StartCoroutine(IEStartSkill(performer, dmg, turns));
-	}
-
-	public IEnumerator IEStartSkill(SDBattleUnit performer, Number dmg, int turns)
-	{
-		performer.unit_character_model._currentCharacterModel.changeModelAnim(SDConstants.AnimName_CAST, false);
-		yield return new WaitForSeconds(castLastTime);
-		yield return new WaitForSeconds(hitTime);
-		performer.unit_character_model._currentCharacterModel.changeModelAnim(SDConstants.AnimName_IDLE, true);
-
-		foreach (SDBattleUnit unit in performer._apController._battleManager.getRemainingOpponents(performer))
-		{
-			Debug.Log(performer.name + " poisons " + unit.name + " for " + dmg + " a turn, " + turns + " turns");
-			unit.addPoisonState(dmg, turns);
-		}
 		performer._hpController.getExtraDamaged(performer._hpController.CurrentHp, true);
-
-		StartCoroutine(IEWaitForShortEnd(performer));
 	}
 }

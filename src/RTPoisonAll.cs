@@ -23,6 +23,13 @@ public class RTPoisonAll : SDBasicSkillController
 		StartCoroutine(IEStartSkill(performer, dmg, turns));
 	}
 
+	/// <summary>
+	/// What the performer pays once every opponent is poisoned: nothing here.
+	/// </summary>
+	protected virtual void afterPoisonAll(SDBattleUnit performer)
+	{
+	}
+
 	public IEnumerator IEStartSkill(SDBattleUnit performer, Number dmg, int turns)
 	{
 		performer.unit_character_model._currentCharacterModel.changeModelAnim(SDConstants.AnimName_CAST, false);
@@ -35,6 +42,7 @@ public class RTPoisonAll : SDBasicSkillController
 			Debug.Log(performer.name + " poisons " + unit.name + " for " + dmg + " a turn, " + turns + " turns");
 			unit.addPoisonState(dmg, turns);
 		}
+		afterPoisonAll(performer);
 
 		StartCoroutine(IEWaitForShortEnd(performer));
 	}

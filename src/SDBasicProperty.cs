@@ -38,27 +38,12 @@ public class SDBasicProperty : MonoBehaviour
 	/// </summary>
 	public void initHeroData(SDConstants.CareerType career, int level, int starNum, Number hp, Number str, int def, int speed, int cri, int criDmg, int dodge, int dmgReduction, int dmgReflection, Number goldRate, Number mgDamage, int mgRate, Number mp, Number hpRegenPerTurn, int heroId, string name, int wakeNum)
 	{
+		float growth = (1 + (level - 1) * 0.1f) * (1 + (starNum - 1) * 0.1f) * (1 + wakeNum * 0.1f);
+		initData(0, hp * growth, str * growth, def, speed, cri, criDmg, dodge, dmgReduction, dmgReflection, goldRate, mgDamage * growth, mgRate, mp * growth, hpRegenPerTurn * growth, heroId, name, 0);
 		careerType = career;
 		LEVEL = level;
 		this.starNum = starNum;
 		this.wakeNum = wakeNum;
-		float growth = (1 + (level - 1) * 0.1f) * (1 + (starNum - 1) * 0.1f) * (1 + wakeNum * 0.1f);
-		HP = hp * growth;
-		STR = str * growth;
-		MP = mp * growth;
-		MGDamage = mgDamage * growth;
-		HPRegenPerTurn = hpRegenPerTurn * growth;
-		GoldRate = goldRate;
-		DEF = def;
-		SPEED = speed;
-		CRI = cri;
-		CRIDmg = criDmg;
-		DODGE = dodge;
-		DmgReduction = dmgReduction;
-		DmgReflection = dmgReflection;
-		MGRate = mgRate;
-		ID = heroId;
-		Name = name;
 	}
 
 	/// <summary>
