@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Picks which local notification to use on pause and clears notifications on focus. The
-/// notification methods build text only.
+/// Picks which local notification to use on pause and hands it to the device's notifier; clears
+/// notifications on focus.
 /// </summary>
 public class RTPushManager : MonoBehaviour {
 
@@ -50,26 +50,28 @@ public class RTPushManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only builds the localized title and text; nothing is scheduled here.
+	/// Builds the localized title and text and schedules them on the device.
 	/// </summary>
 	public void pushNotiAfter10Min() {
 		string title =  SDGameManager.T ("NOTI_TITLE_HERO") ;
 		string content =  SDGameManager.T ("NOTI_1"); 
+		if (InitNotificator ()) m_ANObj.Call ("pushNotification", title, content, 600);
     }
 		
 	public void pushNotiAfter20Min() {
 		string title = SDGameManager.T ("NOTI_TITLE");
 		string content =  SDGameManager.T ("NOTI_2"); 
-		
+		if (InitNotificator ()) m_ANObj.Call ("pushNotification", title, content, 1200);
 	}
 		
 	public void pushNotiDaily() {
 		string title = SDGameManager.T ("NOTI_TITLE") ;
 		string content = SDGameManager.T ("NOTI_3") ;
+		if (InitNotificator ()) m_ANObj.Call ("pushNotification", title, content, 86400);
 	}
 
 	public void clearPush () {
-
+		if (InitNotificator ()) m_ANObj.Call ("clearNotification");
 	}
 
 	public void requestPushPermission(){
@@ -79,6 +81,18 @@ public class RTPushManager : MonoBehaviour {
 
 	private bool InitNotificator ()
 	{
+		if (m_ANObj == null)
+		{
+			try
+			{
+				AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				m_ANObj = up.GetStatic<AndroidJavaObject>("currentActivity");
+			}
+			catch
+			{
+				return false;
+			}
+		}
 		return true ;
 	}
 }

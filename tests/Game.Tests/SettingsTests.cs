@@ -119,8 +119,12 @@ namespace Game.Tests
 			Assert.Equal(1, DM.settingData.PushPermission);
 			Assert.Equal(1, DM.settingData.PushNoti10);
 			Assert.Equal(0, DM.settingData.PushNoti20);
+			Assert.True(Logged("Android: pushNotification(NOTI_TITLE_HERO, NOTI_1, 600)"));
 			Engine.SendToAll("OnApplicationPause", true);
 			Assert.Equal(1, DM.settingData.PushNoti20);
+			Assert.True(Logged("Android: pushNotification(NOTI_TITLE, NOTI_2, 1200)"));
+			Engine.SendToAll("OnApplicationFocus", true);
+			Assert.True(Logged("Android: clearNotification()"));
 			Assert.Empty(Engine.Errors);
 		}
 
