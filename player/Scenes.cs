@@ -146,10 +146,12 @@ namespace GamePlayer
 		/// <summary>Hero detail, equipment, training, star-up, awakening, gallery, summon.</summary>
 		private static void KnightGrowth(SceneDefinition home)
 		{
-			// The training grounds, the altar (star-up) and the gallery are panels of the home screen.
+			// The training grounds, the altar (star-up), the gallery and the battle-team picker are panels
+			// of the home screen.
 			home.Roots.Add(typeof(RTTrainPanel));
 			home.Roots.Add(typeof(RTStarUpPanel));
 			home.Roots.Add(typeof(RTIllustarionPanel));
+			home.Roots.Add(typeof(SDHeroSelect));
 			home.Array<RTSummonPanel>("logoSps", 3);
 			home.Array<RTIllustarionPanel>("items", 5);
 			home.Set<SDHeroDetail>(detail =>

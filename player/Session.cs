@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -71,14 +72,22 @@ namespace GamePlayer
 			}
 		}
 
+		/// <summary>`Type` is the scene's instance (active first); `Type[n]` the n-th, counting from 0 (a row of a list, say).</summary>
 		private static Component Find(string typeName, out string error)
 		{
 			error = null;
+			int index = 0;
+			int bracket = typeName.IndexOf('[');
+			if (bracket > 0 && typeName.EndsWith("]"))
+			{
+				index = int.Parse(typeName.Substring(bracket + 1, typeName.Length - bracket - 2), CultureInfo.InvariantCulture);
+				typeName = typeName.Substring(0, bracket);
+			}
 			Type type = Resources.TypeByName(typeName);
 			if (type == null) { error = "no such component type: " + typeName; return null; }
-			Component target = Engine.FindInstance(type);
-			if (target == null) error = "the scene holds no " + typeName;
-			return target;
+			List<Component> found = Engine.FindInstances(type);
+			if (index >= found.Count) error = "the scene holds " + found.Count + " " + typeName;
+			return index < found.Count ? found[index] : null;
 		}
 
 		private string Tap(string[] words)

@@ -7,7 +7,8 @@ using UnityEngine.UI;
 /// The battle-team picker (knight select type Battle). HeroPanelInit lists every owned knight with
 /// its level, fight force and whether it is in the battle team, the team members first and then
 /// by fight force, and shows how many of the unlocked seats are taken and the team's power. The
-/// rows are copies of itemPrefab.
+/// rows are copies of itemPrefab; a row's tap seats that knight, and the auto button fills the
+/// seats with the strongest knights.
 /// </summary>
 public class SDHeroSelect : MonoBehaviour
 {
@@ -28,6 +29,39 @@ public class SDHeroSelect : MonoBehaviour
 		public Text levelText;
 		public Text powerText;
 		public Text stateText;
+
+		public void rowBtnTapped()
+		{
+			GetComponentInParent<SDHeroSelect>().joinTeam(heroHashcode);
+		}
+	}
+
+	/// <summary>
+	/// An idle knight takes the first free unlocked seat of the battle team.
+	/// </summary>
+	public void joinTeam(int hashcode)
+	{
+		SDDataManager dataManager = PersistentSingleton<SDDataManager>.Instance;
+		if (dataManager.checkHeroInTeam(hashcode) || dataManager.GetHeroOwnedByHashcode(hashcode).state != 0)
+		{
+			return;
+		}
+		List<int> team = dataManager.GetHeroTeam();
+		for (int seat = 0; seat < dataManager.getCurrKnightBattleNum(); seat++)
+		{
+			if (team[seat] == 0)
+			{
+				dataManager.SetHeroTeam(seat, hashcode);
+				HeroPanelInit();
+				return;
+			}
+		}
+	}
+
+	public void autoBtnTapped()
+	{
+		PersistentSingleton<SDDataManager>.Instance.autoChooseKnightToBattle();
+		HeroPanelInit();
 	}
 
 	public void HeroPanelInit()

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Linq;
 using GameDataEditor;
@@ -352,6 +353,27 @@ namespace Game.Tests
 			Assert.Equal("X10", result.itemNumText.text);
 			Assert.Equal(10, Enumerable.Range(10068, 5).Sum(id => DM.getMaterialNum(id)));
 			Assert.NotEqual(string.Empty, result.itemDes.text);
+			Assert.Empty(Engine.Errors);
+		}
+
+		[Fact]
+		public void TeamPickerSeatsKnightsInTheUnlockedSeats()
+		{
+			StartHome();
+			Own(501, OneStar, 1, "0");
+			Own(502, FiveStar, 5, "0");
+			Run("tap SDHeroSelect.HeroPanelInit");
+			Run("tap HeroRow.rowBtnTapped");
+			Assert.Equal(new List<int> { 502 }, DM.GetHeroTeam().Where(h => h != 0).ToList());
+			Assert.Equal(1, Hero(502).state);
+			// One seat on a new save: the other knight stays out.
+			Run("tap HeroRow[1].rowBtnTapped");
+			Assert.Equal(1, DM.GetHeroInBattleTeamNum());
+			Assert.Equal("1/1", Find<SDHeroSelect>().teamNumText.text);
+
+			DM.settingData.seatUnlocked[1] = 1;
+			Run("tap SDHeroSelect.autoBtnTapped");
+			Assert.Equal(new List<int> { 502, 501 }, DM.GetHeroTeam().Take(2).ToList());
 			Assert.Empty(Engine.Errors);
 		}
 	}

@@ -144,17 +144,13 @@ namespace UnityEngine.Host
 		internal static IEnumerable<GameObject> LiveObjects() { return s_Objects.Where(g => !g.m_Destroyed).ToList(); }
 
 		/// <summary>The loaded instance of a type, preferring active ones (how `tap` and `show` find their target).</summary>
-		public static Component FindInstance(Type type)
+		public static Component FindInstance(Type type) { return FindInstances(type).FirstOrDefault(); }
+
+		/// <summary>The loaded instances of a type: the active ones first, each group in the order they were made.</summary>
+		public static List<Component> FindInstances(Type type)
 		{
-			Component best = null;
-			foreach (GameObject go in LiveObjects())
-				foreach (Component c in go.m_Components)
-				{
-					if (c.m_Destroyed || c.GetType() != type) continue;
-					if (go.activeInHierarchy) return c;
-					if (best == null) best = c;
-				}
-			return best;
+			var found = LiveObjects().SelectMany(go => go.m_Components.Where(c => !c.m_Destroyed && c.GetType() == type).Select(c => (go, c))).ToList();
+			return found.Where(x => x.go.activeInHierarchy).Concat(found.Where(x => !x.go.activeInHierarchy)).Select(x => x.c).ToList();
 		}
 
 		internal static void RequestScene(string name)
