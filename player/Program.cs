@@ -4,14 +4,14 @@ namespace GamePlayer
 {
 	public static class Program
 	{
-		/// <summary>dotnet run --project player [-- --channel OFFICIAL]; then typed commands on standard input.</summary>
+		/// <summary>dotnet run --project player [-- [--channel OFFICIAL] [--offline]]; then typed commands on standard input.</summary>
 		public static int Main(string[] args)
 		{
 			string channel = "OFFICIAL";
 			for (int i = 0; i + 1 < args.Length; i++)
 				if (args[i] == "--channel") channel = args[i + 1];
 			var session = new Session(channel);
-			session.Start();
+			session.Start(Array.IndexOf(args, "--offline") < 0);
 			string line;
 			while (!UnityEngine.Host.Engine.QuitRequested && (line = Console.ReadLine()) != null)
 			{

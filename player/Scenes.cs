@@ -343,6 +343,9 @@ namespace GamePlayer
 		{
 			// The start-up sync of the OBMELIO channel, before the game is entered.
 			open.Roots.Add(typeof(RTObmeLioLeanCloud));
+			// The kingdom-name panel's input field: the name typed there enters the game on a new save.
+			open.Set<RTStartScene>(s => s.kingdomNamePanel.GetComponent<InputField>().onEndEdit.AddListener(
+				name => UnityEngine.Object.FindObjectOfType<RTObmeLioLeanCloud>().enterGameWithEmptySaveData(name)));
 			// The settings panel's phone account, cloud save and invites; the Game Center backup; the
 			// auto-save, which uploads through an RTObmeLioLeanCloud of its own scene.
 			home.Roots.Add(typeof(RTSaveManager));

@@ -12,13 +12,27 @@ namespace GamePlayer
 {
 	/// <summary>
 	/// Unity's part: registers the scene list, loads the splash scene and runs the frames, and carries
-	/// out the typed commands (tap, wait, key, show, quit) as a player's taps.
+	/// out the typed commands (tap, type, wait, key, pause, resume, show, quit) as a player's taps.
 	/// </summary>
 	public class Session
 	{
 		public string Channel { get; private set; }
 
 		private Servers.ServerHost servers;
+
+		/// <summary>The handlers only a payment reaches (ShopListener.PaySuccess and what it delivers through): `tap` refuses them.</summary>
+		private static readonly HashSet<string> PaidDeliveries = new HashSet<string>
+		{
+			"ShopListener.PaySuccess",
+			"RTPurchasePanel.buyGem50Success", "RTPurchasePanel.buyGem300Success", "RTPurchasePanel.buyGem800Success",
+			"RTPurchasePanel.buyGem68Success", "RTPurchasePanel.buyGem98Success", "RTPurchasePanel.buyGem328Success",
+			"RTPurchasePanel.buyGem648Success", "RTPurchasePanel.getGem", "RTPurchasePanel.purchaseVipSuccess",
+			"RTPurchasePanel.purchaseIOSVipMonthCardSuccess", "RTPurchasePanel.resumeSuccess", "RTPurchasePanel.resumeSuccessNoMsg",
+			"RTPurchasePanel.buyDoubleCoinSuccess", "RTPurchasePanel.buyFondSuccess", "RTPurchasePanel.buySummonSuccess",
+			"RTPurchasePanel.purchaseDailyNoviceGiftSuccess", "RTPurchasePanel.purchaseNoviceGiftSuccess",
+			"RTSignUpPanel.buyFondSuccess", "RTDoubleCoinPanel.buyDoubleCoinSuccess", "RTSummonPanel.summonSuccess",
+			"RTSummonResult.initSummonStone",
+		};
 
 		public Session(string channel = "OFFICIAL")
 		{
@@ -54,12 +68,22 @@ namespace GamePlayer
 			{
 				case "tap":
 					return Tap(words);
+				case "type":
+					return TypeText(line);
 				case "wait":
 					Engine.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture));
 					return string.Empty;
 				case "key":
 					Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 					Engine.RunFrames(2);
+					return string.Empty;
+				case "pause":
+					// Leaving the app: the focus goes, then the app pauses (no frames run meanwhile).
+					Engine.Invoke(() => { Engine.SendToAll("OnApplicationFocus", false); Engine.SendToAll("OnApplicationPause", true); });
+					return string.Empty;
+				case "resume":
+					Engine.Invoke(() => { Engine.SendToAll("OnApplicationPause", false); Engine.SendToAll("OnApplicationFocus", true); });
+					Engine.RunSeconds(1f);
 					return string.Empty;
 				case "show":
 					return Show(words[1]);
@@ -101,11 +125,40 @@ namespace GamePlayer
 			MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
 				.FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length);
 			if (method == null) return typeName + " has no public " + methodName + " taking " + args.Length + " argument(s)";
+			if (PaidDeliveries.Contains(target.GetType().Name + "." + methodName)) return methodName + " delivers a paid product: only a payment reaches it, and billing stays unpaid";
 			object[] values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
 			Engine.Invoke(() =>
 			{
 				try { method.Invoke(target, values); }
 				catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+			});
+			Engine.RunSeconds(1f);
+			return string.Empty;
+		}
+
+		/// <summary>`type Type.field TEXT`: the text field (or input field) that the field holds gets TEXT, as typing would, and the edit ends.</summary>
+		private string TypeText(string line)
+		{
+			string[] words = line.Trim().Split((char[])null, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length < 2 || !words[1].Contains('.')) return "usage: type Type.field TEXT";
+			string typeName = words[1].Substring(0, words[1].LastIndexOf('.'));
+			string fieldName = words[1].Substring(words[1].LastIndexOf('.') + 1);
+			Component target = Find(typeName, out string error);
+			if (target == null) return error;
+			object value = target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.GetValue(target);
+			string text = words.Length > 2 ? words[2].Trim() : string.Empty;
+			var label = value as UnityEngine.UI.Text;
+			// A panel or an object that a field holds: its input field (a placeholder holds one when asked).
+			var input = label == null ? (value is Component c ? c.gameObject : value as GameObject)?.GetComponent<UnityEngine.UI.InputField>() : null;
+			if (label == null && input == null) return typeName + " holds no text field " + fieldName;
+			Engine.Invoke(() =>
+			{
+				try
+				{
+					if (label != null) label.text = text;
+					else { input.text = text; input.onEndEdit.Invoke(text); }
+				}
+				catch (Exception e) { Debug.LogException(e); }
 			});
 			Engine.RunSeconds(1f);
 			return string.Empty;

@@ -105,5 +105,7 @@ namespace UnityEngine.UI
 	{
 		private string m_Text = string.Empty;
 		public string text { get { return m_Text; } set { m_Text = value ?? string.Empty; } }
+		/// <summary>Called with the text when the player finishes typing (the player's `type` command).</summary>
+		public Events.UnityEvent<string> onEndEdit { get; set; } = new Events.UnityEvent<string>();
 	}
 }

@@ -35,10 +35,11 @@ namespace Game.Tests
 			return Find<SDHomeScene>().inPurchaseStorePanelOfficial;
 		}
 
-		/// <summary>The billing service reports the product paid: only a test may do this.</summary>
+		/// <summary>The billing service reports the product paid: only a test's own call may do this (`tap` refuses it).</summary>
 		private void Pay(string product)
 		{
-			Run("tap ShopListener.PaySuccess " + Product + product);
+			Engine.Invoke(() => Find<ShopListener>().PaySuccess(Product + product));
+			Engine.RunSeconds(1f);
 		}
 
 		private static string Today { get { return DM.getMyCurrTime().ToString("yyyyMMdd"); } }
@@ -245,6 +246,8 @@ namespace Game.Tests
 			TapPopout("confirm");
 			foreach (string product in new[] { "gem300", "gem648", "gift4", "doublecoin", "fond", "summon", "gift2", "giftdaily" })
 				Assert.True(Logged("Android: onPay(" + Product + product + ")"), product);
+			// A typed delivery is refused: only a payment reaches it.
+			Assert.Contains("only a payment", Run("tap ShopListener.PaySuccess " + Product + "gem50"));
 			Engine.RunSeconds(3f);
 			Assert.Equal(gems, DM.GetGem());
 			Assert.Equal(new Number(0), DM.GetCoin());

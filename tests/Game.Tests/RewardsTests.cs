@@ -242,12 +242,12 @@ namespace Game.Tests
 			var redeem = Find<RTRedeem>();
 			Run("tap RTRedeem.showRedeemPanel");
 			int gems = DM.GetGem();
-			redeem.inputField.text = "zalrelix2019111";
+			Run("type RTRedeem.inputField zalrelix2019111");
 			Run("tap RTRedeem.redeemBtnTapped");
 			Assert.Equal(gems + 50, DM.GetGem());
 			Assert.Equal("兑换成功", redeem.text.text);
 
-			redeem.inputField.text = "nosuchcode";
+			Run("type RTRedeem.inputField nosuchcode");
 			Run("tap RTRedeem.redeemBtnTapped");
 			Assert.True(Logged("checkRedeem(infiniteknight, nosuchcode)"));
 			Assert.Equal("兑换失败", redeem.text.text);

@@ -115,15 +115,15 @@ namespace Game.Tests
 			Assert.True(DM.settingData.enablePush);
 			Assert.Equal("ON", Find<RTAndroidPush>().stateText.text);
 
-			Engine.SendToAll("OnApplicationPause", true);
+			Run("pause");
 			Assert.Equal(1, DM.settingData.PushPermission);
 			Assert.Equal(1, DM.settingData.PushNoti10);
 			Assert.Equal(0, DM.settingData.PushNoti20);
 			Assert.True(Logged("Android: pushNotification(NOTI_TITLE_HERO, NOTI_1, 600)"));
-			Engine.SendToAll("OnApplicationPause", true);
+			Run("pause");
 			Assert.Equal(1, DM.settingData.PushNoti20);
 			Assert.True(Logged("Android: pushNotification(NOTI_TITLE, NOTI_2, 1200)"));
-			Engine.SendToAll("OnApplicationFocus", true);
+			Run("resume");
 			Assert.True(Logged("Android: clearNotification()"));
 			Assert.Empty(Engine.Errors);
 		}
