@@ -32,7 +32,7 @@ namespace GamePlayer
 				.Array<SDHomeScene>("watchAdsSps", 4);
 			var game = new SceneDefinition("GameScene", typeof(SDBattleManager));
 
-			HomeWidgets(home);
+			HomeWidgets(open, home);
 			Settings(open, home, game);
 			Hiring(home);
 			KnightGrowth(home);
@@ -50,14 +50,25 @@ namespace GamePlayer
 			Engine.RegisterScene(reborn);
 		}
 
-		/// <summary>Red dots, reborn info, skins, dialogs and the small helpers of the home screen.</summary>
-		private static void HomeWidgets(SceneDefinition home)
+		/// <summary>Red dots, reborn info, skins, dialogs and the small helpers of the home and start screens.</summary>
+		private static void HomeWidgets(SceneDefinition open, SceneDefinition home)
 		{
-			// The red dots the home screen refreshes; index 11 is the novice gift's.
+			// The red dots the home screen refreshes; index 11 is the novice gift's, 16 the team's (a knight could
+			// join the battle team), which the level list checks too when it opens, and 17 its copy on the tower button.
 			home.Array<SDHomeScene>("reddotsController", typeof(RTRedDotHire), typeof(RTRedDotStore), typeof(RTRedDotAchievement),
 				typeof(RTRedDotSignUp), typeof(RTReddotActivity), typeof(RTReddotForge), typeof(RTRedDotLeague), typeof(RTReddotTrain),
 				typeof(RTRedDotDeco), typeof(RTRedDotTarget), typeof(RTReddotChargeConsume), typeof(RTRedDotNoviceGift),
-				typeof(RTReddotShare), typeof(RTRedDotExchange), typeof(RTRedDotAltar), typeof(RTRedDotCongress));
+				typeof(RTReddotShare), typeof(RTRedDotExchange), typeof(RTRedDotAltar), typeof(RTRedDotCongress),
+				typeof(RTRedDotAutoEquipKnight), typeof(RTChildReddot));
+			// The level list's team badge is that one; the ads button shows or hides by the first online switch (key1).
+			home.Set<SDHomeScene>(h => {
+				h.levelSelectPanel.GetComponent<SDLevelSelect>().reddotController = h.reddotsController[16];
+				((RTChildReddot)h.reddotsController[17]).parentReddot = h.reddotsController[16];
+				h.watchAdsBtn.gameObject.AddComponent<RTOnlineParam>();
+			});
+			// The field's red dot.
+			home.Roots.Add(typeof(RTRedDotField));
+			home.Set<RTRedDotField>(f => UnityEngine.Object.FindObjectOfType<SDHomeScene>().fieldRedDotController = f);
 			// The target badge switches between its done (0) and count (1) sprites.
 			home.Array<RTRedDotTarget>("redDotSprites", 2);
 			// The home skin, the top-down menu and the dialog layer with its dialog sets.
@@ -76,6 +87,25 @@ namespace GamePlayer
 					s.chickensGroup4 = new[] { s.chickens[3] };
 					s.chickensGroup5 = new[] { s.chickens[4] };
 				});
+			// The language helpers: a label sized for English, a logo whose Chinese and English versions start hidden.
+			home.Roots.Add(typeof(RTFontSizeHelper));
+			home.Roots.Add(typeof(RTFontObjHelper));
+			home.Set<RTFontSizeHelper>(h => h.gameObject.AddComponent<Text>())
+				.Array<RTFontObjHelper>("cnTrans", 1).Array<RTFontObjHelper>("enTrans", 1)
+				.Set<RTFontObjHelper>(h => { h.cnTrans[0].gameObject.SetActive(false); h.enTrans[0].gameObject.SetActive(false); });
+			// The narration layer (it fades out, so it has a canvas group), a trigger zone and a dialog zone.
+			home.Roots.Add(typeof(SLSpeechScene));
+			home.Roots.Add(typeof(SLTriggerManager));
+			home.Roots.Add(typeof(SLDialogZone));
+			home.Set<SLSpeechScene>(s => s.gameObject.AddComponent<CanvasGroup>());
+			// The start screen: its mask camera (clearing depth only), the mask image stepping through its frames, and
+			// the channels' login buttons (OBMELIO's shown on that channel only, Google Play's and Game Center's hidden).
+			open.Roots.Add(typeof(ChangeMaskCameraSetting));
+			open.Roots.Add(typeof(maskController));
+			open.Set<ChangeMaskCameraSetting>(c => c.gameObject.AddComponent<Camera>()).Array<maskController>("mask", 8);
+			open.Roots.Add(typeof(RTObmeLioHelper));
+			open.Roots.Add(typeof(RTGPHelper));
+			open.Roots.Add(typeof(RTIOSHelper));
 		}
 
 		/// <summary>Settings, language, push, rate, debug, back key, channel login and the pay bridge.</summary>
@@ -90,10 +120,12 @@ namespace GamePlayer
 			open.Roots.Add(typeof(RTAndroidBackController));
 			open.Roots.Add(typeof(RTSubmitController));
 			open.Roots.Add(typeof(RTObmeLioPay));
-			// The home scene: push (manager and the settings toggle), rate prompt, debug cheats, the
-			// purchase bridge the stores share, and the login callbacks (account switch).
+			// The home scene: push (manager and the toggle inside the settings panel, closed until opened), rate
+			// prompt, debug cheats, the purchase bridge the stores share, and the login callbacks (account switch).
 			home.Roots.Add(typeof(RTPushManager));
 			home.Roots.Add(typeof(RTAndroidPush));
+			home.Set<RTSettingPanel>(p => p.gameObject.SetActive(false))
+				.Set<RTAndroidPush>(push => push.transform.SetParent(UnityEngine.Object.FindObjectOfType<SDHomeScene>().settingPanelObmelio.transform, false));
 			home.Roots.Add(typeof(RTRateController));
 			home.Roots.Add(typeof(RTDebugManager));
 			home.Roots.Add(typeof(RTIPAManager));
@@ -273,9 +305,11 @@ namespace GamePlayer
 		/// <summary>The home screen hub, the purchase store and ads.</summary>
 		private static void HomeHub(SceneDefinition home)
 		{
-			// The purchase store: two tabs, the daily gift's two looks, the three novice gifts, the six
-			// gem packs (first purchase doubled) and the four ads-only tiers.
+			// The purchase store: two tabs (the gem packs' shows or hides by the second online switch, key2), the
+			// daily gift's two looks, the three novice gifts, the six gem packs (first purchase doubled) and the
+			// four ads-only tiers.
 			home.Array<RTPurchasePanel>("btnImgs", 2)
+				.Set<RTPurchasePanel>(p => p.btnImgs[0].gameObject.AddComponent<RTOnlineParam>().paramIndex = 1)
 				.Array<RTPurchasePanel>("btnSps", 2)
 				.Array<RTPurchasePanel>("dailyGiftSps", 2)
 				.Array<RTPurchasePanel>("noviceGiftSps", 3)
@@ -307,6 +341,8 @@ namespace GamePlayer
 			// panels; the tutorial points at the home's level list and target badge.
 			home.Set<RTMainTarget>(m => {
 				SDHomeScene homeScene = UnityEngine.Object.FindObjectOfType<SDHomeScene>();
+				m.scenes[0] = UnityEngine.Object.FindObjectOfType<RTHirePanel>().transform;
+				m.scenes[1] = UnityEngine.Object.FindObjectOfType<RTTrainPanel>().transform;
 				m.scenes[2] = homeScene.levelSelectPanel;
 				m.scenes[3] = homeScene.forgePanel;
 				m.scenes[5] = UnityEngine.Object.FindObjectOfType<RTTargetPanel>().transform;
@@ -352,6 +388,29 @@ namespace GamePlayer
 			home.Array<RTSaveManager>("btSprites", 2);
 			home.Array<RTInvitePanel>("invites", 6);
 			home.Array<RTInvitePanel>("btSprites", 2);
+			// The buttons with a cooldown each: the settings panel's upload and download (the save manager's too)
+			// and invite (shown or hidden by the third online switch, key3), the phone login's SMS code.
+			home.Set<RTSettingPanel>(p => p.downloadCD = CountDown(p.uploadCD, p.transform, "downloadData"))
+				.Set<RTSaveManager>(m => {
+					m.downloadCD = m.settingPanel.downloadCD;
+					m.getCodeCD = CountDown(m.uploadCD, m.loginPanel, "getCode");
+					m.inviteBtn = CountDown(m.uploadCD, m.settingPanel.transform, "invite");
+					m.inviteBtn.gameObject.AddComponent<RTOnlineParam>().paramIndex = 2;
+				});
+			// The settings panel's invite badge.
+			home.Roots.Add(typeof(RTReddotInvite));
+			home.Set<RTReddotInvite>(r => {
+				r.saveManager.settingPanel.inviteRedDot1 = r;
+				r.transform.SetParent(r.saveManager.settingPanel.transform, false);
+			});
+		}
+
+		/// <summary>A cooldown button like the given one, counting from the time saved under its own tag.</summary>
+		private static RTCountDown CountDown(RTCountDown like, Transform parent, string tag)
+		{
+			RTCountDown countDown = UnityEngine.Object.Instantiate(like, parent);
+			countDown.name = countDown.TAG = tag;
+			return countDown;
 		}
 
 		/// <summary>The battle scene.</summary>

@@ -187,6 +187,10 @@ namespace Game.Tests
 				GameObject[] byKey = { OnlineParam(0, true), OnlineParam(2, true), OnlineParam(0, false) };
 				Engine.RunFrame();
 				Assert.Equal(new[] { false, false, false }, byKey.Select(g => g.activeSelf));
+				// The home's own switches ask when it starts: key1 hides the ads button.
+				Session.Stop();
+				StartHome("TAPTAP");
+				Assert.False(Find<SDHomeScene>().watchAdsBtn.gameObject.activeSelf);
 				File.WriteAllText(file, "{\"official_taptap\":{\"key1\":\"ON\",\"key2\":\"OFF\",\"key3\":\"ON\"}}");
 				byKey = new[] { OnlineParam(0, false), OnlineParam(2, false) };
 				Engine.RunFrame();
@@ -207,9 +211,9 @@ namespace Game.Tests
 		public void CountDownDisablesTheButtonCountsDownAndReenables()
 		{
 			StartHome();
-			RTCountDown cd = Find<RTCountDown>();
+			RTCountDown cd = Find<RTSettingPanel>().uploadCD;
 			PlayerPrefs.SetString(cd.TAG + "RefreshTime", Stamp(DM.getMyCurrTime().AddSeconds(2 - cd.refreshDuration)));
-			Run("tap RTSettingPanel.initSettingPanel");
+			Run("tap SDGameManager.gotoSettingPanelObmeLio");
 			Assert.False(cd.cdBtn.enabled);
 			Assert.Equal(0.5f, cd.cg.alpha);
 			Assert.StartsWith("00:00:0", cd.cdTimeText.text);

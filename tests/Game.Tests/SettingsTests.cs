@@ -63,7 +63,7 @@ namespace Game.Tests
 			DM.settingData.battleTimes = 7;
 			PlayerPrefs.SetString("upoadDataRefreshTime", DM.getMyCurrTime().AddSeconds(-300).ToString("yyyyMMddHHmmss"));
 			RTSettingPanel panel = Find<RTSettingPanel>();
-			Run("tap RTSettingPanel.initSettingPanel");
+			Run("tap SDGameManager.gotoSettingPanelObmeLio");
 			Run("tap RTSettingPanel.showPlayerInfoPanel");
 			Assert.Equal("Camelot", panel.kingdomNamePart1.text);
 			Assert.Equal("3 Generation", panel.kingdomNamePart2.text);
@@ -106,8 +106,10 @@ namespace Game.Tests
 		public void PushToggleShowsItsStateAndPausesStepThroughTheNotices()
 		{
 			StartHome();
-			// A new save's hire tutorial turns push on; the toggle flips it.
+			// A new save's hire tutorial turns push on; the settings panel shows it when opened, the toggle flips it.
 			Assert.True(DM.settingData.enablePush);
+			Run("tap SDGameManager.gotoSettingPanelObmeLio");
+			Assert.Equal("ON", Find<RTAndroidPush>().stateText.text);
 			Run("tap RTAndroidPush.pushBtnTapped");
 			Assert.False(DM.settingData.enablePush);
 			Assert.Equal("OFF", Find<RTAndroidPush>().stateText.text);
