@@ -176,7 +176,7 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_DATA_DIR", deviceB);
 			StartGame("OBMELIO");
 			PersistentSingleton<RTObmeLioPay>.Instance.p_userId = "zy-1";
-			Run("tap RTObmeLioLeanCloud.downloadData");
+			Run("tap RTStartScene.startBtnTapped");
 			Assert.Equal("Open", SceneManager.GetActiveScene().name);
 			Run("wait 5");
 			Assert.Equal("HomeScene", SceneManager.GetActiveScene().name);
@@ -189,7 +189,7 @@ namespace Game.Tests
 			Run("quit");
 			StartGame("OBMELIO");
 			PersistentSingleton<RTObmeLioPay>.Instance.p_userId = "zy-1";
-			Run("tap RTObmeLioLeanCloud.downloadData");
+			Run("tap RTStartScene.startBtnTapped");
 			Assert.Equal("HomeScene", SceneManager.GetActiveScene().name);
 			Assert.Equal(400, DM.GetGem());
 			Assert.Empty(Engine.Errors);
@@ -198,13 +198,23 @@ namespace Game.Tests
 		[Fact]
 		public void ObmelioStartWithoutACloudRecordEntersUnderTheKingdomName()
 		{
+			// A new player: the sync finds nothing and the kingdom-name panel's field enters the game.
+			StartGame("OBMELIO");
+			PersistentSingleton<RTObmeLioPay>.Instance.p_userId = "zy-1";
+			Run("tap RTStartScene.startBtnTapped");
+			Assert.True(Find<RTStartScene>().kingdomNamePanel.gameObject.activeSelf);
+			Run("tap RTObmeLioLeanCloud.enterGameWithEmptySaveData Camelot");
+			Assert.Equal("HomeScene", SceneManager.GetActiveScene().name);
+			Assert.Equal("zy-1", DM.playerData.ZYAccount);
+
+			// A named kingdom, not yet uploaded, enters under its name.
+			Run("quit");
 			StartGame("OBMELIO");
 			DM.playerData.kingdomName = "Avalon";
 			PersistentSingleton<RTObmeLioPay>.Instance.p_userId = "zy-1";
-			Run("tap RTObmeLioLeanCloud.downloadData");
+			Run("tap RTStartScene.startBtnTapped");
 			Assert.Equal("HomeScene", SceneManager.GetActiveScene().name);
 			Assert.Equal("Avalon", DM.playerData.kingdomName);
-			Assert.Equal("zy-1", DM.playerData.ZYAccount);
 			Assert.Empty(Engine.Errors);
 		}
 

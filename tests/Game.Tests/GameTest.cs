@@ -29,11 +29,14 @@ namespace Game.Tests
 			Session.Start(withServers);
 		}
 
-		/// <summary>Starts the game and enters the home scene, as the start button does.</summary>
+		/// <summary>Starts the game and enters the home scene, as the start button does (on OBMELIO, logged in and
+		/// through the start-up sync to a new kingdom).</summary>
 		protected void StartHome(string channel = "OFFICIAL", bool withServers = true)
 		{
 			StartGame(channel, withServers);
+			if (channel == "OBMELIO") Run("tap RTGooglePlayManager.loginZY");
 			Run("tap RTStartScene.startBtnTapped");
+			if (channel == "OBMELIO") Run("tap RTObmeLioLeanCloud.enterGameWithEmptySaveData Camelot");
 		}
 
 		protected static SDDataManager DM { get { return PersistentSingleton<SDDataManager>.Instance; } }

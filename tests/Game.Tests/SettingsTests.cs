@@ -236,15 +236,13 @@ namespace Game.Tests
 		[Fact]
 		public void ObmelioBuyGetsAnOrderIdAndCallsOnPayButTheUnpaidOrderGrantsNothing()
 		{
-			StartGame("OBMELIO");
-			Run("tap RTGooglePlayManager.loginZY");
-			Run("tap RTStartScene.startBtnTapped");
+			StartHome("OBMELIO");
 			int gems = DM.GetGem();
 			Run("tap RTPurchasePanel.buyGem50");
 			RTObmeLioPay pay = PersistentSingleton<RTObmeLioPay>.Instance;
 			Assert.NotEqual(string.Empty, pay.p_oderId);
 			Assert.Equal(Gem50, pay.p_productId);
-			Assert.True(Logged("Android: onPay(" + Gem50 + ", " + pay.p_oderId + ", 0, , )"));
+			Assert.True(Logged("Android: onPay(" + Gem50 + ", " + pay.p_oderId + ", 0, local-user, Camelot)"));
 
 			// The server never answers paid: neither the order nor the list of orders grants anything.
 			Run("tap RTObmeLioPay.selectOrderIDState local-user " + pay.p_oderId);
