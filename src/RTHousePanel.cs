@@ -170,6 +170,7 @@ public class RTHousePanel : MonoBehaviour
         if (HOUSETAG == "HUT")
         {
             PersistentSingleton<SDGameManager>.Instance.gameType = SDConstants.GameType.Hut;
+            PersistentSingleton<SDGameManager>.Instance.hutDropsId = this.dropsId;
         }
         else if (HOUSETAG == "MOUNTAIN")
         {

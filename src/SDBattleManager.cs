@@ -444,8 +444,9 @@ public class SDBattleManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// With dropProb percent chance a material whose minLV the floor has reached drops; it goes to
-	/// the bag and to the run's drop list (slot id - 10001). A full material bag takes no new kind.
+	/// With dropProb percent chance a material whose minLV the floor has reached drops (in a hut run,
+	/// one of the hut's list); it goes to the bag and to the run's drop list (slot id - 10001). A full
+	/// material bag takes no new kind.
 	/// </summary>
 	private void dropMaterial(int dropProb)
 	{
@@ -464,6 +465,10 @@ public class SDBattleManager : MonoBehaviour
 			{
 				ids.Add(dm.getInteger(data[i]["id"]));
 			}
+		}
+		if (PersistentSingleton<SDGameManager>.Instance.gameType == SDConstants.GameType.Hut)
+		{
+			ids = new List<int>(PersistentSingleton<SDGameManager>.Instance.hutDropsId);
 		}
 		if (ids.Count == 0)
 		{

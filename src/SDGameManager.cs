@@ -38,6 +38,7 @@ public class SDGameManager : PersistentSingleton<SDGameManager>
 	public int lastMaxPassLevel;
 	public Number gameStartGoldNum = Number.Zero;
 	public int[] dropMaterials = new int[0];
+	public int[] hutDropsId = new int[0];
 	public int freeCoinGetTimes;
 	public float goldRate = 1f;
 	public bool isSpeed3ModeEnabled;

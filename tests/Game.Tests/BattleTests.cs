@@ -365,6 +365,13 @@ namespace Game.Tests
 					Assert.Equal(potions + 1, DM.getPotions().Sum(p => p.num));
 					Assert.Contains(" X1", BM.gameSuccessHut.dropText.text);
 				}
+				else
+				{
+					// The hut's run draws from the hut's list, the summon stones, whatever the floor.
+					int[] dropped = Enumerable.Range(10001, GM.dropMaterials.Length).Where(id => GM.dropMaterials[id - 10001] > 0).ToArray();
+					Assert.NotEmpty(dropped);
+					Assert.All(dropped, id => Assert.InRange(id, 10068, 10072));
+				}
 				Run("tap SDGameSuccess.homeBtnTapped");
 				Assert.Equal("HomeScene", Engine.ActiveSceneName);
 			}
