@@ -160,14 +160,12 @@ public class RTPassLvItem : MonoBehaviour
 		if (this.type == SDConstants.SignUpType.Gold)
 		{
 			this.getCoin(this.rewardNum);
-			PersistentSingleton<SDDataManager>.Instance.settingData.signUpTimes++;
 			// Redraws the item so it switches to its received state.
 			this.initPassLvRewardItem();
 		}
 		else if (this.type == SDConstants.SignUpType.Gem)
 		{
 			this.getGem(this.rewardNum);
-			PersistentSingleton<SDDataManager>.Instance.settingData.signUpTimes++;
 			this.initPassLvRewardItem();
 		}
 		else if (this.type == SDConstants.SignUpType.Knight)
@@ -208,9 +206,7 @@ public class RTPassLvItem : MonoBehaviour
 	{
 		if (PersistentSingleton<SDDataManager>.Instance.checkIfCanHireKnight())
 		{
-			PersistentSingleton<SDDataManager>.Instance.settingData.signUpTimes++;
 			this.initPassLvRewardItem();
-			PersistentSingleton<SDDataManager>.Instance.settingData.SignUpDone = 1;
 			base.StartCoroutine(this.IEGet3StarKnight());
 		}
 		else

@@ -119,6 +119,14 @@ namespace Game.Tests
 			Assert.Equal((elf + 20000).ToString(), DM.getElfStoneNum().ToString());
 			// 700F is not reached yet.
 			Assert.Equal(new[] { 1, 1, 0, 1, 0, 1, 0, 0 }, DM.playerData.firstTimePassLvReward.Take(8));
+
+			// The milestones leave the daily sign-up to be claimed.
+			Run("tap SDHomeScene.signUpBtnTappped");
+			Run("tap RTSignUpPanel.btnTappedByIndex 1");
+			coins = DM.GetCoin();
+			Run("tap RTSignUpPanel.getSignUpReward");
+			Assert.Equal((coins + 10000).ToString(), DM.GetCoin().ToString());
+			Assert.Equal(1, DM.settingData.signUpTimes);
 			Assert.Empty(Engine.Errors);
 		}
 
