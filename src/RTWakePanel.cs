@@ -270,10 +270,8 @@ public class RTWakePanel : MonoBehaviour
                 // reflects the new level.
                 hero.wakeNum++;
                 afterTrainPower = SDDataManager.Instance.getFightForceByHashcode(traiKnightHashcode);
-                // The coroutine only starts here and reads originTrainHero and afterTrainHero
-                // across later frames, while the next line rebuilds both right away. Because
-                // wakeNum is already raised, the popup compares wake+1 against wake+2, not the
-                // values before and after this awakening.
+                // The coroutine reads originTrainHero and afterTrainHero before its first wait,
+                // so the next line's rebuild for the next awakening leaves its popup alone.
                 startTrain();
                 chooseKnightToTrain(traiKnightHashcode);
             }
@@ -304,13 +302,6 @@ public class RTWakePanel : MonoBehaviour
 
     public IEnumerator IEStartTrain()
     {
-        awakeAnim.localScale = Vector3.one;
-        UIEffectManager.Instance.showAnimFadeIn(awakeAnim);
-        yield return new WaitForSeconds(1.5f);
-        UIEffectManager.Instance.hideAnimFadeOut(awakeAnim);
-        yield return new WaitForSeconds(0.3f);
-        blockImg.gameObject.SetActive(true);
-
         // A gain of zero or less shows the new value without colour, and the power line is always
         // treated as a gain.
         Number hpAdd = afterTrainHero.HP - originTrainHero.HP;
@@ -326,6 +317,13 @@ public class RTWakePanel : MonoBehaviour
             getTextColor(strAdd, afterTrainHero.STR) + "\n" +
             getTextColor(mgDamageAdd, afterTrainHero.MGDamage) + "\n" +
             getTextColor(new Number("1"), afterTrainPower);
+
+        awakeAnim.localScale = Vector3.one;
+        UIEffectManager.Instance.showAnimFadeIn(awakeAnim);
+        yield return new WaitForSeconds(1.5f);
+        UIEffectManager.Instance.hideAnimFadeOut(awakeAnim);
+        yield return new WaitForSeconds(0.3f);
+        blockImg.gameObject.SetActive(true);
 
         SLPopoutController.CreateTrainLvUpPopoutAlert(string.Empty, originNum, message, SDConstants.PopoutWindowActionType.TRAIN_KNIGHT, true,
             SLPopoutController.PopoutWindowAlertType.ConfrimMessage, null, "Windows/PopoutTrainConfirmCon");

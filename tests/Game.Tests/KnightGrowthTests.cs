@@ -279,16 +279,21 @@ namespace Game.Tests
 			Assert.Equal("X2000", wake.badgeReqNum2Text.text);
 			Assert.True(int.Parse(wake.hp2.text) > int.Parse(wake.hp1.text));
 			Number force = DM.getFightForceByHashcode(901);
+			string hpBefore = wake.hp1.text, hpAfter = wake.hp2.text;
 
 			Run("tap RTWakePanel.startTrainBtnTapped");
 			Engine.RunSeconds(2f);
+			// The popup compares this awakening's before and after.
+			SLPopoutController shown = UnityEngine.Object.FindObjectsOfType<SLPopoutController>().First(p => p.name.StartsWith("PopoutTrainConfirmCon"));
+			Assert.StartsWith(hpBefore + "\n", shown.woodNumText.text);
+			Assert.EndsWith("\n" + force, shown.woodNumText.text);
+			Assert.StartsWith("<color=#68C26CFF>" + hpAfter + "</color>\n", shown._message);
 			Assert.Equal(1, Hero(901).wakeNum);
 			Assert.Equal(50, DM.getMaterialNum(10073));
 			Assert.Equal("100", DM.getElfStoneNum().ToString());
 			Assert.True(DM.getFightForceByHashcode(901) > force);
 			Assert.Equal("X301", wake.badgeReqNumText.text);
 			Assert.Equal("X2150", wake.badgeReqNum2Text.text);
-			Assert.True(LevelUpShown());
 			Assert.Empty(Engine.Errors);
 		}
 
