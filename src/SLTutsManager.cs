@@ -31,6 +31,7 @@ public class SLTutsManager : MonoBehaviour
 		tut_hire_part1.lastEvent.onEventEnd.AddListener(tutsController.showDiaHirePart2);
 		tut_hire_part2.lastEvent.onEventEnd.AddListener(tutsController.showDiaHirePart3);
 		tut_hire_part3.lastEvent.onEventEnd.AddListener(tutsController.checkTutDialoge);
+		tut_start_game.events[1].onEventEnd.AddListener(tutsController.homeScene.GameStartBtnTapped);
 		tut_start_game.events[1].onEventEnd.AddListener(tutsController.findLevel1Btn);
 		tut_deco_part1.lastEvent.onEventEnd.AddListener(tutsController.showDiaDecoPart2);
 		tut_deco_part2.lastEvent.onEventEnd.AddListener(tutsController.showDiaDecoPart3);

@@ -179,7 +179,6 @@ namespace Game.Tests
 			Assert.Equal(1, DM.settingData.tut_start_game);
 			Assert.Equal("TUT_START_GAME_1", Tour());
 			Run("tap SLPopoutIntro.nextBtnTapped");
-			Run("tap SDHomeScene.GameStartBtnTapped");
 			Run("tap SLPopoutIntro.nextBtnTapped");
 			Assert.Equal("TUT_START_GAME_3", Tour());
 			RTSingleLevelItem level1 = LevelItems()[9];
