@@ -257,6 +257,7 @@ public class RTAdsInit : MonoBehaviour {
     public void addWatchAdsTimes(int index) {
         // index comes from watchAdsType and must be within AndroidAdsSum's bounds.
         PersistentSingleton<SDDataManager>.Instance.settingData.AndroidAdsSum[index] ++;
+        PersistentSingleton<SDDataManager>.Instance.settingData.Set_AndroidAdsSum();
         homeScene.inPurchaseStorePanelAdsOnly.refreshAdsBtnState();
     }
 

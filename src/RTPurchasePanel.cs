@@ -636,6 +636,7 @@ public class RTPurchasePanel : MonoBehaviour
         {
             getGem(120);
             PersistentSingleton<SDDataManager>.Instance.playerData.firstTimeChargeStates[0] = 1;
+            PersistentSingleton<SDDataManager>.Instance.playerData.Set_firstTimeChargeStates();
             refreshStoreTab2Items();
         }
         else
@@ -666,6 +667,7 @@ public class RTPurchasePanel : MonoBehaviour
         {
             getGem(600);
             PersistentSingleton<SDDataManager>.Instance.playerData.firstTimeChargeStates[1] = 1;
+            PersistentSingleton<SDDataManager>.Instance.playerData.Set_firstTimeChargeStates();
             refreshStoreTab2Items();
         }
         else
@@ -718,6 +720,7 @@ public class RTPurchasePanel : MonoBehaviour
         {
             getGem(1360);
             PersistentSingleton<SDDataManager>.Instance.playerData.firstTimeChargeStates[2] = 1;
+            PersistentSingleton<SDDataManager>.Instance.playerData.Set_firstTimeChargeStates();
             refreshStoreTab2Items();
         }
         else
@@ -748,6 +751,7 @@ public class RTPurchasePanel : MonoBehaviour
         {
             getGem(1960);
             PersistentSingleton<SDDataManager>.Instance.playerData.firstTimeChargeStates[3] = 1;
+            PersistentSingleton<SDDataManager>.Instance.playerData.Set_firstTimeChargeStates();
             refreshStoreTab2Items();
         }
         else
@@ -778,6 +782,7 @@ public class RTPurchasePanel : MonoBehaviour
         {
             getGem(6560);
             PersistentSingleton<SDDataManager>.Instance.playerData.firstTimeChargeStates[4] = 1;
+            PersistentSingleton<SDDataManager>.Instance.playerData.Set_firstTimeChargeStates();
             refreshStoreTab2Items();
         }
         else
@@ -808,6 +813,7 @@ public class RTPurchasePanel : MonoBehaviour
         {
             getGem(12960);
             PersistentSingleton<SDDataManager>.Instance.playerData.firstTimeChargeStates[5] = 1;
+            PersistentSingleton<SDDataManager>.Instance.playerData.Set_firstTimeChargeStates();
             refreshStoreTab2Items();
         }
         else

@@ -41,6 +41,8 @@ public class RTSingleAds : MonoBehaviour
                 adsTimes = 0;
                 PersistentSingleton<SDDataManager>.Instance.settingData.AndroidAdsSum[index] = 0;
                 PersistentSingleton<SDDataManager>.Instance.settingData.AndroidAdsGetState[index] = 0;
+                PersistentSingleton<SDDataManager>.Instance.settingData.Set_AndroidAdsSum();
+                PersistentSingleton<SDDataManager>.Instance.settingData.Set_AndroidAdsGetState();
                 adsTimesText.text = adsTimes + "/" + sumTimes;
                 setupProgress();
                 watchAdsBtn.enabled = true;
@@ -142,6 +144,8 @@ public class RTSingleAds : MonoBehaviour
             PersistentSingleton<SDDataManager>.Instance.settingData.AndroidAdsGetState[index] = 1;
             string currTimeString = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMdd");
             PersistentSingleton<SDDataManager>.Instance.settingData.AndroidAdsGetTime[index] = currTimeString;
+            PersistentSingleton<SDDataManager>.Instance.settingData.Set_AndroidAdsGetState();
+            PersistentSingleton<SDDataManager>.Instance.settingData.Set_AndroidAdsGetTime();
             initAdsState();
         }
         else

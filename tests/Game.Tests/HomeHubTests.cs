@@ -310,6 +310,14 @@ namespace Game.Tests
 			// The fund's grant is the sign-up panel's.
 			Pay("fond");
 			Assert.True(DM.settingData.fondPurchaseState);
+
+			// A first-time bonus stays claimed after a restart.
+			Pay("gem300");
+			Run("quit");
+			StartHome();
+			gems = DM.GetGem();
+			Pay("gem300");
+			Assert.Equal(gems + 338, DM.GetGem());
 		}
 
 		[Fact]
@@ -451,6 +459,28 @@ namespace Game.Tests
 			Assert.Equal(new Number(0), DM.GetCoin());
 			Assert.Equal(2, DM.getDoubleCoinRatio());
 			Assert.StartsWith("00:09:", Find<SDHomeScene>().doubleCoinAdsOnly.GetComponent<RTDoubleCoinPanel>().cdTimeText.text);
+
+			// After a restart the tier stays claimed for today and the next tier keeps its watch.
+			Engine.Invoke(() => store.singleAds[1].btnTapped());
+			Engine.RunSeconds(1f);
+			Run("quit");
+			StartHome("ADSONLY");
+			store = OpenStore();
+			Assert.Equal("今日已领取", store.singleAds[0].stateText.text);
+			Assert.False(store.singleAds[0].watchAdsBtn.enabled);
+			Assert.Equal("1/10", store.singleAds[1].adsTimesText.text);
+
+			// Claimed on an earlier day: the tier starts again, and its new watches outlast a restart.
+			DM.settingData.AndroidAdsGetTime[0] = "19700101";
+			DM.settingData.Set_AndroidAdsGetTime();
+			Run("quit");
+			StartHome("ADSONLY");
+			store = OpenStore();
+			Engine.Invoke(() => store.singleAds[0].btnTapped());
+			Engine.RunSeconds(1f);
+			Run("quit");
+			StartHome("ADSONLY");
+			Assert.Equal("1/5", OpenStore().singleAds[0].adsTimesText.text);
 			Assert.Empty(Engine.Errors);
 		}
 	}
