@@ -5,7 +5,8 @@ using UnityEngine.UI;
 /// <summary>
 /// The castle decoration panel: the main castle level with its exp toward the next level, and the
 /// level of each of the ten buildings, one row a building (in SDConstants.BuildingType order)
-/// copied from buildingItemPrefab. Every building level raised adds castle exp (SDDataManager.5).
+/// copied from buildingItemPrefab; a row's tap raises its building. Every building level raised adds
+/// castle exp (SDDataManager.5).
 /// </summary>
 public class RTDecorationPanel : MonoBehaviour
 {
@@ -37,11 +38,55 @@ public class RTDecorationPanel : MonoBehaviour
 		while (buildingItems.Count < buildings.Length) {
 			Text item = Instantiate(buildingItemPrefab, buildingParent);
 			item.gameObject.SetActive(true);
+			SDConstants.BuildingType building = buildings[buildingItems.Count];
+			item.GetComponent<Button>().onClick.AddListener(() => buildingBtnTapped(building));
 			buildingItems.Add(item);
 		}
 		for (int i = 0; i < buildings.Length; i++) {
 			buildingItems[i].text = SDGameManager.T(buildings[i].ToString()) + " " + SDGameManager.T("LV.") + getBuildingLv(buildings[i]);
 		}
+	}
+
+	/// <summary>
+	/// A building row's tap: the building goes up a level (the data files give no price) and the
+	/// panel shows the new levels and castle exp.
+	/// </summary>
+	public void buildingBtnTapped(SDConstants.BuildingType building)
+	{
+		SDDataManager dataManager = PersistentSingleton<SDDataManager>.Instance;
+		switch (building) {
+		case SDConstants.BuildingType.Wall:
+			dataManager.upgradeDecoWallLv();
+			break;
+		case SDConstants.BuildingType.Garden:
+			dataManager.upgradeDecoGardenLv();
+			break;
+		case SDConstants.BuildingType.CongressHall:
+			dataManager.upgradeDecoCongressHallLv();
+			break;
+		case SDConstants.BuildingType.KnightResidence:
+			dataManager.upgradeDecoKnightResidenceLv();
+			break;
+		case SDConstants.BuildingType.KnightRestaurant:
+			dataManager.upgradeDecoKnightRestaurantLv();
+			break;
+		case SDConstants.BuildingType.Altar:
+			dataManager.upgradeDecoAltarLv();
+			break;
+		case SDConstants.BuildingType.Stable:
+			dataManager.upgradeDecoStableLv();
+			break;
+		case SDConstants.BuildingType.UtilityRoom:
+			dataManager.upgradeDecoUtilityRoomLv();
+			break;
+		case SDConstants.BuildingType.MageHall:
+			dataManager.upgradeDecoMageHallLv();
+			break;
+		default:
+			dataManager.upgradeDecoTheaterLv();
+			break;
+		}
+		initDecoration();
 	}
 
 	private int getBuildingLv(SDConstants.BuildingType building)

@@ -117,6 +117,21 @@ namespace Game.Tests
 			}
 			Assert.Equal("LV.1", quest.scenes[4].GetComponent<RTDecorationPanel>().castleLvText.text);
 			Assert.Equal(coins + new Number(700), DM.GetCoin());
+
+			// Quest 3 (castle level 2) by play: the decoration rows raise their buildings, the wall to 4
+			// gives 1+2+3+4 castle exp; a row's button raises its own building.
+			RTDecorationPanel deco = quest.scenes[4].GetComponent<RTDecorationPanel>();
+			for (int i = 0; i < 4; i++)
+				Run("tap RTDecorationPanel.buildingBtnTapped Wall");
+			Assert.Equal("LV.2", deco.castleLvText.text);
+			UnityEngine.UI.Text garden = deco.buildingParent.GetComponentsInChildren<UnityEngine.UI.Text>()[1];
+			Engine.Invoke(() => garden.GetComponent<UnityEngine.UI.Button>().onClick.Invoke());
+			Assert.Equal("Garden LV.1", garden.text);
+			Assert.Equal("1/20", deco.castleExpText.text);
+			quest.debug_input_text.text = "3";
+			Run("tap RTMainTarget.DEBUG_GotoXTarget");
+			Run("tap RTMainTarget.TargetStateBtnTapped");
+			Assert.Equal(coins + new Number(1800), DM.GetCoin());
 			NoErrors();
 		}
 
