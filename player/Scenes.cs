@@ -133,13 +133,17 @@ namespace GamePlayer
 					hero.AddComponent<SDHero>();
 				}
 			});
-			// The half-hour recruit list: another hire panel on the same recruits, closed until opened.
+			// The half-hour recruit list: another hire panel on the same recruits, closed until the guild
+			// hall opens it.
 			home.Roots.Add(typeof(RTHireHalfHour));
 			home.Set<RTHireHalfHour>(panel =>
 			{
 				panel.gameObject.SetActive(false);
 				// Its recruit info is the detail panel it opens (closed when the recruits reroll).
 				panel.heroInfo = panel.employerDetailPanel.GetComponent<RTHeroInfo>();
+				// The guild hall opens this one list (also the hall the filler made for the hire panel).
+				foreach (RTLeague league in Engine.FindInstances(typeof(RTLeague)))
+					league.hireHalfHourPanel = panel.transform;
 			});
 		}
 

@@ -64,14 +64,14 @@ public class RTHireHalfHour : MonoBehaviour {
     public void showEmployers() {
         string refreshTimeStr = PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime;
         string hourStr = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHH");
-        string minuteStr1 = hourStr + "00";
-        string minuteStr2 = hourStr + "30";
+        string minuteStr1 = hourStr + "0000";
+        string minuteStr2 = hourStr + "3000";
 
         if (refreshTimeStr != minuteStr1 && refreshTimeStr != minuteStr2) {
             saveCurrentRefreshTime();
             refreshEmployers();
         } else {
-            int refreshMinute = PersistentSingleton<SDDataManager>.Instance.getInteger(refreshTimeStr.Substring(refreshTimeStr.Length - 2, 2));
+            int refreshMinute = PersistentSingleton<SDDataManager>.Instance.getInteger(refreshTimeStr.Substring(refreshTimeStr.Length - 4, 2));
             if (PersistentSingleton<SDDataManager>.Instance.getInteger(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().Minute.ToString()) - refreshMinute >= 30) {
                 saveCurrentRefreshTime();
                 refreshEmployers();
@@ -83,15 +83,15 @@ public class RTHireHalfHour : MonoBehaviour {
     public void saveCurrentRefreshTime() {
         string str = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHH");
         int nowMinute = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().Minute;
-        if (PersistentSingleton<SDDataManager>.Instance.getInteger(nowMinute.ToString()) >= 30) str += "30";
-        else str += "00";
+        if (PersistentSingleton<SDDataManager>.Instance.getInteger(nowMinute.ToString()) >= 30) str += "3000";
+        else str += "0000";
         PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime = str;
 
     }
     public int getNextRefreshTime() {
         int nextTime = 0;
         string refreshTimeStr = PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime;
-        int refreshTime = PersistentSingleton<SDDataManager>.Instance.getInteger(refreshTimeStr.Substring(refreshTimeStr.Length - 2, 2));
+        int refreshTime = PersistentSingleton<SDDataManager>.Instance.getInteger(refreshTimeStr.Substring(refreshTimeStr.Length - 4, 2));
         if (refreshTime == 0) nextTime = 30;
         else nextTime = 0;
         return nextTime;

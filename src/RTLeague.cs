@@ -5,14 +5,15 @@ using UnityEngine.UI;
 using GameDataEditor;
 
 /// <summary>
-/// The league (guild hall) panel. It holds the hire panel, shows the recruits waiting in the hall
-/// (the employers not yet hired, from SDDataManager), a hint while a recruit can be hired, and
-/// its close button once the panel has finished opening.
+/// The league (guild hall) panel. It holds the hire panel and opens the half-hour recruit list,
+/// shows the recruits waiting in the hall (the employers not yet hired, from SDDataManager), a hint
+/// while a recruit can be hired, and its close button once the panel has finished opening.
 /// </summary>
 public class RTLeague : MonoBehaviour
 {
 	public Transform closeBtn;
 	public RTHirePanel hirePanel;
+	public Transform hireHalfHourPanel;
 
 	public Transform employerPrefab;
 	public Transform employersParent;
@@ -59,6 +60,15 @@ public class RTLeague : MonoBehaviour
 			employers.Add(employerObj);
 		}
 		employersEmptyText.gameObject.SetActive(employers.Count == 0);
+	}
+
+	/// <summary>
+	/// The half-hour recruit list opens over the hall; its close shows the hall's recruits again.
+	/// </summary>
+	public void hireHalfHourBtnTapped()
+	{
+		PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(hireHalfHourPanel);
+		hireHalfHourPanel.GetComponent<RTHireHalfHour>().initHirePanel();
 	}
 
 	/// <summary>

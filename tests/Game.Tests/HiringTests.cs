@@ -249,12 +249,14 @@ namespace Game.Tests
 			{
 				DM.playerData.league.unlockLvSoldier = 5;
 				panel.hireKnightLv1Prob = panel.hireKnightLv2Prob = panel.hireKnightLv3Prob = panel.hireKnightLv4Prob = panel.hireKnightLv5Prob = 0.2f;
-				DM.settingData.employersRefreshTime = DateTime.Now.AddMinutes(-30).ToString("yyyyMMddHH") + "00";
-				PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(panel.transform);
+				DM.settingData.employersRefreshTime = Ago(1800);
 			});
-			Run("tap RTHireHalfHour.initHirePanel");
+			// The guild hall opens the list.
+			Run("tap SDHomeScene.LeagueBtnTapped");
+			Run("tap RTLeague.hireHalfHourBtnTapped");
+			Assert.True(panel.gameObject.activeSelf);
 			Assert.Empty(Engine.Errors);
-			string slot = DateTime.Now.ToString("yyyyMMddHH") + (DateTime.Now.Minute >= 30 ? "30" : "00");
+			string slot = DateTime.Now.ToString("yyyyMMddHH") + (DateTime.Now.Minute >= 30 ? "3000" : "0000");
 			Assert.Equal(slot, DM.settingData.employersRefreshTime);
 			Assert.Equal(DateTime.Now.Minute >= 30 ? 0 : 30, panel.nextRefreshTime);
 			// Each recruit's id carries its career and the star it was rolled with.
@@ -277,6 +279,12 @@ namespace Game.Tests
 			Engine.RunFrames(2);
 			Assert.NotEqual(0, DM.getEmployer(0).employerId);
 			Assert.False(panel.employerDetailPanel.gameObject.activeSelf);
+
+			// The home's hire badge and the hire panel read the time it saved.
+			Run("tap RTHireHalfHour.closeBtnTapped");
+			Engine.Invoke(() => SLLoadingSceneController.LoadScene("HomeScene"));
+			Run("wait 1");
+			Run("tap RTHirePanel.freeRefreshKnightsBtnTapped");
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -345,9 +353,9 @@ namespace Game.Tests
 			Assert.Equal("00:00:00", panel.cdTimeText.text);
 
 			// The half-hour list refreshes at :00 and :30.
-			Engine.Invoke(() => DM.settingData.employersRefreshTime = "202001011200");
+			Engine.Invoke(() => DM.settingData.employersRefreshTime = "20200101120000");
 			Assert.Equal(30, halfHour.getNextRefreshTime());
-			Engine.Invoke(() => DM.settingData.employersRefreshTime = "202001011230");
+			Engine.Invoke(() => DM.settingData.employersRefreshTime = "20200101123000");
 			Assert.Equal(0, halfHour.getNextRefreshTime());
 		}
 
