@@ -455,20 +455,23 @@ public class SDBattleManager : MonoBehaviour
 			return;
 		}
 		SDDataManager dm = PersistentSingleton<SDDataManager>.Instance;
-		int level = PersistentSingleton<SDGameManager>.Instance.currentLevel;
-		List<Dictionary<string, string>> data = dm.ReadFromCSV("material");
 		List<int> ids = new List<int>();
-		for (int i = 0; i < data.Count; i++)
-		{
-			int minLv = dm.getInteger(data[i]["minLV"]);
-			if (minLv > 0 && minLv <= level)
-			{
-				ids.Add(dm.getInteger(data[i]["id"]));
-			}
-		}
 		if (PersistentSingleton<SDGameManager>.Instance.gameType == SDConstants.GameType.Hut)
 		{
-			ids = new List<int>(PersistentSingleton<SDGameManager>.Instance.hutDropsId);
+			ids.AddRange(PersistentSingleton<SDGameManager>.Instance.hutDropsId);
+		}
+		else
+		{
+			int level = PersistentSingleton<SDGameManager>.Instance.currentLevel;
+			List<Dictionary<string, string>> data = dm.ReadFromCSV("material");
+			for (int i = 0; i < data.Count; i++)
+			{
+				int minLv = dm.getInteger(data[i]["minLV"]);
+				if (minLv > 0 && minLv <= level)
+				{
+					ids.Add(dm.getInteger(data[i]["id"]));
+				}
+			}
 		}
 		if (ids.Count == 0)
 		{
