@@ -310,6 +310,13 @@ public class RTHeroInfo : SDBasicProperty
 
                 PersistentSingleton<SDDataManager>.Instance.setHeroOwned(currentSelectHeroId, currentSelectHeroLv, currentSelectHeroExp, uniqeHastCode,_hero.Name, fightForceVal, 0);
 
+                // A hire from the half-hour list empties its slot too (looked up while this panel is still open).
+                RTHireHalfHour hireHalfHour = GetComponentInParent<RTHireHalfHour>();
+                if (hireHalfHour != null)
+                {
+                    hireHalfHour.updateEmployersState();
+                }
+
                 closeBtnTapped();
 
                 rtHirePanel.updateEmployersState();

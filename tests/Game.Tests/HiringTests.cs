@@ -100,6 +100,20 @@ namespace Game.Tests
 			Assert.Equal(0, Find<RTHirePanel>().hireItems[0].employerBtn.GetComponent<SDSingleItem>().itemId);
 			Assert.False(info.gameObject.activeSelf);
 			Assert.Equal("YouGot " + hero.name, Popout());
+
+			// A hire from the half-hour list empties its slot there too: a second tap hires nothing.
+			Run("tap SDHomeScene.LeagueBtnTapped");
+			Run("tap RTLeague.hireHalfHourBtnTapped");
+			RTHireHalfHour halfHour = Find<RTHireHalfHour>();
+			for (int tap = 0; tap < 2; tap++)
+			{
+				Engine.Invoke(() => halfHour.hireItems[1].employerBtnTapped());
+				if (halfHour.employerDetailPanel.gameObject.activeSelf)
+					Engine.Invoke(() => halfHour.employerDetailPanel.GetComponent<RTHeroInfo>().hireBtnTapped());
+			}
+			Assert.Equal(2, DM.playerData.heroesOwned.Count);
+			Assert.Equal(0, halfHour.hireItems[1].employerBtn.GetComponent<SDSingleItem>().itemId);
+			Assert.Empty(Engine.Errors);
 		}
 
 		[Fact]
