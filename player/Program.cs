@@ -10,6 +10,11 @@ namespace GamePlayer
 			string channel = "OFFICIAL";
 			for (int i = 0; i + 1 < args.Length; i++)
 				if (args[i] == "--channel") channel = args[i + 1];
+			if (!Enum.IsDefined(typeof(SDConstants.ChannelType), channel))
+			{
+				Console.WriteLine("unknown channel " + channel + ": one of " + string.Join(", ", Enum.GetNames(typeof(SDConstants.ChannelType))));
+				return 1;
+			}
 			var session = new Session(channel);
 			session.Start(Array.IndexOf(args, "--offline") < 0);
 			string line;

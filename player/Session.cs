@@ -64,6 +64,16 @@ namespace GamePlayer
 		{
 			string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
 			if (words.Length == 0) return string.Empty;
+			try { return Run(words, line); }
+			// A command that cannot be run says what was wrong; the session reads the next one.
+			catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException || e is OverflowException || e is InvalidCastException)
+			{
+				return words[0] + ": " + (e is IndexOutOfRangeException ? "an argument is missing" : e.Message);
+			}
+		}
+
+		private string Run(string[] words, string line)
+		{
 			switch (words[0])
 			{
 				case "tap":
