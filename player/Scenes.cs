@@ -60,10 +60,12 @@ namespace GamePlayer
 				typeof(RTRedDotDeco), typeof(RTRedDotTarget), typeof(RTReddotChargeConsume), typeof(RTRedDotNoviceGift),
 				typeof(RTReddotShare), typeof(RTRedDotExchange), typeof(RTRedDotAltar), typeof(RTRedDotCongress),
 				typeof(RTRedDotAutoEquipKnight), typeof(RTChildReddot));
-			// The level list's team badge is that one; the ads button shows or hides by the first online switch (key1).
+			// The level list's team badge is that one; the ads button, with its countdown as its own text, shows or
+			// hides by the first online switch (key1).
 			home.Set<SDHomeScene>(h => {
 				h.levelSelectPanel.GetComponent<SDLevelSelect>().reddotController = h.reddotsController[16];
 				((RTChildReddot)h.reddotsController[17]).parentReddot = h.reddotsController[16];
+				h.watchAdsCDTimeText.transform.SetParent(h.watchAdsBtn, false);
 				h.watchAdsBtn.gameObject.AddComponent<RTOnlineParam>();
 			});
 			// The field's red dot.
