@@ -15,6 +15,7 @@ public class RTDecorationPanel : MonoBehaviour
 	public Slider castleExpSlider;
 	public Text buildingItemPrefab;
 	public Transform buildingParent;
+	public SDHomeScene homeScene;
 
 	private List<Text> buildingItems = new List<Text>();
 
@@ -49,7 +50,7 @@ public class RTDecorationPanel : MonoBehaviour
 
 	/// <summary>
 	/// A building row's tap: the building goes up a level (the data files give no price) and the
-	/// panel shows the new levels and castle exp.
+	/// panel and the home show the new levels and castle exp.
 	/// </summary>
 	public void buildingBtnTapped(SDConstants.BuildingType building)
 	{
@@ -87,6 +88,10 @@ public class RTDecorationPanel : MonoBehaviour
 			break;
 		}
 		initDecoration();
+		// The home shows the castle level a raise may have changed.
+		if (homeScene) {
+			homeScene.refreshHomeInfo();
+		}
 	}
 
 	private int getBuildingLv(SDConstants.BuildingType building)

@@ -124,6 +124,7 @@ namespace Game.Tests
 			for (int i = 0; i < 4; i++)
 				Run("tap RTDecorationPanel.buildingBtnTapped Wall");
 			Assert.Equal("LV.2", deco.castleLvText.text);
+			Assert.Equal("Guild:LV.2", Find<SDHomeScene>().mainCastleLvText.text);
 			UnityEngine.UI.Text garden = deco.buildingParent.GetComponentsInChildren<UnityEngine.UI.Text>()[1];
 			Engine.Invoke(() => garden.GetComponent<UnityEngine.UI.Button>().onClick.Invoke());
 			Assert.Equal("Garden LV.1", garden.text);
