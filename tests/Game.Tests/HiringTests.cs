@@ -105,12 +105,10 @@ namespace Game.Tests
 			Run("tap SDHomeScene.LeagueBtnTapped");
 			Run("tap RTLeague.hireHalfHourBtnTapped");
 			RTHireHalfHour halfHour = Find<RTHireHalfHour>();
-			for (int tap = 0; tap < 2; tap++)
-			{
-				Engine.Invoke(() => halfHour.hireItems[1].employerBtnTapped());
-				if (halfHour.employerDetailPanel.gameObject.activeSelf)
-					Engine.Invoke(() => halfHour.employerDetailPanel.GetComponent<RTHeroInfo>().hireBtnTapped());
-			}
+			Engine.Invoke(() => halfHour.hireItems[1].employerBtnTapped());
+			Engine.Invoke(() => halfHour.employerDetailPanel.GetComponent<RTHeroInfo>().hireBtnTapped());
+			Engine.Invoke(() => halfHour.hireItems[1].employerBtnTapped());
+			Assert.False(halfHour.employerDetailPanel.gameObject.activeSelf);
 			Assert.Equal(2, DM.playerData.heroesOwned.Count);
 			Assert.Equal(0, halfHour.hireItems[1].employerBtn.GetComponent<SDSingleItem>().itemId);
 			Assert.Empty(Engine.Errors);
