@@ -23,22 +23,8 @@ public class RTKnightManagePanel : MonoBehaviour
 	/// </summary>
 	public void knightsInit(bool resetScrollPosition)
 	{
-		foreach (GameObject item in items)
-		{
-			Destroy(item);
-		}
-		items.Clear();
-		itemPrefab.gameObject.SetActive(false);
-
 		List<GDEHeroData> heroes = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByFightForce();
-		for (int i = 0; i < heroes.Count; i++)
-		{
-			GameObject itemObj = (GameObject)Instantiate(itemPrefab.gameObject, scrollRect.content);
-			itemObj.SetActive(true);
-			itemObj.transform.localScale = Vector3.one;
-			itemObj.GetComponent<SDHeroCardItem>().InitBattleHero(heroes[i]);
-			items.Add(itemObj);
-		}
+		SDHeroCardItem.initCards(items, itemPrefab, scrollRect.content, heroes);
 
 		knightNumText.text = heroes.Count + "/" + PersistentSingleton<SDDataManager>.Instance.getMaxKnightHireNum();
 

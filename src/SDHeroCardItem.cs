@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using GameDataEditor;
@@ -19,6 +20,28 @@ public class SDHeroCardItem : MonoBehaviour
 
 	public int itemId;
 	public int itemHashcode;
+
+	/// <summary>
+	/// Rebuilds a knight list (the knights panel, the knight picker): the old cards go, and a copy of
+	/// the hidden template under content shows each hero, in order.
+	/// </summary>
+	public static void initCards(List<GameObject> items, Transform itemPrefab, Transform content, List<GDEHeroData> heroes)
+	{
+		foreach (GameObject item in items)
+		{
+			Destroy(item);
+		}
+		items.Clear();
+		itemPrefab.gameObject.SetActive(false);
+		for (int i = 0; i < heroes.Count; i++)
+		{
+			GameObject itemObj = (GameObject)Instantiate(itemPrefab.gameObject, content);
+			itemObj.SetActive(true);
+			itemObj.transform.localScale = Vector3.one;
+			itemObj.GetComponent<SDHeroCardItem>().InitBattleHero(heroes[i]);
+			items.Add(itemObj);
+		}
+	}
 
 	/// <summary>
 	/// A null hero (no longer owned, e.g. fired from its details) leaves the card empty with

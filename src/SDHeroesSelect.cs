@@ -23,22 +23,8 @@ public class SDHeroesSelect : MonoBehaviour
 
 	public void heroesInit()
 	{
-		foreach (GameObject item in items)
-		{
-			Destroy(item);
-		}
-		items.Clear();
-		itemPrefab.gameObject.SetActive(false);
-
 		List<GDEHeroData> heroes = getHeroesToSelect();
-		for (int i = 0; i < heroes.Count; i++)
-		{
-			GameObject itemObj = (GameObject)Instantiate(itemPrefab.gameObject, scrollRect.content);
-			itemObj.SetActive(true);
-			itemObj.transform.localScale = Vector3.one;
-			itemObj.GetComponent<SDHeroCardItem>().InitBattleHero(heroes[i]);
-			items.Add(itemObj);
-		}
+		SDHeroCardItem.initCards(items, itemPrefab, scrollRect.content, heroes);
 		emptyText.gameObject.SetActive(heroes.Count == 0);
 	}
 
