@@ -10,7 +10,7 @@ public class ClipboardHelper
 		if (m_systemCopyBufferProperty == null)
 		{
 			Type T = typeof(GUIUtility);
-			m_systemCopyBufferProperty = T.GetProperty( "systemCopyBuffer",BindingFlags.Static | BindingFlags.NonPublic);
+			m_systemCopyBufferProperty = T.GetProperty( "systemCopyBuffer",BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
 			if (m_systemCopyBufferProperty == null)
 				throw new Exception("Can't access internal member 'GUIUtility.systemCopyBuffer' it may have been removed / renamed");
 		}
