@@ -402,8 +402,14 @@ public class RTAdsInit : MonoBehaviour {
                 bonusTypeList.Add(2);
             }
         }
-        // If all three checks return true, the pool is empty and Random.Range(0, 0) returns 0, so
-        // indexing the list throws.
+        // If all three checks return true, the pool would be empty, so every category is allowed
+        // instead and the watched ad still pays an equipment.
+        if (bonusTypeList.Count == 0)
+        {
+            bonusTypeList.Add(0);
+            bonusTypeList.Add(1);
+            bonusTypeList.Add(2);
+        }
         bonusType = (SDConstants.BonusType)bonusTypeList[UnityEngine.Random.Range(0, bonusTypeList.Count)];
 
         PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(bonusEquipDeatil.transform);
