@@ -124,8 +124,8 @@ public class RTCountDown : MonoBehaviour {
 
 		TimeSpan ts=dateTimeNow.Subtract(refreshDate);
 
-		int mod =((int)ts.TotalSeconds)%refreshDuration;
-		int n=((int)ts.TotalSeconds)/refreshDuration;
+		int mod =refreshDuration>0?((int)ts.TotalSeconds)%refreshDuration:0;
+		int n=refreshDuration>0?((int)ts.TotalSeconds)/refreshDuration:0;
 
 		if(mod<0)
 			mod=0;
