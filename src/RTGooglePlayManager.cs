@@ -19,10 +19,16 @@ public class RTGooglePlayManager : MonoBehaviour {
 	/// </summary>
 	public bool uploadDataSuccessFlag = false ;
 	/// <summary>
-	/// Blocks a second switch request while one is pending. It is cleared when the query fails or
-	/// when Update handles a finished save.
+	/// Blocks a second switch request while one is pending. It is cleared when the request is not
+	/// confirmed or not allowed in this scene, when the query fails, or when Update handles a
+	/// finished or failed save.
 	/// </summary>
 	public bool isUploading = false ;
+	/// <summary>
+	/// Set inside LeanCloud continuations when the query or save fails. Update polls it so the
+	/// message is shown on the main thread.
+	/// </summary>
+	private bool uploadDataFailFlag = false ;
 
 	public Transform loadingPanel ;
 
@@ -85,7 +91,15 @@ public class RTGooglePlayManager : MonoBehaviour {
 					{
 						uploadData() ;
 					}
+					else
+					{
+						isUploading = false ;
+					}
 				}, string.Empty);
+		}
+		else
+		{
+			isUploading = false ;
 		}
 	}
 
@@ -114,7 +128,7 @@ public class RTGooglePlayManager : MonoBehaviour {
 				if( t.IsCanceled || t.IsFaulted )
 				{
 					Debug.Log( "Nora自动上传数据失败1" ) ;
-					popOutMsg( SDGameManager.T("OP_FAIL") ) ;
+					uploadDataFailFlag = true ;
 					isUploading = false ;
 					return ;
 				}
@@ -152,7 +166,10 @@ public class RTGooglePlayManager : MonoBehaviour {
 						// Update picks up this flag on the next frame.
 						saveData.SaveAsync().ContinueWith(t2 => 
 							{
-								uploadDataSuccessFlag = true ;
+								if( t2.IsCanceled || t2.IsFaulted )
+									uploadDataFailFlag = true ;
+								else
+									uploadDataSuccessFlag = true ;
 							});
 					}
 					else
@@ -174,6 +191,9 @@ public class RTGooglePlayManager : MonoBehaviour {
 						current["tut_reborn_enter_congress"] = tut_reborn_enter_congress;
 						current.SaveAsync().ContinueWith(t4 => 
 							{
+								if( t4.IsCanceled || t4.IsFaulted )
+									uploadDataFailFlag = true ;
+								else
 								    uploadDataSuccessFlag = true ;
 							});
 					}
@@ -198,7 +218,10 @@ public class RTGooglePlayManager : MonoBehaviour {
 					saveData.Add("tut_reborn_enter_congress", tut_reborn_enter_congress);
 					saveData.SaveAsync().ContinueWith(t5 => 
 						{
-							uploadDataSuccessFlag = true ;
+							if( t5.IsCanceled || t5.IsFaulted )
+								uploadDataFailFlag = true ;
+							else
+								uploadDataSuccessFlag = true ;
 						});
 				}
 			});
@@ -220,6 +243,12 @@ public class RTGooglePlayManager : MonoBehaviour {
 			PersistentSingleton<SDGameManager>.Instance.isChangeZYAccount = true ;
 			SLLoadingSceneController.LoadScene("Open");
 			SLLoadingSceneController.loadingScenePreAnimationName = string.Empty ;
+			isUploading = false ;
+		}
+		if( uploadDataFailFlag )
+		{
+			uploadDataFailFlag = false ;
+			popOutMsg( SDGameManager.T("OP_FAIL") ) ;
 			isUploading = false ;
 		}
 	}
