@@ -115,7 +115,8 @@ public class RTHireHalfHour : MonoBehaviour {
             else str = str + ":" + (60 - nowSecond);
         }
         //refresh logic
-        if (nowMinute == nextRefreshTime) {
+        string currentSlotStr = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHH") + (nowMinute >= 30 ? "3000" : "0000");
+        if (currentSlotStr != PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime) {
             saveCurrentRefreshTime();
             refreshEmployers();
             if (heroInfo.gameObject.activeSelf) {

@@ -284,10 +284,10 @@ namespace Game.Tests
 			Run("tap RTHireHalfHour.initHirePanel");
 			Assert.Equal(0, DM.getEmployer(0).employerId);
 
-			// The half hour comes: the list rerolls and an open recruit info closes.
+			// The half hour has passed (no frame ran at its minute): the list rerolls and an open recruit info closes.
 			Engine.Invoke(() => panel.hireItems[1].employerBtnTapped());
 			Assert.True(panel.employerDetailPanel.gameObject.activeSelf);
-			Engine.Invoke(() => panel.nextRefreshTime = DateTime.Now.Minute);
+			Engine.Invoke(() => DM.settingData.employersRefreshTime = Ago(1800));
 			Engine.RunFrames(2);
 			Assert.NotEqual(0, DM.getEmployer(0).employerId);
 			Assert.False(panel.employerDetailPanel.gameObject.activeSelf);
