@@ -40,6 +40,7 @@ public class RTHirePanel : MonoBehaviour
 
     private float t;
     private float remainT = 0;
+    private bool hireInProgress = false;
 
     public Transform rareHeroInfoPanel;
 
@@ -58,6 +59,11 @@ public class RTHirePanel : MonoBehaviour
     public List<int> hireTenIds;
     void Start()
     {
+    }
+
+    void OnDisable()
+    {
+        hireInProgress = false;
     }
 
 
@@ -511,6 +517,10 @@ public class RTHirePanel : MonoBehaviour
 
     public void getRare3StarKnightBtnTapped()
     {
+        if (hireInProgress)
+        {
+            return;
+        }
         string refreshTime = PersistentSingleton<SDDataManager>.Instance.settingData.knightDailyRefreshTime;
         string currTime = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMdd");
 
@@ -524,7 +534,7 @@ public class RTHirePanel : MonoBehaviour
         }
 
         // Checks run in order: daily use, then coins, then roster space. The coroutine deducts the
-        // coins only after the 1.1 s animation, so the balance is read twice.
+        // coins only after the 1.1 s animation, and taps in between are ignored.
         if (PersistentSingleton<SDDataManager>.Instance.GetCoin() >= SDConstants.hire3StarKnightCoin)
         {
             if (PersistentSingleton<SDDataManager>.Instance.checkIfCanHireKnight())
@@ -546,6 +556,10 @@ public class RTHirePanel : MonoBehaviour
 
     public void getRare345StarKnightBtnTapped()
     {
+        if (hireInProgress)
+        {
+            return;
+        }
         int reqGemNum = SDConstants.hire4_5StarKnightGem;
         // This channel overrides the premium price, and IEGet345StarKnight repeats the same
         // override. Both must change together, or the check and the charge will differ.
@@ -576,6 +590,10 @@ public class RTHirePanel : MonoBehaviour
 
     public void getRare5StarKnightBtnTapped()
     {
+        if (hireInProgress)
+        {
+            return;
+        }
         if (PersistentSingleton<SDDataManager>.Instance.GetGem() >= SDConstants.hire5StarKnightGem)
         {
             if (PersistentSingleton<SDDataManager>.Instance.checkIfCanHireKnight())
@@ -648,6 +666,7 @@ public class RTHirePanel : MonoBehaviour
 
     public IEnumerator IEGet3StarKnight()
     {
+        hireInProgress = true;
         getKnightAnim.localScale = Vector3.one;
         PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(getKnightAnim);
         PersistentSingleton<SDGameManager>.Instance.audioManager.PlayButtonSound((int)AudioManager.btnSE.GET);
@@ -672,10 +691,12 @@ public class RTHirePanel : MonoBehaviour
         info.getRareKnigts();
 
         refreshDailyHireBtn();
+        hireInProgress = false;
     }
 
     public IEnumerator IEGet345StarKnight()
     {
+        hireInProgress = true;
         getKnightAnim.localScale = Vector3.one;
         PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(getKnightAnim);
         PersistentSingleton<SDGameManager>.Instance.audioManager.PlayButtonSound((int)AudioManager.btnSE.GET);
@@ -691,8 +712,8 @@ public class RTHirePanel : MonoBehaviour
             reqNum = 200;
         }
 
-        // The gem charge happens after the wait. A second tap during the animation passes the
-        // earlier balance check again.
+        // The gem charge happens after the wait. Taps during the animation are ignored while
+        // hireInProgress is set.
         PersistentSingleton<SDDataManager>.Instance.ChangeGem(-reqNum);
         PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(rareHeroInfoPanel);
 
@@ -701,10 +722,12 @@ public class RTHirePanel : MonoBehaviour
         RTHeroInfo info = rareHeroInfoPanel.GetComponent<RTHeroInfo>();
         info.initHeroInfoPanel();
         info.getRareKnigts();
+        hireInProgress = false;
     }
 
     public IEnumerator IEGet5StarKnight()
     {
+        hireInProgress = true;
         getKnightAnim.localScale = Vector3.one;
         PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(getKnightAnim);
         PersistentSingleton<SDGameManager>.Instance.audioManager.PlayButtonSound((int)AudioManager.btnSE.GET);
@@ -721,6 +744,7 @@ public class RTHirePanel : MonoBehaviour
         RTHeroInfo info = rareHeroInfoPanel.GetComponent<RTHeroInfo>();
         info.initHeroInfoPanel();
         info.getRareKnigts();
+        hireInProgress = false;
     }
 
     public void showRareKnightHirePanel()
@@ -883,6 +907,10 @@ public class RTHirePanel : MonoBehaviour
 
     public void getTenRare5StarKnightBtnTapped()
     {
+        if (hireInProgress)
+        {
+            return;
+        }
         // The ten-pull price appears here and again in IEGetTen5StarKnight. The roster check asks
         // for room for ten.
         if (PersistentSingleton<SDDataManager>.Instance.GetGem() >= 1980)
@@ -1011,6 +1039,7 @@ public class RTHirePanel : MonoBehaviour
 
     public IEnumerator IEGetTen5StarKnight()
     {
+        hireInProgress = true;
         getKnightAnim.localScale = Vector3.one;
         PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn(getKnightAnim);
         PersistentSingleton<SDGameManager>.Instance.audioManager.PlayButtonSound((int)AudioManager.btnSE.GET);
@@ -1030,7 +1059,7 @@ public class RTHirePanel : MonoBehaviour
 
         RTHireTenPanel info = hireTenPanel.GetComponent<RTHireTenPanel>();
         info.initTenKnights(hireTenIds);
-
+        hireInProgress = false;
 
     }
 }

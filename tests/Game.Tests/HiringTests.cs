@@ -143,6 +143,8 @@ namespace Game.Tests
 			RTHirePanel panel = OpenHirePanel(coins: 25000, gems: 220);
 			Engine.Invoke(() => DM.setMaxKnightHireNum(10));
 			Run("tap RTHirePanel.showRareKnightHirePanel");
+			// A second tap during the animation is ignored: one knight, one charge.
+			Run("tap RTHirePanel.getRare3StarKnightBtnTapped");
 			Run("tap RTHirePanel.getRare3StarKnightBtnTapped");
 			Run("wait 1");
 			Assert.Single(DM.playerData.heroesOwned);
