@@ -92,7 +92,7 @@ public class RTInvitePanel : MonoBehaviour
         // Codes are only accepted after best level 150 is reached.
         if(PersistentSingleton<SDDataManager>.Instance.GetNewBestLevel() < 150)
         {
-            string tipsStr = string.Format(SDGameManager.T("PassLevelMsg"), 20);
+            string tipsStr = string.Format(SDGameManager.T("PassLevelMsg"), 150);
             SLPopoutController.CreatePopoutMessage(tipsStr, 901, null);
             return;
         }
