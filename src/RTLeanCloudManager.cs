@@ -14,6 +14,8 @@ public class RTLeanCloudManager : MonoBehaviour {
 	/// </summary>
 	bool uploadDataSuccessFlag;
 	bool downloadDataFailFlag;
+	volatile string pendingUploadTimeText;
+	volatile Action pendingDownloadRestore;
 	public string UserUniqId=string.Empty;
 
 	public Text uploadDataTimeText;
@@ -68,8 +70,8 @@ public class RTLeanCloudManager : MonoBehaviour {
 									Debug.Log("uploadData current data not exist ");
 								}else{
 									Debug.Log("uploadData current data exist ");
-									// This sets a UI Text from the continuation's thread.
-									uploadDataTimeText.text=currentPlayerMaped["updatedAt"].ToString();
+									// The time is handed to Update, which sets the UI Text on the main thread.
+									pendingUploadTimeText=currentPlayerMaped["updatedAt"].ToString();
 								}
 							}else{
 								Debug.Log("uploadData not exist ");
@@ -89,6 +91,15 @@ public class RTLeanCloudManager : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
+		if (pendingUploadTimeText!=null) {
+			uploadDataTimeText.text=pendingUploadTimeText;
+			pendingUploadTimeText=null;
+		}
+		if (pendingDownloadRestore!=null) {
+			Action restore=pendingDownloadRestore;
+			pendingDownloadRestore=null;
+			restore();
+		}
 		if (uploadDataSuccessFlag) {
 			uploadDataSuccessFlag=false;	
 			popUploadSuccessMsg();
@@ -199,10 +210,10 @@ public class RTLeanCloudManager : MonoBehaviour {
 							avPlayerMaped.Add("mainMissionProgress",mainMissionProgress);
 							avPlayerMaped.Add("tut_reborn_enter_congress",tut_reborn_enter_congress);
 
-							// The success flag is set whatever the save outcome is, because t2 is
-							// never checked.
+							// The success flag is set only when the save completes without error.
 							avPlayerMaped.SaveAsync().ContinueWith(t2 =>
 								{
+									if (t2.IsCanceled || t2.IsFaulted) { downloadDataFailFlag=true; return; }
 									uploadDataSuccessFlag=true;
 
 								});
@@ -226,6 +237,7 @@ public class RTLeanCloudManager : MonoBehaviour {
 							// not kept.
 							currentPlayerMaped.SaveAsync().ContinueWith(t4 =>
 								{
+								if (t4.IsCanceled || t4.IsFaulted) { downloadDataFailFlag=true; return; }
 								uploadDataSuccessFlag=true;
 								
 								});
@@ -250,7 +262,7 @@ public class RTLeanCloudManager : MonoBehaviour {
 						
 						avPlayerMaped.SaveAsync().ContinueWith(t5 =>
 							{
-							
+								if (t5.IsCanceled || t5.IsFaulted) { downloadDataFailFlag=true; return; }
 								uploadDataSuccessFlag=true;
 							});
 					}
@@ -313,7 +325,7 @@ public class RTLeanCloudManager : MonoBehaviour {
 						int ForgeLockState = currentPlayerMaped.Get<int>("ForgeLockState");
 						int mainMissionProgress = currentPlayerMaped.Get<int>("mainMissionProgress");
 						int tut_reborn_enter_congress = currentPlayerMaped.Get<int>("tut_reborn_enter_congress");
-						savePlayerPrefsData(GDEData,firstTimePass100,  firstTimePass500,  tut_reborn,  tut_ending, JobsLockState, ForgeLockState, mainMissionProgress, tut_reborn_enter_congress);
+						pendingDownloadRestore = () => savePlayerPrefsData(GDEData,firstTimePass100,  firstTimePass500,  tut_reborn,  tut_ending, JobsLockState, ForgeLockState, mainMissionProgress, tut_reborn_enter_congress);
 					}else{
 						downloadDataFailFlag=true;
 					}
@@ -352,8 +364,7 @@ public class RTLeanCloudManager : MonoBehaviour {
 		PersistentSingleton<SDDataManager>.Instance.settingData.tut_reborn_enter_congress = tut_reborn_enter_congress;
 		
 		string msgContent=SDGameManager.T("DOWNLOAD_DATA_SUCCESS_HINT");
-		// This popup is raised from the query's continuation thread, not through the Update flag
-		// path.
+		// This popup is raised on the main thread, since the download path runs this from Update.
 		SLPopoutController.CreatePopoutAlert(string.Empty, msgContent, 901, true,SLPopoutController.PopoutWindowAlertType.ConfrimMessage, (SLPopoutController c, SLPopoutController.PopoutWindowAlertActionType ty) =>{
 			if (ty==SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 			{
