@@ -106,8 +106,8 @@ public class RTRebatePanel : MonoBehaviour {
 
 
 	void Update(){
-		// Negative means expired or never started; nothing is counted or redrawn.
-		if(remainT < 0) return;
+		// Zero or negative means expired or never started; nothing is counted or redrawn.
+		if(remainT <= 0) return;
 
 		remainT -= Time.deltaTime;
 
