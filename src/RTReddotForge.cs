@@ -58,12 +58,16 @@ public class RTReddotForge : RTBasicRedDotController
 
 	/// <summary>
 	/// The format is "id:count|id:count". For example, "3:10|7:2" sets slot 1 to id 3 needing 10
-	/// and slot 2 to id 7 needing 2. Only slot 4 is cleared first. Slots 1 to 3 change only when
+	/// and slot 2 to id 7 needing 2. Slots 2 to 4 are cleared first and are set only when
 	/// the string has that many entries. Entries after the fourth are ignored.
 	/// </summary>
 	public void parseMaterials(string forgeMaterialStr){
 		string[] materials = forgeMaterialStr.Split('|');
 
+		materialId2 = 0;
+		materialReqNum2 = 0;
+		materialId3 = 0;
+		materialReqNum3 = 0;
 		materialId4 = 0;
 		materialReqNum4 = 0;
 
