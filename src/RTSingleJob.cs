@@ -202,6 +202,9 @@ public class RTSingleJob : MonoBehaviour {
             int tsDuration = (int)ts.TotalSeconds % goldNumAddDuration;
 
             int addedTimes = (int)ts.TotalSeconds / goldNumAddDuration;
+            if (addedTimes < 0) {
+                addedTimes = 0;
+            }
 
             // The start time only moves forward by whole periods, so the partial period already
             // elapsed is kept for the next call and no time is lost or counted twice.
