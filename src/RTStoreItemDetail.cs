@@ -230,7 +230,7 @@ public class RTStoreItemDetail : MonoBehaviour
                 // The row's own rarity feeds the badge text, while the frame below uses
                 // equipItem.itemRarity.
                 int currRarity = PersistentSingleton<SDDataManager>.Instance.getInteger(currData["rarity"]);
-                itemType.text = "药水";
+                itemType.text = "材料";
                 itemDes.text = SDGameManager.T("MaterialDesText");
                 if(currData["materialType"] == "badge"){
                     itemDes.text = string.Format(SDGameManager.T("MaterialBadgeDesText"), currRarity);
