@@ -86,12 +86,19 @@ public class RTTimeManager : PersistentSingleton<RTTimeManager>
 
     public void Test()
     {
-        PersistentSingleton<RTTimeManager>.Instance.checkRealNetTime();
+        StartCoroutine(TestCheck());
+    }
 
-        if(!PersistentSingleton<RTTimeManager>.Instance.flag)
+    private IEnumerator TestCheck()
+    {
+        RTTimeManager inst = PersistentSingleton<RTTimeManager>.Instance;
+        inst.flag = false;
+        yield return inst.StartCoroutine(inst.CompareTime(false));
+
+        if(!inst.flag)
         {
-            PersistentSingleton<RTTimeManager>.Instance.popMsg();
-            return;
+            inst.popMsg();
+            yield break;
         }
     }
 }
