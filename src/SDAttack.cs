@@ -55,12 +55,13 @@ public class SDAttack : SDBasicSkillController
         Debug.Log (performer.name + " cause " + damage + " damage to " + target.name);
         // Set before getDamaged so the damage display can tell a critical hit apart.
         target._hpController.isCriDmg = isCausedCriDmg;
+        Number hpBeforeHit = target._hpController.CurrentHp;
         target._hpController.getDamaged (damage, true);
 
         if (target.getUnitDmgReflection() != 0) {
-            // Reflection is capped by the target's current HP. Example: damage 200, target HP 150,
+            // Reflection is capped by the target's HP before the hit. Example: damage 200, target HP 150,
             // reflection 20 gives 150 * 20 / 100 = 30 back to the performer.
-            Number reflectionDamage = (damage < target._hpController.CurrentHp ? damage : target._hpController.CurrentHp) * (float)target.getUnitDmgReflection() / 100f;
+            Number reflectionDamage = (damage < hpBeforeHit ? damage : hpBeforeHit) * (float)target.getUnitDmgReflection() / 100f;
             if (reflectionDamage > Number.Zero) {
                 performer._hpController.getExtraDamaged(reflectionDamage, true);
             }
