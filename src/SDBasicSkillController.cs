@@ -176,11 +176,10 @@ public class SDBasicSkillController : MonoBehaviour
 	public IEnumerator IEWaitForEnd (SDBattleUnit performer)
 	{
 		// EndSkill runs before the wait, so the enemy action panel hides right away. isUsed is
-		// then reset, so the once-per-fight lock does not survive the end of a skill.
+		// left as it is, so the once-per-fight lock holds until setUnused.
 		this.EndSkill ();
 		yield return new WaitForSeconds (endWaitTime);
 		isProcessing = false;
-		isUsed = false;
 		performer._apController._battleManager.startActionBar (this.currentActionLevel);
 	}
 
@@ -189,7 +188,6 @@ public class SDBasicSkillController : MonoBehaviour
 		this.EndSkill ();
 		yield return new WaitForSeconds (this.shortEndWaitTime);
 		isProcessing = false;
-		isUsed = false;
 		performer._apController._battleManager.startActionBar (this.currentActionLevel);
 	}
 
@@ -261,8 +259,8 @@ public class SDBasicSkillController : MonoBehaviour
 
 			Number currentMp_ = _apController._battleManager.currentActionUnit._mpController.CurrentMp;
 			
-		// The MP result overwrites the use-once result, so availability here depends only on MP.
-		if (new Number (string.Empty + ConsumeMpPerTime) > currentMp_) {
+		// A spent use-once skill or too little MP makes the skill unavailable.
+		if (new Number (string.Empty + ConsumeMpPerTime) > currentMp_ || (useOnceTimePerFight && isUsed)) {
 				r = false;
 			} else {
 				r = true;
