@@ -1151,15 +1151,15 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
         // Routes to the add method for the given type. An unknown type adds nothing.
         if (type == SDConstants.EquipType.Armor)
         {
-            addArmor(id, lv, equipType, num);
+            addArmor(id, lv, 0, equipType, num);
         }
         else if (type == SDConstants.EquipType.Handheld)
         {
-            addHandheld(id, lv, equipType, num);
+            addHandheld(id, lv, 0, equipType, num);
         }
         else if (type == SDConstants.EquipType.Stone)
         {
-            addStone(id, lv, equipType, num);
+            addStone(id, lv, 0, equipType, num);
         }
     }
 
@@ -1193,6 +1193,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
             armorTempData.id = id;
             armorTempData.lv = lv;
             armorTempData.num = num;
+            armorTempData.upLv = upLv;
             armorTempData.index = index;
             armorTempData.armorType = type;
             playerData.armors.Add(armorTempData);
@@ -1226,6 +1227,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
             handheldTempData.id = id;
             handheldTempData.lv = lv;
             handheldTempData.num = num;
+            handheldTempData.upLv = upLv;
             handheldTempData.handheldType = type;
             handheldTempData.index = index;
             playerData.handhelds.Add(handheldTempData);
@@ -1259,6 +1261,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
             stoneTempData.id = id;
             stoneTempData.lv = lv;
             stoneTempData.num = num;
+            stoneTempData.upLv = upLv;
             stoneTempData.index = index;
             stoneTempData.stoneType = type;
             playerData.stones.Add(stoneTempData);
@@ -1299,7 +1302,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
             int indexKey = getInteger(equipmentDataTemp["id"]);
             if (indexKey == equipId)
             {
-                result = getInteger(equipmentDataTemp["level"]) + upLv;
+                result = getInteger(equipmentDataTemp["level"]);
                 break;
             }
         }
@@ -1318,7 +1321,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
             int indexKey = getInteger(equipmentDataTemp["id"]);
             if (indexKey == equipId)
             {
-                result = getInteger(equipmentDataTemp["level"]) + upLv;
+                result = getInteger(equipmentDataTemp["level"]);
                 break;
             }
         }
@@ -1337,7 +1340,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
             int indexKey = getInteger(equipmentDataTemp["id"]);
             if (indexKey == equipId)
             {
-                result = getInteger(equipmentDataTemp["level"]) + upLv;
+                result = getInteger(equipmentDataTemp["level"]);
                 break;
             }
         }
