@@ -180,7 +180,7 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		if(www.text.Length>18)
 		{
 			string dateNetTime = www.text.Substring(0,19);
-			DateTime dateTimetNetTime = DateTime.ParseExact(dateNetTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.CurrentCulture);
+			DateTime dateTimetNetTime = DateTime.ParseExact(dateNetTime, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
 
 			DateTime dateTimeLocal =  PersistentSingleton<SDDataManager>.Instance.getMyCurrTime();
 			TimeSpan ts = dateTimeLocal.Subtract(dateTimetNetTime);
