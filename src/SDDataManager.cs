@@ -233,9 +233,9 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		}
 
 
-		// Must come after the settings flags above are read. fixSomeVariableBug overwrites
-		// FixEquipIndexBug, isBigNumberVersion, fixEquipmentsBug and isNewTargetVersion with their
-		// PlayerPrefs values, which default to 0.
+		// Must come after the settings flags above are read. fixSomeVariableBug keeps
+		// FixEquipIndexBug, isBigNumberVersion, fixEquipmentsBug and isNewTargetVersion at the
+		// higher of their current and PlayerPrefs values.
 		if (playerData.fixVariableBug == 0)
 		{
 			// Copies values from PlayerPrefs into settingData once per save. The guard flag lives
@@ -369,10 +369,10 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 
 		settingData.SignUpDone = PlayerPrefs.GetInt("SignUpDone", 0);
 		
-		settingData.FixEquipIndexBug = PlayerPrefs.GetInt("FixEquipIndexBug", 0);
-		settingData.isBigNumberVersion = PlayerPrefs.GetInt("isBigNumberVersion", 0);
-		settingData.fixEquipmentsBug = PlayerPrefs.GetInt("fixEquipmentsBug", 0);
-		settingData.isNewTargetVersion = PlayerPrefs.GetInt("isNewTargetVersion", 0);
+		settingData.FixEquipIndexBug = Mathf.Max(settingData.FixEquipIndexBug, PlayerPrefs.GetInt("FixEquipIndexBug", 0));
+		settingData.isBigNumberVersion = Mathf.Max(settingData.isBigNumberVersion, PlayerPrefs.GetInt("isBigNumberVersion", 0));
+		settingData.fixEquipmentsBug = Mathf.Max(settingData.fixEquipmentsBug, PlayerPrefs.GetInt("fixEquipmentsBug", 0));
+		settingData.isNewTargetVersion = Mathf.Max(settingData.isNewTargetVersion, PlayerPrefs.GetInt("isNewTargetVersion", 0));
 		settingData.SkipAllAds = PlayerPrefs.GetInt("SkipAllAds", 0);
 		settingData.isSubscibe = PlayerPrefs.GetInt("isSubscibe", 0);
 		settingData.VIPMonthCard = PlayerPrefs.GetInt("VIPMonthCard", 0);

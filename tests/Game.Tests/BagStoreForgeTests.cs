@@ -73,7 +73,7 @@ namespace Game.Tests
 			Run("tap RTSingleBagGroup.unlockBtnTapped");
 			Assert.True(Popped("UnlockSuccess"));
 			Assert.Equal(16, DM.getArmorUnlockedNum());
-			Assert.Equal(new Number(10000), DM.GetCoin());
+			Assert.Equal(new Number(11000), DM.GetCoin());
 			Assert.Equal("80000", Find<RTSingleBagGroup>().priceText.text);
 			Assert.Empty(Engine.Errors);
 		}
@@ -89,10 +89,10 @@ namespace Game.Tests
 			Assert.Equal("40", detail.sellOneText.text);
 			Assert.Equal("120", detail.sellAllText.text);
 			Run("tap RTBagItemDetail.sellOneBtnTapped");
-			Assert.Equal(new Number(40), DM.GetCoin());
+			Assert.Equal(new Number(1040), DM.GetCoin());
 			Assert.Equal(2, DM.GetAllUnequipArmors().Sum(a => a.num));
 			Run("tap RTBagItemDetail.sellAllBtnTapped");
-			Assert.Equal(new Number(120), DM.GetCoin());
+			Assert.Equal(new Number(1120), DM.GetCoin());
 			Assert.Empty(DM.GetAllUnequipArmors());
 
 			// The starting handheld 9999 has no price: selling it does nothing.
@@ -209,7 +209,7 @@ namespace Game.Tests
 			DM.AddCoin(potion.buyPrice);
 			Engine.Invoke(() => potion.buyBtnTapped());
 			Assert.Equal(1, DM.getPotionNum(potion.itemId));
-			Assert.Equal(Number.Zero, DM.GetCoin());
+			Assert.Equal(new Number(1000), DM.GetCoin());
 
 			// Wake stones are paid in elf stones: 5 awakening stones for 200000.
 			Engine.Invoke(() => store.storeItems[13].buyBtnTapped());

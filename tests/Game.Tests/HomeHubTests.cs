@@ -152,6 +152,9 @@ namespace Game.Tests
 			Run("tap SDHomeScene.fieldBtnTappped");
 			Assert.True(home.fieldPanel.gameObject.activeSelf);
 
+			// A new player keeps the 1000 coins the start gives.
+			Assert.Equal(new Number(1000), DM.GetCoin());
+			DM.SetCoin(Number.Zero);
 			// The forge costs 500 coins to unlock, the dispatch 200: short of coins nothing unlocks.
 			Run("tap SDHomeScene.ForgeBtnTapped");
 			TapPopout("confirm");
@@ -218,12 +221,12 @@ namespace Game.Tests
 			DM.ChangeGem(15);
 			Run("tap RTPurchasePanel.exchangeFor1000Coin");
 			Assert.Equal(5, DM.GetGem());
-			Assert.Equal(new Number(60000), DM.GetCoin());
+			Assert.Equal(new Number(61000), DM.GetCoin());
 			// 100 gems are more than the 5 left: refused, nothing changes.
 			Run("tap RTPurchasePanel.exchangeFor10000Coin");
 			Assert.Equal("DiamondNotEnough", Popout().messageText.text);
 			Assert.Equal(5, DM.GetGem());
-			Assert.Equal(new Number(60000), DM.GetCoin());
+			Assert.Equal(new Number(61000), DM.GetCoin());
 			Assert.Empty(Engine.Errors);
 		}
 
@@ -250,7 +253,7 @@ namespace Game.Tests
 			Assert.Contains("only a payment", Run("tap ShopListener.PaySuccess " + Product + "gem50"));
 			Engine.RunSeconds(3f);
 			Assert.Equal(gems, DM.GetGem());
-			Assert.Equal(new Number(0), DM.GetCoin());
+			Assert.Equal(new Number(1000), DM.GetCoin());
 			Assert.Equal(0, DM.playerData.firstTimeChargeStates[1]);
 			Assert.False(DM.GetSubscibeState());
 			Assert.Equal(0, DM.settingData.doubleCoinState);
@@ -298,13 +301,13 @@ namespace Game.Tests
 			int gems = DM.GetGem();
 			Pay("gift1");
 			Assert.Equal(1, DM.settingData.NoviceGift1Finish);
-			Assert.Equal(new Number(5000), DM.GetCoin());
+			Assert.Equal(new Number(6000), DM.GetCoin());
 			Assert.Equal(gems + 20, DM.GetGem());
 			Assert.Equal(handhelds + 1, DM.playerData.handhelds.Count);
 
 			int potions = DM.playerData.potions.Count;
 			Pay("giftdaily");
-			Assert.Equal(new Number(15000), DM.GetCoin());
+			Assert.Equal(new Number(16000), DM.GetCoin());
 			Assert.Equal(potions + 1, DM.playerData.potions.Count);
 			Assert.Equal(Today, DM.settingData.lastGetDailyGiftTime);
 			Assert.False(store.dailyGiftBtn.enabled);
@@ -337,7 +340,7 @@ namespace Game.Tests
 			Run("tap RTAdsController.watchAdsFor10Gem");
 			Assert.Equal(4, DM.GetGem());
 			Run("tap RTAdsController.watchAdsFor500Coin");
-			Assert.Equal(new Number(500), DM.GetCoin());
+			Assert.Equal(new Number(1500), DM.GetCoin());
 
 			int equipment = DM.playerData.handhelds.Count + DM.playerData.armors.Count + DM.playerData.stones.Count;
 			Run("tap RTAdsController.watchAdsForRandomEquip");
@@ -380,21 +383,21 @@ namespace Game.Tests
 			Assert.Equal("PopoutAds1", Popout().name.Replace("(Clone)", string.Empty));
 			TapPopout("confirm");
 			Assert.Equal(0, DM.getAdsTicketsNum());
-			Assert.Equal(new Number(500), DM.GetCoin());
+			Assert.Equal(new Number(1500), DM.GetCoin());
 			Assert.False(Logged("Android: ShowVideoAds"));
 			DM.changeAdsTicketsNum(1);
 			Run("tap RTAdsController.watchAdsFor500Coin");
 			TapPopout("cancel");
 			Assert.True(Logged("Android: ShowVideoAds(COIN500)"));
 			Assert.Equal(1, DM.getAdsTicketsNum());
-			Assert.Equal(new Number(1000), DM.GetCoin());
+			Assert.Equal(new Number(2000), DM.GetCoin());
 
 			// The ad SDK has no ad ready: the ticket still pays.
 			Run("tap RTAdsInit.ALI_SetVideoAdsNotReady");
 			Run("tap RTAdsController.watchAdsFor500Coin");
 			TapPopout("confirm");
 			Assert.Equal(0, DM.getAdsTicketsNum());
-			Assert.Equal(new Number(1500), DM.GetCoin());
+			Assert.Equal(new Number(2500), DM.GetCoin());
 			// No ticket: the ticket choice says so, two gems pay when held.
 			Run("tap RTAdsController.watchAdsFor500Coin");
 			Assert.Equal("PopoutAds2", Popout().name.Replace("(Clone)", string.Empty));
@@ -409,7 +412,7 @@ namespace Game.Tests
 			Run("tap RTAdsController.watchAdsFor500Coin");
 			TapPopout("confirm2");
 			Assert.Equal(0, DM.GetGem());
-			Assert.Equal(new Number(2000), DM.GetCoin());
+			Assert.Equal(new Number(3000), DM.GetCoin());
 			// Gems cannot buy gems: the gem ad is only not ready.
 			Run("tap RTAdsController.watchAdsFor10Gem");
 			Assert.Equal("ADS_NOT_READY", Popout().messageText.text);
@@ -459,7 +462,7 @@ namespace Game.Tests
 
 			// The coin ad buys the ads-only double coin: ten minutes.
 			Run("tap RTAdsController.watchAdsFor500Coin");
-			Assert.Equal(new Number(0), DM.GetCoin());
+			Assert.Equal(new Number(1000), DM.GetCoin());
 			Assert.Equal(2, DM.getDoubleCoinRatio());
 			Assert.StartsWith("00:09:", Find<SDHomeScene>().doubleCoinAdsOnly.GetComponent<RTDoubleCoinPanel>().cdTimeText.text);
 
