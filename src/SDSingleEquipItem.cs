@@ -346,7 +346,7 @@ public class SDSingleEquipItem : MonoBehaviour
 				// Gem price is the gold price divided by 10000, with 1 as the floor: a gold price
 				// of 35000 gives 3, and 8000 gives 0 and is raised to 1. The string becomes the
 				// gem cost that buyBtnTapped charges for armor.
-				buyGemPrice = (buyPrice / 10000F) <= 0 ? 1 : buyPrice.ConvertNumberToInt(buyPrice / 10000F);
+				buyGemPrice = buyPrice.ConvertNumberToInt(buyPrice / 10000F) <= 0 ? 1 : buyPrice.ConvertNumberToInt(buyPrice / 10000F);
 				if (buyPriceText != null)
 				{
 					if (isSold)
@@ -402,7 +402,7 @@ public class SDSingleEquipItem : MonoBehaviour
 				buyPrice = new Number(it["buyPrice-gold"]);
 				// Same gold-to-gem rule as armor: gold 120000 costs 12 gems, and any gold price up
 				// to 10000 still costs 1 gem.
-				buyGemPrice = (buyPrice / 10000F) <= 0 ? 1 : buyPrice.ConvertNumberToInt(buyPrice / 10000F);
+				buyGemPrice = buyPrice.ConvertNumberToInt(buyPrice / 10000F) <= 0 ? 1 : buyPrice.ConvertNumberToInt(buyPrice / 10000F);
 				if (buyPriceText != null)
 				{
 					if (isSold)
@@ -458,7 +458,7 @@ public class SDSingleEquipItem : MonoBehaviour
 				buyPrice = new Number(it["buyPrice-gold"]);
 				// Same gold-to-gem rule as armor and handheld, so stones are bought with gems, not
 				// coins, in buyBtnTapped.
-				buyGemPrice = (buyPrice / 10000F) <= 0 ? 1 : buyPrice.ConvertNumberToInt(buyPrice / 10000F);
+				buyGemPrice = buyPrice.ConvertNumberToInt(buyPrice / 10000F) <= 0 ? 1 : buyPrice.ConvertNumberToInt(buyPrice / 10000F);
 				if (buyPriceText != null)
 				{
 					if (isSold)
@@ -511,7 +511,7 @@ public class SDSingleEquipItem : MonoBehaviour
 					frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.storeItemBgSps[1];
 				}
 				buyPrice = new Number(it["buyPrice-gold"]);
-				buyGemPrice = (buyPrice / 10000F) <= 0 ? 1 : buyPrice.ConvertNumberToInt(buyPrice / 10000F);
+				buyGemPrice = buyPrice.ConvertNumberToInt(buyPrice / 10000F) <= 0 ? 1 : buyPrice.ConvertNumberToInt(buyPrice / 10000F);
 				if (buyPriceText != null)
 				{
 					if (isSold)
