@@ -94,7 +94,7 @@ public class SLPopoutController : MonoBehaviour
 
 		// The loaded prefab is cached in a static field. Dismiss and DismissMsgFlow set it back to
 		// null, so the next call loads it again.
-		if (popoutMessage == null)
+		if (popoutMessage == null || "Windows/" + popoutMessage.name != file)
 		{
 			print("loading popout file " + file);
 			popoutMessage = Resources.Load(file);
@@ -133,7 +133,7 @@ public class SLPopoutController : MonoBehaviour
 				file += "3";
 				break;
 		}
-		if (popoutMessage == null)
+		if (popoutMessage == null || "Windows/" + popoutMessage.name != file)
 		{
 			print("loading popout file " + file);
 			popoutMessage = Resources.Load(file);
@@ -904,9 +904,9 @@ public class SLPopoutController : MonoBehaviour
 			StartCoroutine(Dismiss());
 		}
 
-		// Holds the tap lock for 0.5 s of scaled game time. If the popout is destroyed first, the
+		// Holds the tap lock for 0.5 s of real time. If the popout is destroyed first, the
 		// coroutine stops with it.
-		yield return new WaitForSeconds(0.5f);
+		yield return CoroutineUtil.WaitForRealSeconds(0.5f);
 
 		_isDoingAction = false;
 	}
