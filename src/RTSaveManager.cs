@@ -742,6 +742,7 @@ public class RTSaveManager : MonoBehaviour{
                             avObject.Add("tut_reborn_enter_congress", tut_reborn_enter_congress);
                             avObject.SaveAsync().ContinueWith(delegate (Task t2)
                             {
+                                if (t2.IsCanceled || t2.IsFaulted) { downloadDataFailFlag = true; return; }
                                 uploadDataSuccessFlag = true;
                             });
                         }
@@ -765,6 +766,7 @@ public class RTSaveManager : MonoBehaviour{
                             current["tut_reborn_enter_congress"] = tut_reborn_enter_congress;
                             current.SaveAsync().ContinueWith(delegate (Task t4)
                             {
+                                if (t4.IsCanceled || t4.IsFaulted) { downloadDataFailFlag = true; return; }
                                 uploadDataSuccessFlag = true;
                             });
                         }
@@ -790,6 +792,7 @@ public class RTSaveManager : MonoBehaviour{
                         avObject.Add("tut_reborn_enter_congress", tut_reborn_enter_congress);
                         avObject.SaveAsync().ContinueWith(delegate (Task t5)
                         {
+                            if (t5.IsCanceled || t5.IsFaulted) { downloadDataFailFlag = true; return; }
                             uploadDataSuccessFlag = true;
                         });
                     }
