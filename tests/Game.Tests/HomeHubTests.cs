@@ -182,7 +182,7 @@ namespace Game.Tests
 			Assert.Equal("PassLevelMsg", Popout().messageText.text);
 			Assert.Empty(Engine.Errors);
 
-			// The level select, store, sign-up and the field's houses open (their contents are their own issues').
+			// The level select, store, sign-up and the field's houses open (their contents have their own tests).
 			RTFieldPanel field = home.fieldPanel.GetComponent<RTFieldPanel>();
 			field.hutPanel.gameObject.SetActive(false);
 			Run("tap RTFieldPanel.hutBtnTapped");

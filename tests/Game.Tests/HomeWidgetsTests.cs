@@ -11,7 +11,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 5: the home red dots, reborn info, skins, helpers, countdown and dialogs.</summary>
+	/// <summary>The home red dots, reborn info, skins, helpers, countdown and dialogs.</summary>
 	public class HomeWidgetsTests : GameTest
 	{
 		private static string Stamp(DateTime t) { return t.ToString("yyyyMMddHHmmss"); }

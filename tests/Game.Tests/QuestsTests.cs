@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Issue 12: the main quest, NPC targets, the tutorial, rebirth and the level list.</summary>
+	/// <summary>The main quest, NPC targets, the tutorial, rebirth and the level list.</summary>
 	public class QuestsTests : GameTest
 	{
 		/// <summary>The popout on top (the last one opened that is still shown).</summary>
@@ -302,7 +302,7 @@ namespace Game.Tests
 			DM.SetCoin(new Number(1234));
 			GM.freeCoinGetTimes = 3;
 			NoErrors();
-			// The battle scene is the battle issue's: only the run and the scene change are checked.
+			// The battle scene has its own tests: only the run and the scene change are checked.
 			Engine.Invoke(() => items[8].levelBtnTapped());
 			Assert.Equal(SDConstants.GameType.Normal, GM.gameType);
 			Assert.Equal(11, GM.startLevel);
