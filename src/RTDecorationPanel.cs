@@ -6,7 +6,7 @@ using UnityEngine.UI;
 /// The castle decoration panel: the main castle level with its exp toward the next level, and the
 /// level of each of the ten buildings, one row a building (in SDConstants.BuildingType order)
 /// copied from buildingItemPrefab; a row's tap raises its building. Every building level raised adds
-/// castle exp (SDDataManager.5).
+/// castle exp (SDDataManager.GuildBuildingsAndTargets).
 /// </summary>
 public class RTDecorationPanel : MonoBehaviour
 {
