@@ -1,5 +1,5 @@
 // Part of the engine stand-in: fills the unset serialized fields of a component the way its scene
-// or prefab would have (see DESIGN.md, "Scenes are not written: placeholders"), and copies object
+// or prefab would have (see the README, "Scenes and placeholders"), and copies object
 // trees for Instantiate.
 using System;
 using System.Collections;
