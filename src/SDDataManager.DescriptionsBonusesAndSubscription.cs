@@ -202,8 +202,8 @@ public partial class SDDataManager : PersistentSingleton <SDDataManager> {
 		string name = string.Empty;
 		var potionCategories = PersistentSingleton <SDDataManager>.Instance.ReadFromCSV("potion");
 		for (int i = 0; i < potionCategories.Count; i ++) {
-			var wise = potionCategories[i];
-			if (getInteger(wise["id"]) == id) {
+			var row = potionCategories[i];
+			if (getInteger(row["id"]) == id) {
 				name = SDGameManager.T ("POTION_NAME_" + id);
 				break;
 			}
@@ -218,11 +218,11 @@ public partial class SDDataManager : PersistentSingleton <SDDataManager> {
 	/// </summary>
 	public string getMaterialNameById (int id) {
 		string str = string.Empty;
-		var potionCategories = PersistentSingleton <SDDataManager>.Instance.ReadFromCSV("material");
-		for (int i = 0; i < potionCategories.Count; i ++) {
-			var wise = potionCategories[i];
-			if (getInteger(wise["id"]) == id) {
-				str = SDGameManager.T (wise["name"]);
+		var materialCategories = PersistentSingleton <SDDataManager>.Instance.ReadFromCSV("material");
+		for (int i = 0; i < materialCategories.Count; i ++) {
+			var row = materialCategories[i];
+			if (getInteger(row["id"]) == id) {
+				str = SDGameManager.T (row["name"]);
 				break;
 			}
 		}

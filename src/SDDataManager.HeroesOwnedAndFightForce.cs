@@ -569,11 +569,11 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		Number power = Number.Zero;
 		
 		// The team list holds hero hashcodes, and 0 marks an empty team position.
-		foreach(int heroID in playerData.heroesTeam)
+		foreach(int heroHashcode in playerData.heroesTeam)
 		{
-			if(heroID != 0)
+			if(heroHashcode != 0)
 			{
-				Number heroPower = getHeroWithEquipFightForce(heroID);
+				Number heroPower = getHeroWithEquipFightForce(heroHashcode);
 				power += heroPower;
 			}
 		}

@@ -54,9 +54,9 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	/// </summary>
 	public int getMaterialNum(int materialId) {
 		int materialNum = 0;
-		foreach (GDERTMaterialData dict in playerData.materials) {
-			if (dict.id == materialId) {
-				materialNum = dict.num;
+		foreach (GDERTMaterialData material in playerData.materials) {
+			if (material.id == materialId) {
+				materialNum = material.num;
 				break;
 			}
 		}
@@ -122,9 +122,9 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	
 	public int getPotionNum(int potionId) {
 		int potionNum = 0;
-		foreach (GDEPotionData dict in playerData.potions) {
-			if (dict.id == potionId) {
-				potionNum = dict.num;
+		foreach (GDEPotionData potion in playerData.potions) {
+			if (potion.id == potionId) {
+				potionNum = potion.num;
 				break;
 			}
 		}
@@ -877,16 +877,16 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	/// table.
 	/// </summary>
 	public Number getItemBuyPrice(string itemFileName, int id) {
-		Number retStr = Number.Zero;
+		Number price = Number.Zero;
 		List<Dictionary<string, string>> items = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV (itemFileName);
 		for (int i = 0; i < items.Count; i++) {
 			Dictionary<string, string> dict = items [i];
 			if (getInteger (dict ["id"]) == id) {
-				retStr = new Number(dict ["buyPrice-gold"]);
+				price = new Number(dict ["buyPrice-gold"]);
 				break;
 			}
 		}
-		return retStr;
+		return price;
 	}
     
     /// <summary>
@@ -924,17 +924,17 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	/// row with lv 39 is used. Returns Number.Zero when no row matches.
 	/// </summary>
 	public Number getMaxExpByLv(int lv) {
-		Number retStr = Number.Zero;
+		Number maxExp = Number.Zero;
         int maxLv = getMaxLvByRarity(lv);
 		List<Dictionary<string, string>> curExpList = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV ("knightLvUp");
 		for (int i = 0; i < curExpList.Count; i++) {
 			Dictionary<string, string> dict = curExpList [i];
 			if (getInteger (dict ["lv"]) == maxLv - 1) {
-				retStr = new Number(dict ["allExp"]);
+				maxExp = new Number(dict ["allExp"]);
 				break;
 			}
 		}
-		return retStr;
+		return maxExp;
 	}
 	
 	/// <summary>

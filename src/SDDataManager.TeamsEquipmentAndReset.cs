@@ -14,55 +14,55 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	/// </summary>
 	public GDEEquipmentData GetHeroEquipStone(int heroHashcode, bool isSecondStone = false)
 	{
-		foreach (GDEHeroData item in playerData.heroesOwned)
+		foreach (GDEHeroData hero in playerData.heroesOwned)
 		{
-			if (item.hashCode == heroHashcode)
+			if (hero.hashCode == heroHashcode)
 			{
 				if (!isSecondStone)
 				{
-					if (item.equipedStone1 != null)
+					if (hero.equipedStone1 != null)
 					{
-						bool flag = false;
-						foreach (GDEStoneData item2 in playerData.stones)
+						bool stone1Found = false;
+						foreach (GDEStoneData stone in playerData.stones)
 						{
-							if (item2.id == item.equipedStone1.equipId && item2.upLv == item.equipedStone1.equipUpLv)
+							if (stone.id == hero.equipedStone1.equipId && stone.upLv == hero.equipedStone1.equipUpLv)
 							{
-								flag = true;
+								stone1Found = true;
 							}
 						}
-						if (!flag)
+						if (!stone1Found)
 						{
-							item.equipedStone1.equipId = 0;
-							item.equipedStone1.equipLv = 0;
-							item.equipedStone1.equipType = 0;
-							item.equipedStone1.equipUpLv = 0;
-							item.equipedStone1.equipFightForce = 0;
+							hero.equipedStone1.equipId = 0;
+							hero.equipedStone1.equipLv = 0;
+							hero.equipedStone1.equipType = 0;
+							hero.equipedStone1.equipUpLv = 0;
+							hero.equipedStone1.equipFightForce = 0;
 						}
-						return item.equipedStone1;
+						return hero.equipedStone1;
 					}
 					// An empty first slot does not end the search. Other heroes with the same
 					// hashcode are still checked, and null is returned if none has the slot.
 					continue;
 				}
-				if (item.equipedStone2 != null)
+				if (hero.equipedStone2 != null)
 				{
-					bool flag2 = false;
-					foreach (GDEStoneData item3 in playerData.stones)
+					bool stone2Found = false;
+					foreach (GDEStoneData stone in playerData.stones)
 					{
-						if (item3.id == item.equipedStone2.equipId && item3.upLv == item.equipedStone2.equipUpLv)
+						if (stone.id == hero.equipedStone2.equipId && stone.upLv == hero.equipedStone2.equipUpLv)
 						{
-							flag2 = true;
+							stone2Found = true;
 						}
 					}
-					if (!flag2)
+					if (!stone2Found)
 					{
-						item.equipedStone2.equipId = 0;
-						item.equipedStone2.equipLv = 0;
-						item.equipedStone2.equipType = 0;
-						item.equipedStone2.equipUpLv = 0;
-						item.equipedStone2.equipFightForce = 0;
+						hero.equipedStone2.equipId = 0;
+						hero.equipedStone2.equipLv = 0;
+						hero.equipedStone2.equipType = 0;
+						hero.equipedStone2.equipUpLv = 0;
+						hero.equipedStone2.equipFightForce = 0;
 					}
-					return item.equipedStone2;
+					return hero.equipedStone2;
 				}
 			}
 		}
@@ -133,35 +133,35 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	{
 		List<GDEHeroData> heroesOwned = playerData.heroesOwned;
 		List<GDEHeroData> list = new List<GDEHeroData>();
-		int[] array = new int[heroesOwned.Count];
-		int[] array2 = new int[heroesOwned.Count];
+		int[] levels = new int[heroesOwned.Count];
+		int[] heroIndexes = new int[heroesOwned.Count];
 		for (int i = 0; i < heroesOwned.Count; i++)
 		{
-			array2[i] = i;
+			heroIndexes[i] = i;
 		}
 		for (int j = 0; j < heroesOwned.Count; j++)
 		{
-			GDEHeroData gDEHeroData = heroesOwned[j];
-			array[j] = gDEHeroData.lv + gDEHeroData.starNumUpgradeTimes;
+			GDEHeroData hero = heroesOwned[j];
+			levels[j] = hero.lv + hero.starNumUpgradeTimes;
 		}
 		for (int k = 0; k < heroesOwned.Count; k++)
 		{
 			for (int l = k + 1; l < heroesOwned.Count; l++)
 			{
-				if (array[k] < array[l])
+				if (levels[k] < levels[l])
 				{
-					int num = array[k];
-					array[k] = array[l];
-					array[l] = num;
-					int num2 = array2[k];
-					array2[k] = array2[l];
-					array2[l] = num2;
+					int swapLevel = levels[k];
+					levels[k] = levels[l];
+					levels[l] = swapLevel;
+					int swapIndex = heroIndexes[k];
+					heroIndexes[k] = heroIndexes[l];
+					heroIndexes[l] = swapIndex;
 				}
 			}
 		}
 		for (int m = 0; m < heroesOwned.Count; m++)
 		{
-			list.Add(heroesOwned[array2[m]]);
+			list.Add(heroesOwned[heroIndexes[m]]);
 		}
 		return list;
 	}
@@ -210,23 +210,23 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 				removeFromTeam(heroOwnedByFightForce[i].hashCode);
 			}
 		}
-		int num = 0;
-		int num2 = 0;
-		while (num2 < heroOwnedByFightForce.Count)
+		int teamIndex = 0;
+		int heroIndex = 0;
+		while (heroIndex < heroOwnedByFightForce.Count)
 		{
 			// Heroes on a mine dispatch (state 2) are skipped, so they stay with their mine. Slots
 			// from the battle count upward are not written here.
-			if (heroOwnedByFightForce[num2].state != 2)
+			if (heroOwnedByFightForce[heroIndex].state != 2)
 			{
-				removeFromTeam(heroOwnedByFightForce[num2].hashCode);
-				SetHeroTeam(num, heroOwnedByFightForce[num2].hashCode);
-				num++;
-				if (num >= currKnightBattleNum)
+				removeFromTeam(heroOwnedByFightForce[heroIndex].hashCode);
+				SetHeroTeam(teamIndex, heroOwnedByFightForce[heroIndex].hashCode);
+				teamIndex++;
+				if (teamIndex >= currKnightBattleNum)
 				{
 					break;
 				}
 			}
-			num2++;
+			heroIndex++;
 		}
 	}
 
@@ -238,35 +238,35 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	{
 		List<GDEHeroData> heroesOwned = playerData.heroesOwned;
 		List<GDEHeroData> list = new List<GDEHeroData>();
-		Number[] array = new Number[heroesOwned.Count];
-		int[] array2 = new int[heroesOwned.Count];
+		Number[] fightForces = new Number[heroesOwned.Count];
+		int[] heroIndexes = new int[heroesOwned.Count];
 		for (int i = 0; i < heroesOwned.Count; i++)
 		{
-			array2[i] = i;
+			heroIndexes[i] = i;
 		}
 		for (int j = 0; j < heroesOwned.Count; j++)
 		{
 			GDEHeroData hero = heroesOwned[j];
-			array[j] = getHeroWithEquipFightForce(hero.hashCode);
+			fightForces[j] = getHeroWithEquipFightForce(hero.hashCode);
 		}
 		for (int k = 0; k < heroesOwned.Count; k++)
 		{
 			for (int l = k + 1; l < heroesOwned.Count; l++)
 			{
-				if (array[k] < array[l])
+				if (fightForces[k] < fightForces[l])
 				{
-					Number tmp = array[k];
-					array[k] = array[l];
-					array[l] = tmp;
-					int num = array2[k];
-					array2[k] = array2[l];
-					array2[l] = num;
+					Number tmp = fightForces[k];
+					fightForces[k] = fightForces[l];
+					fightForces[l] = tmp;
+					int swapIndex = heroIndexes[k];
+					heroIndexes[k] = heroIndexes[l];
+					heroIndexes[l] = swapIndex;
 				}
 			}
 		}
 		for (int m = 0; m < heroesOwned.Count; m++)
 		{
-			list.Add(heroesOwned[array2[m]]);
+			list.Add(heroesOwned[heroIndexes[m]]);
 		}
 		return list;
 	}
@@ -561,34 +561,34 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		{
 			// These are copies, so decrementing num below never touches the stored inventory
 			// counts.
-			GDEArmorData gDEArmorData = new GDEArmorData("armorTmp" + playerData.armors[i].index);
-			gDEArmorData.id = playerData.armors[i].id;
-			gDEArmorData.lv = playerData.armors[i].lv;
-			gDEArmorData.upLv = playerData.armors[i].upLv;
-			gDEArmorData.armorType = playerData.armors[i].armorType;
-			gDEArmorData.num = playerData.armors[i].num;
-			list.Add(gDEArmorData);
+			GDEArmorData armorCopy = new GDEArmorData("armorTmp" + playerData.armors[i].index);
+			armorCopy.id = playerData.armors[i].id;
+			armorCopy.lv = playerData.armors[i].lv;
+			armorCopy.upLv = playerData.armors[i].upLv;
+			armorCopy.armorType = playerData.armors[i].armorType;
+			armorCopy.num = playerData.armors[i].num;
+			list.Add(armorCopy);
 		}
-		foreach (GDEHeroData item in playerData.heroesOwned)
+		foreach (GDEHeroData hero in playerData.heroesOwned)
 		{
-			if (item.equipedArmor == null || item.equipedArmor.equipId == 0)
+			if (hero.equipedArmor == null || hero.equipedArmor.equipId == 0)
 			{
 				continue;
 			}
 			// Each equipped item uses up one matching stack (same id, lv and upLv), and a stack is
 			// dropped when its last unit is used. An equipped item with no matching stack changes
 			// nothing.
-			foreach (GDEArmorData item2 in list)
+			foreach (GDEArmorData armor in list)
 			{
-				if (item2.id == item.equipedArmor.equipId && item2.lv == item.equipedArmor.equipLv && item2.upLv == item.equipedArmor.equipUpLv)
+				if (armor.id == hero.equipedArmor.equipId && armor.lv == hero.equipedArmor.equipLv && armor.upLv == hero.equipedArmor.equipUpLv)
 				{
-					if (item2.num > 1)
+					if (armor.num > 1)
 					{
-						item2.num--;
+						armor.num--;
 					}
 					else
 					{
-						list.Remove(item2);
+						list.Remove(armor);
 					}
 					// This break must directly follow Remove. Carrying on with the foreach after
 					// the list changed would throw InvalidOperationException.
@@ -598,26 +598,26 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		}
 		if (listOrder)
 		{
-			List<GDEArmorData> list2 = new List<GDEArmorData>();
-			int[] array = new int[list.Count];
-			int[] array2 = new int[list.Count];
+			List<GDEArmorData> sortedList = new List<GDEArmorData>();
+			int[] scores = new int[list.Count];
+			int[] indexes = new int[list.Count];
 			for (int j = 0; j < list.Count; j++)
 			{
-				array2[j] = j;
+				indexes[j] = j;
 			}
-			List<Dictionary<string, string>> list3 = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("armor");
+			List<Dictionary<string, string>> armorRows = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("armor");
 			for (int k = 0; k < list.Count; k++)
 			{
-				GDEArmorData gDEArmorData2 = list[k];
-				for (int l = 0; l < list3.Count; l++)
+				GDEArmorData armor = list[k];
+				for (int l = 0; l < armorRows.Count; l++)
 				{
-					Dictionary<string, string> dictionary = list3[l];
-					if (dictionary["id"] == gDEArmorData2.id.ToString())
+					Dictionary<string, string> row = armorRows[l];
+					if (row["id"] == armor.id.ToString())
 					{
 						// Sort score is (upLv + lv) * (hp + str + mp) from the CSV row with this
 						// id. For example, lv 2, upLv 1 and hp 10, str 5, mp 0 give 3 * 15 = 45.
 						// An item with no row keeps score 0 and sorts last.
-						array[k] = (gDEArmorData2.upLv + gDEArmorData2.lv) * (getInteger(dictionary["hp"]) + getInteger(dictionary["str"]) + getInteger(dictionary["mp"]));
+						scores[k] = (armor.upLv + armor.lv) * (getInteger(row["hp"]) + getInteger(row["str"]) + getInteger(row["mp"]));
 						break;
 					}
 				}
@@ -628,22 +628,22 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 			{
 				for (int n = m + 1; n < list.Count; n++)
 				{
-					if (array[m] < array[n])
+					if (scores[m] < scores[n])
 					{
-						int num = array[m];
-						array[m] = array[n];
-						array[n] = num;
-						int num2 = array2[m];
-						array2[m] = array2[n];
-						array2[n] = num2;
+						int swapScore = scores[m];
+						scores[m] = scores[n];
+						scores[n] = swapScore;
+						int swapIndex = indexes[m];
+						indexes[m] = indexes[n];
+						indexes[n] = swapIndex;
 					}
 				}
 			}
-			for (int num3 = 0; num3 < list.Count; num3++)
+			for (int i = 0; i < list.Count; i++)
 			{
-				list2.Add(list[array2[num3]]);
+				sortedList.Add(list[indexes[i]]);
 			}
-			return list2;
+			return sortedList;
 		}
 		return list;
 	}
@@ -653,55 +653,55 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		List<GDEStoneData> list = new List<GDEStoneData>();
 		for (int i = 0; i < playerData.stones.Count; i++)
 		{
-			GDEStoneData gDEStoneData = new GDEStoneData("stoneTmp" + playerData.stones[i].index);
-			gDEStoneData.id = playerData.stones[i].id;
-			gDEStoneData.lv = playerData.stones[i].lv;
-			gDEStoneData.upLv = playerData.stones[i].upLv;
-			gDEStoneData.stoneType = playerData.stones[i].stoneType;
-			gDEStoneData.num = playerData.stones[i].num;
-			list.Add(gDEStoneData);
+			GDEStoneData stoneCopy = new GDEStoneData("stoneTmp" + playerData.stones[i].index);
+			stoneCopy.id = playerData.stones[i].id;
+			stoneCopy.lv = playerData.stones[i].lv;
+			stoneCopy.upLv = playerData.stones[i].upLv;
+			stoneCopy.stoneType = playerData.stones[i].stoneType;
+			stoneCopy.num = playerData.stones[i].num;
+			list.Add(stoneCopy);
 		}
 		// Stone 2 slots are deducted before stone 1 slots. Both use id, lv and upLv, while
 		// GetHeroEquipStone matches on id and upLv only.
-		foreach (GDEHeroData item in playerData.heroesOwned)
+		foreach (GDEHeroData hero in playerData.heroesOwned)
 		{
-			if (item.equipedStone2 == null || item.equipedStone2.equipId == 0)
+			if (hero.equipedStone2 == null || hero.equipedStone2.equipId == 0)
 			{
 				continue;
 			}
-			foreach (GDEStoneData item2 in list)
+			foreach (GDEStoneData stone in list)
 			{
-				if (item2.id == item.equipedStone2.equipId && item2.lv == item.equipedStone2.equipLv && item2.upLv == item.equipedStone2.equipUpLv)
+				if (stone.id == hero.equipedStone2.equipId && stone.lv == hero.equipedStone2.equipLv && stone.upLv == hero.equipedStone2.equipUpLv)
 				{
-					if (item2.num > 1)
+					if (stone.num > 1)
 					{
-						item2.num--;
+						stone.num--;
 					}
 					else
 					{
-						list.Remove(item2);
+						list.Remove(stone);
 					}
 					break;
 				}
 			}
 		}
-		foreach (GDEHeroData item3 in playerData.heroesOwned)
+		foreach (GDEHeroData hero in playerData.heroesOwned)
 		{
-			if (item3.equipedStone1 == null || item3.equipedStone1.equipId == 0)
+			if (hero.equipedStone1 == null || hero.equipedStone1.equipId == 0)
 			{
 				continue;
 			}
-			foreach (GDEStoneData item4 in list)
+			foreach (GDEStoneData stone in list)
 			{
-				if (item4.id == item3.equipedStone1.equipId && item4.lv == item3.equipedStone1.equipLv && item4.upLv == item3.equipedStone1.equipUpLv)
+				if (stone.id == hero.equipedStone1.equipId && stone.lv == hero.equipedStone1.equipLv && stone.upLv == hero.equipedStone1.equipUpLv)
 				{
-					if (item4.num > 1)
+					if (stone.num > 1)
 					{
-						item4.num--;
+						stone.num--;
 					}
 					else
 					{
-						list.Remove(item4);
+						list.Remove(stone);
 					}
 					break;
 				}
@@ -709,23 +709,23 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		}
 		if (listOrder)
 		{
-			List<GDEStoneData> list2 = new List<GDEStoneData>();
-			int[] array = new int[list.Count];
-			int[] array2 = new int[list.Count];
+			List<GDEStoneData> sortedList = new List<GDEStoneData>();
+			int[] scores = new int[list.Count];
+			int[] indexes = new int[list.Count];
 			for (int j = 0; j < list.Count; j++)
 			{
-				array2[j] = j;
+				indexes[j] = j;
 			}
-			List<Dictionary<string, string>> list3 = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("stone");
+			List<Dictionary<string, string>> stoneRows = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("stone");
 			for (int k = 0; k < list.Count; k++)
 			{
-				GDEStoneData gDEStoneData2 = list[k];
-				for (int l = 0; l < list3.Count; l++)
+				GDEStoneData stone = list[k];
+				for (int l = 0; l < stoneRows.Count; l++)
 				{
-					Dictionary<string, string> dictionary = list3[l];
-					if (dictionary["id"] == gDEStoneData2.id.ToString())
+					Dictionary<string, string> row = stoneRows[l];
+					if (row["id"] == stone.id.ToString())
 					{
-						array[k] = (gDEStoneData2.lv + gDEStoneData2.upLv) * (getInteger(dictionary["hp"]) + getInteger(dictionary["str"]) + getInteger(dictionary["mp"]));
+						scores[k] = (stone.lv + stone.upLv) * (getInteger(row["hp"]) + getInteger(row["str"]) + getInteger(row["mp"]));
 						break;
 					}
 				}
@@ -734,22 +734,22 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 			{
 				for (int n = m + 1; n < list.Count; n++)
 				{
-					if (array[m] < array[n])
+					if (scores[m] < scores[n])
 					{
-						int num = array[m];
-						array[m] = array[n];
-						array[n] = num;
-						int num2 = array2[m];
-						array2[m] = array2[n];
-						array2[n] = num2;
+						int swapScore = scores[m];
+						scores[m] = scores[n];
+						scores[n] = swapScore;
+						int swapIndex = indexes[m];
+						indexes[m] = indexes[n];
+						indexes[n] = swapIndex;
 					}
 				}
 			}
-			for (int num3 = 0; num3 < list.Count; num3++)
+			for (int i = 0; i < list.Count; i++)
 			{
-				list2.Add(list[array2[num3]]);
+				sortedList.Add(list[indexes[i]]);
 			}
-			return list2;
+			return sortedList;
 		}
 		return list;
 	}
@@ -759,47 +759,47 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		List<GDEHandheldData> list = new List<GDEHandheldData>();
 		for (int i = 0; i < playerData.handhelds.Count; i++)
 		{
-			GDEHandheldData gDEHandheldData = new GDEHandheldData("handheldTmp" + playerData.handhelds[i].index);
-			gDEHandheldData.id = playerData.handhelds[i].id;
-			gDEHandheldData.lv = playerData.handhelds[i].lv;
-			gDEHandheldData.upLv = playerData.handhelds[i].upLv;
-			gDEHandheldData.num = playerData.handhelds[i].num;
-			gDEHandheldData.handheldType = playerData.handhelds[i].handheldType;
-			list.Add(gDEHandheldData);
+			GDEHandheldData handheldCopy = new GDEHandheldData("handheldTmp" + playerData.handhelds[i].index);
+			handheldCopy.id = playerData.handhelds[i].id;
+			handheldCopy.lv = playerData.handhelds[i].lv;
+			handheldCopy.upLv = playerData.handhelds[i].upLv;
+			handheldCopy.num = playerData.handhelds[i].num;
+			handheldCopy.handheldType = playerData.handhelds[i].handheldType;
+			list.Add(handheldCopy);
 		}
-		foreach (GDEHeroData item in playerData.heroesOwned)
+		foreach (GDEHeroData hero in playerData.heroesOwned)
 		{
-			if (item.equipedMasterHand != null && item.equipedMasterHand.equipId != 0)
+			if (hero.equipedMasterHand != null && hero.equipedMasterHand.equipId != 0)
 			{
-				foreach (GDEHandheldData item2 in list)
+				foreach (GDEHandheldData handheld in list)
 				{
-					if (item2.id == item.equipedMasterHand.equipId && item2.lv == item.equipedMasterHand.equipLv && item2.upLv == item.equipedMasterHand.equipUpLv)
+					if (handheld.id == hero.equipedMasterHand.equipId && handheld.lv == hero.equipedMasterHand.equipLv && handheld.upLv == hero.equipedMasterHand.equipUpLv)
 					{
-						if (item2.num > 1)
+						if (handheld.num > 1)
 						{
-							item2.num--;
+							handheld.num--;
 						}
 						else
 						{
-							list.Remove(item2);
+							list.Remove(handheld);
 						}
 						break;
 					}
 				}
 			}
-			if (item.equipedSlaveHand != null && item.equipedSlaveHand.equipId != 0)
+			if (hero.equipedSlaveHand != null && hero.equipedSlaveHand.equipId != 0)
 			{
-				foreach (GDEHandheldData item3 in list)
+				foreach (GDEHandheldData handheld in list)
 				{
-					if (item3.id == item.equipedSlaveHand.equipId && item3.lv == item.equipedSlaveHand.equipLv && item3.upLv == item.equipedSlaveHand.equipUpLv)
+					if (handheld.id == hero.equipedSlaveHand.equipId && handheld.lv == hero.equipedSlaveHand.equipLv && handheld.upLv == hero.equipedSlaveHand.equipUpLv)
 					{
-						if (item3.num > 1)
+						if (handheld.num > 1)
 						{
-							item3.num--;
+							handheld.num--;
 						}
 						else
 						{
-							list.Remove(item3);
+							list.Remove(handheld);
 						}
 						break;
 					}
@@ -808,23 +808,23 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		}
 		if (listOrder)
 		{
-			List<GDEHandheldData> list2 = new List<GDEHandheldData>();
-			int[] array = new int[list.Count];
-			int[] array2 = new int[list.Count];
+			List<GDEHandheldData> sortedList = new List<GDEHandheldData>();
+			int[] scores = new int[list.Count];
+			int[] indexes = new int[list.Count];
 			for (int j = 0; j < list.Count; j++)
 			{
-				array2[j] = j;
+				indexes[j] = j;
 			}
-			List<Dictionary<string, string>> list3 = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("handheld");
+			List<Dictionary<string, string>> handheldRows = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("handheld");
 			for (int k = 0; k < list.Count; k++)
 			{
-				GDEHandheldData gDEHandheldData2 = list[k];
-				for (int l = 0; l < list3.Count; l++)
+				GDEHandheldData handheld = list[k];
+				for (int l = 0; l < handheldRows.Count; l++)
 				{
-					Dictionary<string, string> dictionary = list3[l];
-					if (dictionary["id"] == gDEHandheldData2.id.ToString())
+					Dictionary<string, string> row = handheldRows[l];
+					if (row["id"] == handheld.id.ToString())
 					{
-						array[k] = (gDEHandheldData2.upLv + gDEHandheldData2.lv) * (getInteger(dictionary["hp"]) + getInteger(dictionary["str"]) + getInteger(dictionary["mp"]));
+						scores[k] = (handheld.upLv + handheld.lv) * (getInteger(row["hp"]) + getInteger(row["str"]) + getInteger(row["mp"]));
 						break;
 					}
 				}
@@ -833,22 +833,22 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 			{
 				for (int n = m + 1; n < list.Count; n++)
 				{
-					if (array[m] < array[n])
+					if (scores[m] < scores[n])
 					{
-						int num = array[m];
-						array[m] = array[n];
-						array[n] = num;
-						int num2 = array2[m];
-						array2[m] = array2[n];
-						array2[n] = num2;
+						int swapScore = scores[m];
+						scores[m] = scores[n];
+						scores[n] = swapScore;
+						int swapIndex = indexes[m];
+						indexes[m] = indexes[n];
+						indexes[n] = swapIndex;
 					}
 				}
 			}
-			for (int num3 = 0; num3 < list.Count; num3++)
+			for (int i = 0; i < list.Count; i++)
 			{
-				list2.Add(list[array2[num3]]);
+				sortedList.Add(list[indexes[i]]);
 			}
-			return list2;
+			return sortedList;
 		}
 		return list;
 	}
@@ -878,15 +878,15 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	{
 		List<GDERelicData> list = new List<GDERelicData>();
 		// Returns at most the first three unowned relics, in list order.
-		int num = 3;
+		int remaining = 3;
 		for (int i = 0; i < playerData.relics.Count; i++)
 		{
-			GDERelicData gDERelicData = playerData.relics[i];
-			if (!gDERelicData.isOwned)
+			GDERelicData relic = playerData.relics[i];
+			if (!relic.isOwned)
 			{
-				list.Add(gDERelicData);
-				num--;
-				if (num <= 0)
+				list.Add(relic);
+				remaining--;
+				if (remaining <= 0)
 				{
 					break;
 				}
@@ -900,10 +900,10 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		List<GDERelicData> list = new List<GDERelicData>();
 		for (int i = 0; i < playerData.relics.Count; i++)
 		{
-			GDERelicData gDERelicData = playerData.relics[i];
-			if (gDERelicData.isOwned)
+			GDERelicData relic = playerData.relics[i];
+			if (relic.isOwned)
 			{
-				list.Add(gDERelicData);
+				list.Add(relic);
 			}
 		}
 		return list;
@@ -935,10 +935,10 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	{
 		for (int i = 0; i < playerData.heroesOwned.Count; i++)
 		{
-			GDEHeroData gDEHeroData = playerData.heroesOwned[i];
+			GDEHeroData hero = playerData.heroesOwned[i];
 			// Only exp is reset, stored as the string "1". lv is left as it is, and the list is
 			// saved once after the loop.
-			gDEHeroData.n_exp = "1";
+			hero.n_exp = "1";
 		}
 		playerData.Set_heroesOwned();
 	}
@@ -948,31 +948,31 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		// All rank ids are taken before any hero is cleared, because clearing changes the ranking.
 		// Each call sorts the whole hero list again. A rank past the hero count gives id 0, which
 		// matches nothing kept.
-		int heroOwnedByPower = getHeroOwnedByPower(1);
-		int heroOwnedByPower2 = getHeroOwnedByPower(2);
-		int heroOwnedByPower3 = getHeroOwnedByPower(3);
-		int heroStarNumUpgradeTimesByPower = getHeroStarNumUpgradeTimesByPower(1);
-		int heroStarNumUpgradeTimesByPower2 = getHeroStarNumUpgradeTimesByPower(2);
-		int heroStarNumUpgradeTimesByPower3 = getHeroStarNumUpgradeTimesByPower(3);
-		string heroPotionAddStrByPower = getHeroPotionAddStrByPower(1);
-		string heroPotionAddStrByPower2 = getHeroPotionAddStrByPower(2);
-		string heroPotionAddStrByPower3 = getHeroPotionAddStrByPower(3);
-		int heroOwnedByPower4 = getHeroOwnedByPower(4);
-		int heroOwnedByPower5 = getHeroOwnedByPower(5);
-		int heroOwnedByPower6 = getHeroOwnedByPower(6);
-		int heroStarNumUpgradeTimesByPower4 = getHeroStarNumUpgradeTimesByPower(4);
-		int heroStarNumUpgradeTimesByPower5 = getHeroStarNumUpgradeTimesByPower(5);
-		int heroStarNumUpgradeTimesByPower6 = getHeroStarNumUpgradeTimesByPower(6);
-		string heroPotionAddStrByPower4 = getHeroPotionAddStrByPower(4);
-		string heroPotionAddStrByPower5 = getHeroPotionAddStrByPower(5);
-		string heroPotionAddStrByPower6 = getHeroPotionAddStrByPower(6);
+		int hero1Id = getHeroOwnedByPower(1);
+		int hero2Id = getHeroOwnedByPower(2);
+		int hero3Id = getHeroOwnedByPower(3);
+		int hero1StarNumUpgradeTimes = getHeroStarNumUpgradeTimesByPower(1);
+		int hero2StarNumUpgradeTimes = getHeroStarNumUpgradeTimesByPower(2);
+		int hero3StarNumUpgradeTimes = getHeroStarNumUpgradeTimesByPower(3);
+		string hero1PotionAddStr = getHeroPotionAddStrByPower(1);
+		string hero2PotionAddStr = getHeroPotionAddStrByPower(2);
+		string hero3PotionAddStr = getHeroPotionAddStrByPower(3);
+		int hero4Id = getHeroOwnedByPower(4);
+		int hero5Id = getHeroOwnedByPower(5);
+		int hero6Id = getHeroOwnedByPower(6);
+		int hero4StarNumUpgradeTimes = getHeroStarNumUpgradeTimesByPower(4);
+		int hero5StarNumUpgradeTimes = getHeroStarNumUpgradeTimesByPower(5);
+		int hero6StarNumUpgradeTimes = getHeroStarNumUpgradeTimesByPower(6);
+		string hero4PotionAddStr = getHeroPotionAddStrByPower(4);
+		string hero5PotionAddStr = getHeroPotionAddStrByPower(5);
+		string hero6PotionAddStr = getHeroPotionAddStrByPower(6);
 		if (PersistentSingleton<SDGameManager>.Instance.DEBUG_KEEP_SIX_KNIGHT)
 		{
-			clearKnightsOwnedKeepSix(heroOwnedByPower, heroOwnedByPower2, heroOwnedByPower3, heroOwnedByPower4, heroOwnedByPower5, heroOwnedByPower6);
+			clearKnightsOwnedKeepSix(hero1Id, hero2Id, hero3Id, hero4Id, hero5Id, hero6Id);
 		}
 		else
 		{
-			clearKnightsOwnedKeepThree(heroOwnedByPower, heroOwnedByPower2, heroOwnedByPower3);
+			clearKnightsOwnedKeepThree(hero1Id, hero2Id, hero3Id);
 		}
 		// The team is rebuilt as six empty slots, whatever its previous length.
 		playerData.heroesTeam.Clear();
@@ -991,84 +991,81 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	/// </summary>
 	public void clearKnightsOwnedKeepThree(int h1Id, int h2Id, int h3Id)
 	{
-		int num = h1Id;
-		int num2 = h2Id;
-		int num3 = h3Id;
-		List<GDEHeroData> list = new List<GDEHeroData>();
+		List<GDEHeroData> keptHeroes = new List<GDEHeroData>();
 		for (int i = 0; i < playerData.heroesOwned.Count; i++)
 		{
-			GDEHeroData gDEHeroData = playerData.heroesOwned[i];
-			int id = gDEHeroData.id;
-			if (id != num && id != num2 && id != num3 && id != 0)
+			GDEHeroData hero = playerData.heroesOwned[i];
+			int id = hero.id;
+			if (id != h1Id && id != h2Id && id != h3Id && id != 0)
 			{
-				gDEHeroData.id = 0;
-				gDEHeroData.index = 0;
-				gDEHeroData.n_exp = "0";
-				gDEHeroData.lv = 0;
-				gDEHeroData.name = string.Empty;
-				gDEHeroData.n_fightForce = "0";
-				gDEHeroData.state = 0;
-				gDEHeroData.hashCode = 0;
-				gDEHeroData.n_hpPotionAdd = "0";
-				gDEHeroData.n_mpPotionAdd = "0";
-				gDEHeroData.n_defPotionAdd = "0";
-				gDEHeroData.n_strPotionAdd = "0";
-				gDEHeroData.n_mgDamagePotionAdd = "0";
-				gDEHeroData.starNumUpgradeTimes = 0;
-				if (gDEHeroData.equipedArmor != null)
+				hero.id = 0;
+				hero.index = 0;
+				hero.n_exp = "0";
+				hero.lv = 0;
+				hero.name = string.Empty;
+				hero.n_fightForce = "0";
+				hero.state = 0;
+				hero.hashCode = 0;
+				hero.n_hpPotionAdd = "0";
+				hero.n_mpPotionAdd = "0";
+				hero.n_defPotionAdd = "0";
+				hero.n_strPotionAdd = "0";
+				hero.n_mgDamagePotionAdd = "0";
+				hero.starNumUpgradeTimes = 0;
+				if (hero.equipedArmor != null)
 				{
-					gDEHeroData.equipedArmor.equipId = 0;
+					hero.equipedArmor.equipId = 0;
 				}
-				if (gDEHeroData.equipedMasterHand != null)
+				if (hero.equipedMasterHand != null)
 				{
-					gDEHeroData.equipedMasterHand.equipId = 0;
+					hero.equipedMasterHand.equipId = 0;
 				}
-				if (gDEHeroData.equipedSlaveHand != null)
+				if (hero.equipedSlaveHand != null)
 				{
-					gDEHeroData.equipedSlaveHand.equipId = 0;
+					hero.equipedSlaveHand.equipId = 0;
 				}
-				if (gDEHeroData.equipedStone1 != null)
+				if (hero.equipedStone1 != null)
 				{
-					gDEHeroData.equipedStone1.equipId = 0;
+					hero.equipedStone1.equipId = 0;
 				}
-				if (gDEHeroData.equipedStone2 != null)
+				if (hero.equipedStone2 != null)
 				{
-					gDEHeroData.equipedStone2.equipId = 0;
+					hero.equipedStone2.equipId = 0;
 				}
 				playerData.Set_heroesOwned();
 			}
 			else if (id != 0)
 			{
-				gDEHeroData.n_exp = "1";
-				if (gDEHeroData.equipedArmor != null)
+				hero.n_exp = "1";
+				if (hero.equipedArmor != null)
 				{
-					gDEHeroData.equipedArmor.equipId = 0;
+					hero.equipedArmor.equipId = 0;
 				}
-				if (gDEHeroData.equipedMasterHand != null)
+				if (hero.equipedMasterHand != null)
 				{
-					gDEHeroData.equipedMasterHand.equipId = 0;
+					hero.equipedMasterHand.equipId = 0;
 				}
-				if (gDEHeroData.equipedSlaveHand != null)
+				if (hero.equipedSlaveHand != null)
 				{
-					gDEHeroData.equipedSlaveHand.equipId = 0;
+					hero.equipedSlaveHand.equipId = 0;
 				}
-				if (gDEHeroData.equipedStone1 != null)
+				if (hero.equipedStone1 != null)
 				{
-					gDEHeroData.equipedStone1.equipId = 0;
+					hero.equipedStone1.equipId = 0;
 				}
-				if (gDEHeroData.equipedStone2 != null)
+				if (hero.equipedStone2 != null)
 				{
-					gDEHeroData.equipedStone2.equipId = 0;
+					hero.equipedStone2.equipId = 0;
 				}
 				playerData.Set_heroesOwned();
-				list.Add(gDEHeroData);
+				keptHeroes.Add(hero);
 			}
 		}
 		// The list is rebuilt from the kept heroes, so the owned order follows the original order.
 		playerData.heroesOwned.Clear();
-		foreach (GDEHeroData item in list)
+		foreach (GDEHeroData hero in keptHeroes)
 		{
-			playerData.heroesOwned.Add(item);
+			playerData.heroesOwned.Add(hero);
 		}
 		playerData.Set_heroesOwned();
 	}
@@ -1079,81 +1076,75 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 	/// </summary>
 	public void clearKnightsOwnedKeepSix(int h1Id, int h2Id, int h3Id, int h4Id, int h5Id, int h6Id)
 	{
-		int num = h1Id;
-		int num2 = h2Id;
-		int num3 = h3Id;
-		int num4 = h4Id;
-		int num5 = h5Id;
-		int num6 = h6Id;
-		List<GDEHeroData> list = new List<GDEHeroData>();
+		List<GDEHeroData> keptHeroes = new List<GDEHeroData>();
 		for (int i = 0; i < playerData.heroesOwned.Count; i++)
 		{
-			GDEHeroData gDEHeroData = playerData.heroesOwned[i];
-			int id = gDEHeroData.id;
-			if (id != num && id != num2 && id != num3 && id != num4 && id != num5 && id != num6 && id != 0)
+			GDEHeroData hero = playerData.heroesOwned[i];
+			int id = hero.id;
+			if (id != h1Id && id != h2Id && id != h3Id && id != h4Id && id != h5Id && id != h6Id && id != 0)
 			{
-				gDEHeroData.id = 0;
-				gDEHeroData.index = 0;
-				gDEHeroData.n_exp = "0";
-				gDEHeroData.lv = 0;
-				gDEHeroData.name = string.Empty;
-				gDEHeroData.n_fightForce = "0";
-				gDEHeroData.state = 0;
-				gDEHeroData.hashCode = 0;
-				gDEHeroData.starNumUpgradeTimes = 0;
-				if (gDEHeroData.equipedArmor != null)
+				hero.id = 0;
+				hero.index = 0;
+				hero.n_exp = "0";
+				hero.lv = 0;
+				hero.name = string.Empty;
+				hero.n_fightForce = "0";
+				hero.state = 0;
+				hero.hashCode = 0;
+				hero.starNumUpgradeTimes = 0;
+				if (hero.equipedArmor != null)
 				{
-					gDEHeroData.equipedArmor.equipId = 0;
+					hero.equipedArmor.equipId = 0;
 				}
-				if (gDEHeroData.equipedMasterHand != null)
+				if (hero.equipedMasterHand != null)
 				{
-					gDEHeroData.equipedMasterHand.equipId = 0;
+					hero.equipedMasterHand.equipId = 0;
 				}
-				if (gDEHeroData.equipedSlaveHand != null)
+				if (hero.equipedSlaveHand != null)
 				{
-					gDEHeroData.equipedSlaveHand.equipId = 0;
+					hero.equipedSlaveHand.equipId = 0;
 				}
-				if (gDEHeroData.equipedStone1 != null)
+				if (hero.equipedStone1 != null)
 				{
-					gDEHeroData.equipedStone1.equipId = 0;
+					hero.equipedStone1.equipId = 0;
 				}
-				if (gDEHeroData.equipedStone2 != null)
+				if (hero.equipedStone2 != null)
 				{
-					gDEHeroData.equipedStone2.equipId = 0;
+					hero.equipedStone2.equipId = 0;
 				}
 				playerData.Set_heroesOwned();
 			}
 			else if (id != 0)
 			{
-				gDEHeroData.n_exp = "1";
-				if (gDEHeroData.equipedArmor != null)
+				hero.n_exp = "1";
+				if (hero.equipedArmor != null)
 				{
-					gDEHeroData.equipedArmor.equipId = 0;
+					hero.equipedArmor.equipId = 0;
 				}
-				if (gDEHeroData.equipedMasterHand != null)
+				if (hero.equipedMasterHand != null)
 				{
-					gDEHeroData.equipedMasterHand.equipId = 0;
+					hero.equipedMasterHand.equipId = 0;
 				}
-				if (gDEHeroData.equipedSlaveHand != null)
+				if (hero.equipedSlaveHand != null)
 				{
-					gDEHeroData.equipedSlaveHand.equipId = 0;
+					hero.equipedSlaveHand.equipId = 0;
 				}
-				if (gDEHeroData.equipedStone1 != null)
+				if (hero.equipedStone1 != null)
 				{
-					gDEHeroData.equipedStone1.equipId = 0;
+					hero.equipedStone1.equipId = 0;
 				}
-				if (gDEHeroData.equipedStone2 != null)
+				if (hero.equipedStone2 != null)
 				{
-					gDEHeroData.equipedStone2.equipId = 0;
+					hero.equipedStone2.equipId = 0;
 				}
 				playerData.Set_heroesOwned();
-				list.Add(gDEHeroData);
+				keptHeroes.Add(hero);
 			}
 		}
 		playerData.heroesOwned.Clear();
-		foreach (GDEHeroData item in list)
+		foreach (GDEHeroData hero in keptHeroes)
 		{
-			playerData.heroesOwned.Add(item);
+			playerData.heroesOwned.Add(hero);
 		}
 		playerData.Set_heroesOwned();
 	}
@@ -1164,22 +1155,22 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		// A hero's hashCode comes from this string's GetHashCode. If an owned hero already has
 		// that value, it is bumped by one and returned with no second check. For example, a taken
 		// 1000 gives 1001. A null string throws, and int.MaxValue wraps to int.MinValue.
-		int num = uniqueHashStr.GetHashCode();
-		bool flag = false;
+		int hashcode = uniqueHashStr.GetHashCode();
+		bool hashcodeTaken = false;
 		foreach (GDEHeroData item in playerData.heroesOwned)
 		{
-			if (item.hashCode == num)
+			if (item.hashCode == hashcode)
 			{
-				flag = true;
+				hashcodeTaken = true;
 				break;
 			}
 		}
-		if (flag)
+		if (hashcodeTaken)
 		{
 			Debug.Log("=====Hashcode exist!=====");
-			num++;
+			hashcode++;
 		}
-		return num;
+		return hashcode;
 	}
 
 	public int getHeroOwnedByPower(int order)

@@ -431,21 +431,21 @@ public partial class SDDataManager : PersistentSingleton<SDDataManager>
 		settingData.AndroidAdsGetState.Clear();
 		settingData.AndroidAdsGetTime.Clear();
 		settingData.seatUnlocked.Clear();
-		for (int a = 0; a < 10; a++)
+		for (int i = 0; i < 10; i++)
 		{
 			settingData.AndroidAdsSum.Add(0);
 			settingData.AndroidAdsGetState.Add(0);
 			settingData.AndroidAdsGetTime.Add(string.Empty);
 			settingData.seatUnlocked.Add(0);
 		}
-		for (int aaa = 0; aaa < 10; aaa++)
+		for (int i = 0; i < 10; i++)
 		{
 			// The keys are the base name plus the index: AndroidAdsSum0 through AndroidAdsSum9,
 			// and so on.
-			settingData.AndroidAdsSum[aaa] = PlayerPrefs.GetInt("AndroidAdsSum" + aaa, 0);
-			settingData.AndroidAdsGetState[aaa] = PlayerPrefs.GetInt("AndroidAdsGetState" + aaa, 0);
-			settingData.AndroidAdsGetTime[aaa] = PlayerPrefs.GetString("AndroidAdsGetTime" + aaa, "19700101");
-			settingData.seatUnlocked[aaa] = PlayerPrefs.GetInt("seatUnlocked" + aaa, 0);
+			settingData.AndroidAdsSum[i] = PlayerPrefs.GetInt("AndroidAdsSum" + i, 0);
+			settingData.AndroidAdsGetState[i] = PlayerPrefs.GetInt("AndroidAdsGetState" + i, 0);
+			settingData.AndroidAdsGetTime[i] = PlayerPrefs.GetString("AndroidAdsGetTime" + i, "19700101");
+			settingData.seatUnlocked[i] = PlayerPrefs.GetInt("seatUnlocked" + i, 0);
 		}
 		settingData.Set_AndroidAdsSum();
 		settingData.Set_AndroidAdsGetTime();
