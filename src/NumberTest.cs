@@ -31,7 +31,6 @@ public class NumberTest : MonoBehaviour
     public void TestNumber()
     {
         Number num1 = new Number(strNumber1);
-        Number num2 = new Number(strNumber2);
         Number num3 = num1 * strNumber3;
 
         Debug.Log("==================================================================");
@@ -46,7 +45,6 @@ public class NumberTest : MonoBehaviour
     public void TestMuli()
     {
         Number num1 = new Number(strNumber1);
-        Number num2 = new Number(strNumber2);
         Number num3 = num1*0.3f;
         Number num4 = num1*0.7f;
         Number num5 = num1*1.2f;
@@ -74,7 +72,6 @@ public class NumberTest : MonoBehaviour
     public void TestMod()
     {
         Number num1 = new Number(strNumber1);
-        Number num2 = new Number(strNumber2);
         // Divisors grow from 7 up to 77777777, so later quotients fall far below num1 and then
         // below 1.
         Number num3 = num1 / 7f;

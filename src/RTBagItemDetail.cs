@@ -156,14 +156,14 @@ public class RTBagItemDetail : MonoBehaviour
             if (PersistentSingleton<SDDataManager>.Instance.getInteger(dict["id"]) == bagItem.itemId)
             {
                 itemImg.sprite = Resources.Load<Sprite>(("Sprites/EquipImage/") + dict["image"]);
-                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation((string) dict["name"]);
-                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger((string)dict["rarity"]);
+                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation(dict["name"]);
+                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger(dict["rarity"]);
                 // Rarity is 1-based. A rarity of 0 or one above the sprite count throws here.
                 frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[rarity - 1];
                 levelText.text = "LV." + bagItem.itemLevel;
                 // Sell price is the buy price divided by sellPriceRatio. For example, a buy price
                 // of 300 with a ratio of 3 sells for 100.
-                Number numSellPrice = new Number((string) dict["buyPrice-gold"]);
+                Number numSellPrice = new Number(dict["buyPrice-gold"]);
                 sellPrice = numSellPrice / (float) SDConstants.sellPriceRatio;
                 // A small nonzero buy price that divides down to 0 is raised to 1, so only items
                 // with a zero buy price are unsellable.
@@ -174,45 +174,45 @@ public class RTBagItemDetail : MonoBehaviour
                     // With a bonus, the label shows the boosted value followed by the raw value in
                     // brackets. For example, hp 100 with 20% shows "120(100)". The bracket is left
                     // out when the raw value is not positive.
-                    itemHp.text = string.Empty +(new Number((string) dict["hp"])*(1f+PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number((string) dict["hp"]) > new Number(0)) ? "(" + new Number((string)dict["hp"]) + ")" : string.Empty);
+                    itemHp.text = string.Empty +(new Number(dict["hp"])*(1f+PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number(dict["hp"]) > new Number(0)) ? "(" + new Number(dict["hp"]) + ")" : string.Empty);
                 }
                 else
                 {
-                    itemHp.text = string.Empty + new Number((string)dict["hp"]);
+                    itemHp.text = string.Empty + new Number(dict["hp"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getStrPerc() > 0)
                 {
-                    itemAtk.text = string.Empty + (new Number((string)dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number((string)dict["str"]) > new Number(0)) ? ("(" + new Number((string)dict["str"]) + ")") : string.Empty);
+                    itemAtk.text = string.Empty + (new Number(dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number(dict["str"]) > new Number(0)) ? ("(" + new Number(dict["str"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemAtk.text = string.Empty + new Number((string)dict["str"]);
+                    itemAtk.text = string.Empty + new Number(dict["str"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMpPerc() > 0)
                 {
-                    itemMp.text = string.Empty + (new Number((string)dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number((string)dict["mp"]) > new Number(0)) ? ("(" + new Number((string)dict["mp"]) + ")") : string.Empty);
+                    itemMp.text = string.Empty + (new Number(dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number(dict["mp"]) > new Number(0)) ? ("(" + new Number(dict["mp"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMp.text = string.Empty + new Number((string)dict["mp"]);
+                    itemMp.text = string.Empty + new Number(dict["mp"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() > 0)
                 {
-                    itemMgDamage.text = string.Empty + (new Number((string)dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number((string)dict["mgDamage"]) > new Number(0)) ? ("(" + new Number((string)dict["mgDamage"]) + ")") : string.Empty);
+                    itemMgDamage.text = string.Empty + (new Number(dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number(dict["mgDamage"]) > new Number(0)) ? ("(" + new Number(dict["mgDamage"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMgDamage.text = string.Empty + new Number((string)dict["mgDamage"]);
+                    itemMgDamage.text = string.Empty + new Number(dict["mgDamage"]);
                 }
 
 
                 // setStatus overwrites itemDes, so the description always comes from the secondary
                 // stats of this row.
                 setStatus(dict);
-                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getArmorSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getArmorTypeByString((string)dict["type"]));
+                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getArmorSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getArmorTypeByString(dict["type"]));
                 break;
             }
         }
@@ -233,50 +233,50 @@ public class RTBagItemDetail : MonoBehaviour
             if (PersistentSingleton<SDDataManager>.Instance.getInteger(dict["id"]) == bagItem.itemId)
             {
                 itemImg.sprite = Resources.Load<Sprite>(("Sprites/EquipImage/") + dict["image"]);
-                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation((string)dict["name"]);
-                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger((string)dict["rarity"]);
+                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation(dict["name"]);
+                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger(dict["rarity"]);
                 frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[rarity - 1];
                 levelText.text = "LV." + bagItem.itemLevel;
-                Number numSellPrice = new Number((string)dict["buyPrice-gold"]);
+                Number numSellPrice = new Number(dict["buyPrice-gold"]);
                 sellPrice = numSellPrice/(float) SDConstants.sellPriceRatio;
                 if (numSellPrice != 0 && sellPrice <= 0) sellPrice = new Number(1);
                 itemType.text = SDGameManager.T("Weapon");
                 if (PersistentSingleton<SDDataManager>.Instance.getHpPerc() > 0)
                 {
-                    itemHp.text = string.Empty +(new Number((string)dict["hp"])*(1f+PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number((string)dict["hp"]) > new Number(0)) ? ("(" + new Number((string)dict["hp"]) + ")") : string.Empty);
+                    itemHp.text = string.Empty +(new Number(dict["hp"])*(1f+PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number(dict["hp"]) > new Number(0)) ? ("(" + new Number(dict["hp"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemHp.text = string.Empty + new Number((string)dict["hp"]);
+                    itemHp.text = string.Empty + new Number(dict["hp"]);
                 }
                 if (PersistentSingleton<SDDataManager>.Instance.getStrPerc() > 0)
                 {
-                    itemAtk.text = string.Empty + (new Number((string)dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number((string)dict["str"]) > new Number(0)) ? ("(" + new Number((string)dict["str"]) + ")") : string.Empty);
+                    itemAtk.text = string.Empty + (new Number(dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number(dict["str"]) > new Number(0)) ? ("(" + new Number(dict["str"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemAtk.text = string.Empty + new Number((string)dict["str"]);
+                    itemAtk.text = string.Empty + new Number(dict["str"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMpPerc() > 0)
                 {
-                    itemMp.text = string.Empty + (new Number((string)dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number((string)dict["mp"]) > new Number(0)) ? ("(" + new Number((string)dict["mp"]) + ")") : string.Empty);
+                    itemMp.text = string.Empty + (new Number(dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number(dict["mp"]) > new Number(0)) ? ("(" + new Number(dict["mp"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMp.text = string.Empty + new Number((string)dict["mp"]);
+                    itemMp.text = string.Empty + new Number(dict["mp"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() > 0)
                 {
-                    itemMgDamage.text = string.Empty + (new Number((string)dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number((string)dict["mgDamage"]) > new Number(0)) ? ("(" + new Number((string)dict["mgDamage"]) + ")") : string.Empty);
+                    itemMgDamage.text = string.Empty + (new Number(dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number(dict["mgDamage"]) > new Number(0)) ? ("(" + new Number(dict["mgDamage"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMgDamage.text = string.Empty + new Number((string)dict["mgDamage"]);
+                    itemMgDamage.text = string.Empty + new Number(dict["mgDamage"]);
                 }
                 setStatus(dict);
-                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getHandheldSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getHandheldTypeByString((string)dict["type"]));
+                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getHandheldSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getHandheldTypeByString(dict["type"]));
                 break;
             }
         }
@@ -326,51 +326,51 @@ public class RTBagItemDetail : MonoBehaviour
             if (PersistentSingleton<SDDataManager>.Instance.getInteger(dict["id"]) == bagItem.itemId)
             {
                 itemImg.sprite = Resources.Load<Sprite>(("Sprites/EquipImage/") + dict["image"]);
-                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation((string)dict["name"]);
-                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger((string)dict["rarity"]);
+                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation(dict["name"]);
+                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger(dict["rarity"]);
                 frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[rarity - 1];
                 levelText.text = "LV." + bagItem.itemLevel;
-                Number numSellPrice = new Number((string)dict["buyPrice-gold"]);
+                Number numSellPrice = new Number(dict["buyPrice-gold"]);
                 sellPrice = numSellPrice / (float) SDConstants.sellPriceRatio;
                 if (numSellPrice != 0 && sellPrice <= 0) sellPrice = new Number(1);
                 itemType.text = SDGameManager.T("Sword");
                 if (PersistentSingleton<SDDataManager>.Instance.getHpPerc() > 0)
                 {
-                    itemHp.text = string.Empty +(new Number((string)dict["hp"])*(1f+PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number((string)dict["hp"]) > new Number(0)) ? ("(" + new Number((string)dict["hp"]) + ")") : string.Empty);
+                    itemHp.text = string.Empty +(new Number(dict["hp"])*(1f+PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number(dict["hp"]) > new Number(0)) ? ("(" + new Number(dict["hp"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemHp.text = string.Empty + new Number((string)dict["hp"]);
+                    itemHp.text = string.Empty + new Number(dict["hp"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getStrPerc() > 0)
                 {
-                    itemAtk.text = string.Empty + (new Number((string)dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number((string)dict["str"]) > new Number(0)) ? ("(" + new Number((string)dict["str"]) + ")") : string.Empty);
+                    itemAtk.text = string.Empty + (new Number(dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number(dict["str"]) > new Number(0)) ? ("(" + new Number(dict["str"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemAtk.text = string.Empty + new Number((string)dict["str"]);
+                    itemAtk.text = string.Empty + new Number(dict["str"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMpPerc() > 0)
                 {
-                    itemMp.text = string.Empty + (new Number((string)dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number((string)dict["mp"]) > new Number(0)) ? ("(" + new Number((string)dict["mp"]) + ")") : string.Empty);
+                    itemMp.text = string.Empty + (new Number(dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number(dict["mp"]) > new Number(0)) ? ("(" + new Number(dict["mp"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMp.text = string.Empty + new Number((string)dict["mp"]);
+                    itemMp.text = string.Empty + new Number(dict["mp"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() > 0)
                 {
-                    itemMgDamage.text = string.Empty + (new Number((string)dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number((string)dict["mgDamage"]) > new Number(0)) ? ("(" + new Number((string)dict["mgDamage"]) + ")") : string.Empty);
+                    itemMgDamage.text = string.Empty + (new Number(dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number(dict["mgDamage"]) > new Number(0)) ? ("(" + new Number(dict["mgDamage"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMgDamage.text = string.Empty + new Number((string)dict["mgDamage"]);
+                    itemMgDamage.text = string.Empty + new Number(dict["mgDamage"]);
                 }
                 setStatus(dict);
-                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getHandheldSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getHandheldTypeByString((string)dict["type"]));
+                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getHandheldSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getHandheldTypeByString(dict["type"]));
                 break;
             }
         }
@@ -405,50 +405,50 @@ public class RTBagItemDetail : MonoBehaviour
             if (PersistentSingleton<SDDataManager>.Instance.getInteger(dict["id"]) == bagItem.itemId)
             {
                 itemImg.sprite = Resources.Load<Sprite>(("Sprites/EquipImage/") + dict["image"]);
-                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation((string)dict["name"]);
-                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger((string)dict["rarity"]);
+                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation(dict["name"]);
+                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger(dict["rarity"]);
                 frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[rarity - 1];
                 levelText.text = "LV." + bagItem.itemLevel;
-                Number numSellPrice = new Number((string) dict["buyPrice-gold"]);
+                Number numSellPrice = new Number(dict["buyPrice-gold"]);
                 sellPrice = numSellPrice/(float) SDConstants.sellPriceRatio;
                 if (numSellPrice != 0 && sellPrice <= 0) sellPrice = new Number(1);
                 itemType.text = SDGameManager.T("Shiled");
                 if (PersistentSingleton<SDDataManager>.Instance.getHpPerc() > 0)
                 {
-                     itemHp.text = string.Empty +(new Number((string)dict["hp"])*(1f+PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number((string)dict["hp"]) > new Number(0)) ? ("(" + new Number((string)dict["hp"]) + ")") : string.Empty);
+                     itemHp.text = string.Empty +(new Number(dict["hp"])*(1f+PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number(dict["hp"]) > new Number(0)) ? ("(" + new Number(dict["hp"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemHp.text = string.Empty + new Number((string)dict["hp"]);
+                    itemHp.text = string.Empty + new Number(dict["hp"]);
                 }
                 if (PersistentSingleton<SDDataManager>.Instance.getStrPerc() > 0)
                 {
-                    itemAtk.text = string.Empty + (new Number((string)dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number((string)dict["str"]) > new Number(0)) ? ("(" + new Number((string)dict["str"]) + ")") : string.Empty);
+                    itemAtk.text = string.Empty + (new Number(dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number(dict["str"]) > new Number(0)) ? ("(" + new Number(dict["str"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemAtk.text = string.Empty + new Number((string)dict["str"]);
+                    itemAtk.text = string.Empty + new Number(dict["str"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMpPerc() > 0)
                 {
-                    itemMp.text = string.Empty + (new Number((string)dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number((string)dict["mp"]) > new Number(0)) ? ("(" + new Number((string)dict["mp"]) + ")") : string.Empty);
+                    itemMp.text = string.Empty + (new Number(dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number(dict["mp"]) > new Number(0)) ? ("(" + new Number(dict["mp"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMp.text = string.Empty + new Number((string)dict["mp"]);
+                    itemMp.text = string.Empty + new Number(dict["mp"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() > 0)
                 {
-                    itemMgDamage.text = string.Empty + (new Number((string)dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number((string)dict["mgDamage"]) > new Number(0)) ? ("(" + new Number((string)dict["mgDamage"]) + ")") : string.Empty);
+                    itemMgDamage.text = string.Empty + (new Number(dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number(dict["mgDamage"]) > new Number(0)) ? ("(" + new Number(dict["mgDamage"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMgDamage.text = string.Empty + new Number((string)dict["mgDamage"]);
+                    itemMgDamage.text = string.Empty + new Number(dict["mgDamage"]);
                 }
                 setStatus(dict);
-                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getHandheldSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getHandheldTypeByString((string)dict["type"]));
+                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getHandheldSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getHandheldTypeByString(dict["type"]));
                 break;
             }
         }
@@ -484,51 +484,51 @@ public class RTBagItemDetail : MonoBehaviour
             if (PersistentSingleton<SDDataManager>.Instance.getInteger(dict["id"]) == bagItem.itemId)
             {
                 itemImg.sprite = Resources.Load<Sprite>(("Sprites/EquipImage/") + dict["image"]);
-                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation((string) dict["name"]);
-                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger((string)dict["rarity"]);
+                itemName.text = PersistentSingleton<SDDataManager>.Instance.getEquipNameTranslation(dict["name"]);
+                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger(dict["rarity"]);
                 frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[rarity - 1];
                 levelText.text = "LV." + bagItem.itemLevel;
-                Number numSellPrice = new Number((string)dict["buyPrice-gold"]);
+                Number numSellPrice = new Number(dict["buyPrice-gold"]);
                 sellPrice = numSellPrice/(float) SDConstants.sellPriceRatio;
                 if (numSellPrice != 0 && sellPrice <= 0) sellPrice = new Number(1);
                 itemType.text = SDGameManager.T("Ring");
                 if (PersistentSingleton<SDDataManager>.Instance.getHpPerc() > 0)
                 {
-                    itemHp.text = string.Empty +(new Number((string)dict["hp"])*(1f + PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number((string)dict["hp"]) > new Number(0)) ? ("(" + new Number((string)dict["hp"])+ ")") : string.Empty);
+                    itemHp.text = string.Empty +(new Number(dict["hp"])*(1f + PersistentSingleton<SDDataManager>.Instance.getHpPerc()/100f)) + ((new Number(dict["hp"]) > new Number(0)) ? ("(" + new Number(dict["hp"])+ ")") : string.Empty);
                 }
                 else
                 {
-                    itemHp.text = string.Empty + new Number((string)dict["hp"]);
+                    itemHp.text = string.Empty + new Number(dict["hp"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getStrPerc() > 0)
                 {
-                    itemAtk.text = string.Empty + (new Number((string)dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number((string)dict["str"]) > new Number(0)) ? ("(" + new Number((string)dict["str"]) + ")") : string.Empty); ;
+                    itemAtk.text = string.Empty + (new Number(dict["str"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getStrPerc() / 100f)) + ((new Number(dict["str"]) > new Number(0)) ? ("(" + new Number(dict["str"]) + ")") : string.Empty); ;
                 }
                 else
                 {
-                    itemAtk.text = string.Empty + new Number((string)dict["str"]);
+                    itemAtk.text = string.Empty + new Number(dict["str"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMpPerc() > 0)
                 {
-                    itemMp.text = string.Empty + (new Number((string)dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number((string)dict["mp"]) > new Number(0)) ? ("(" + new Number((string)dict["mp"]) + ")") : string.Empty); ;
+                    itemMp.text = string.Empty + (new Number(dict["mp"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMpPerc() / 100f)) + ((new Number(dict["mp"]) > new Number(0)) ? ("(" + new Number(dict["mp"]) + ")") : string.Empty); ;
                 }
                 else
                 {
-                    itemMp.text = string.Empty + new Number((string)dict["mp"]);
+                    itemMp.text = string.Empty + new Number(dict["mp"]);
                 }
 
                 if (PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() > 0)
                 {
-                    itemMgDamage.text = string.Empty + (new Number((string)dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number((string)dict["mgDamage"]) > new Number(0)) ? ("(" + new Number((string)dict["mgDamage"]) + ")") : string.Empty);
+                    itemMgDamage.text = string.Empty + (new Number(dict["mgDamage"]) * (1f + PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc() / 100f)) + ((new Number(dict["mgDamage"]) > new Number(0)) ? ("(" + new Number(dict["mgDamage"]) + ")") : string.Empty);
                 }
                 else
                 {
-                    itemMgDamage.text = string.Empty + new Number((string)dict["mgDamage"]);
+                    itemMgDamage.text = string.Empty + new Number(dict["mgDamage"]);
                 }
                 setStatus(dict);
-                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getStoneSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getStoneTypeByString((string)dict["type"]));
+                suitCareerText.text = PersistentSingleton<SDDataManager>.Instance.getStoneSuitCareerText((int)PersistentSingleton<SDDataManager>.Instance.getStoneTypeByString(dict["type"]));
                 break;
             }
         }
@@ -571,10 +571,10 @@ public class RTBagItemDetail : MonoBehaviour
                 // Material sprites are named by item id, not by the CSV image column.
                 itemImg.sprite = Resources.Load<Sprite>(("Sprites/Material_assets/material") + bagItem.itemId);
                 itemName.text = SDGameManager.T(dict["name"]);
-                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger((string)dict["rarity"]);
+                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger(dict["rarity"]);
                 frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[rarity - 1];
                 levelText.text = "LV." + bagItem.itemLevel;
-                Number numSellPrice = new Number((string)dict["buyPrice-gold"]);
+                Number numSellPrice = new Number(dict["buyPrice-gold"]);
                 sellPrice = numSellPrice/(float) SDConstants.sellPriceRatio;
                 if (numSellPrice != 0 && sellPrice <= 0) sellPrice = new Number(1);
                 itemType.text = SDGameManager.T("Material");
@@ -666,19 +666,19 @@ public class RTBagItemDetail : MonoBehaviour
             if (PersistentSingleton<SDDataManager>.Instance.getInteger(dict["id"]) == bagItem.itemId)
             {
                 itemImg.sprite = Resources.Load<Sprite>(("Sprites/PotionImage/") + dict["image"]);
-                itemName.text = SDGameManager.T("POTION_NAME_" + (string) dict["id"]);
-                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger((string)dict["rarity"]);
+                itemName.text = SDGameManager.T("POTION_NAME_" + dict["id"]);
+                int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger(dict["rarity"]);
                 frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[rarity - 1];
-                specialStr = (string) dict["special"];
+                specialStr = dict["special"];
                 parseSpecialStr();
                 levelText.text = SDGameManager.T("LV.") + bagItem.itemLevel;
-                Number numSellPrice = new Number((string)dict["buyPrice-gold"]);
+                Number numSellPrice = new Number(dict["buyPrice-gold"]);
                 sellPrice = numSellPrice/(float) SDConstants.sellPriceRatio;
                 if (numSellPrice != 0 && sellPrice <= 0) sellPrice = new Number(1);
                 itemType.text = SDGameManager.T("Item");
-                itemDes.text = PersistentSingleton<SDDataManager>.Instance.GetPotionDes(SDGameManager.T((string)dict["des"]), specialStr, true);
+                itemDes.text = PersistentSingleton<SDDataManager>.Instance.GetPotionDes(SDGameManager.T(dict["des"]), specialStr, true);
                 // The canUseInGame column is 1 for true, and any other value is false.
-                canUseInGame = PersistentSingleton<SDDataManager>.Instance.getInteger((string)dict["canUseInGame"]) == 1 ? true : false;
+                canUseInGame = PersistentSingleton<SDDataManager>.Instance.getInteger(dict["canUseInGame"]) == 1 ? true : false;
                 break;
             }
         }
@@ -744,9 +744,9 @@ public class RTBagItemDetail : MonoBehaviour
     /// </summary>
     public void useOnePotionBtnTapped(int heroHashcode, string knightName)
     {
-        Number num = getKnightDataAddNumByUsePowerUpStone(heroHashcode);
+        Number addNum = getKnightDataAddNumByUsePowerUpStone(heroHashcode);
         
-        string specialText = "<color=#ffdf2c>"+num+"</color>";
+        string specialText = "<color=#ffdf2c>"+addNum+"</color>";
         string tipText = string.Format(SDGameManager.T("UsePotionHint"), itemName.text, knightName, specialText);
         SLPopoutController.CreatePopoutAlert(string.Empty, tipText, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, ((SLPopoutController c, SLPopoutController.PopoutWindowAlertActionType actionType) =>
         {
@@ -965,43 +965,43 @@ public class RTBagItemDetail : MonoBehaviour
     /// </summary>
     public void quickSellAllBtnTapped()
     {
-        Number num = Number.Zero;
+        Number buyPrice = Number.Zero;
         if (type == SDConstants.BagItemsType.Armor)
         {
             PersistentSingleton<SDDataManager>.Instance.sellArmor(bagItem.itemId, bagItem.itemUpLv, bagItem.itemNum);
-            num = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("armor", bagItem.itemId);
+            buyPrice = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("armor", bagItem.itemId);
         }
         else if (type == SDConstants.BagItemsType.Handheld)
         {
             PersistentSingleton<SDDataManager>.Instance.sellHandheld(bagItem.itemId, bagItem.itemUpLv, bagItem.itemNum);
-            num = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("handheld", bagItem.itemId);
+            buyPrice = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("handheld", bagItem.itemId);
         }
         else if (type == SDConstants.BagItemsType.Sword)
         {
             PersistentSingleton<SDDataManager>.Instance.sellHandheld(bagItem.itemId, bagItem.itemUpLv, bagItem.itemNum);
-            num = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("handheld", bagItem.itemId);
+            buyPrice = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("handheld", bagItem.itemId);
         }
         else if (type == SDConstants.BagItemsType.Shield)
         {
             PersistentSingleton<SDDataManager>.Instance.sellHandheld(bagItem.itemId, bagItem.itemUpLv, bagItem.itemNum);
-            num = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("handheld", bagItem.itemId);
+            buyPrice = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("handheld", bagItem.itemId);
         }
         else if (type == SDConstants.BagItemsType.Stone)
         {
             PersistentSingleton<SDDataManager>.Instance.sellStone(bagItem.itemId, bagItem.itemUpLv, bagItem.itemNum);
-            num = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("stone", bagItem.itemId);
+            buyPrice = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("stone", bagItem.itemId);
         }
         else if (type == SDConstants.BagItemsType.Prop)
         {
             PersistentSingleton<SDDataManager>.Instance.consumePotion(bagItem.itemId, bagItem.itemNum);
-            num = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("potion", bagItem.itemId);
+            buyPrice = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("potion", bagItem.itemId);
         }
         else if (type == SDConstants.BagItemsType.Material)
         {
             PersistentSingleton<SDDataManager>.Instance.consumeMaterial(bagItem.itemId, bagItem.itemNum);
-            num = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("material", bagItem.itemId);
+            buyPrice = PersistentSingleton<SDDataManager>.Instance.getItemBuyPrice("material", bagItem.itemId);
         }
-        Number getSellPrice = (num/(float) SDConstants.sellPriceRatio)*bagItem.itemNum;
+        Number getSellPrice = (buyPrice/(float) SDConstants.sellPriceRatio)*bagItem.itemNum;
         PersistentSingleton<SDDataManager>.Instance.AddCoin(getSellPrice);
         string text = SDGameManager.T("GetCoins") + " " + getSellPrice;
         SLPopoutController.CreatePopoutMessage(text, SDConstants.CommonAlertType.ErrorAlert, null);
@@ -1009,16 +1009,16 @@ public class RTBagItemDetail : MonoBehaviour
     }
 
     /// <summary>
-    /// The special string has the form "name:value". A string without a colon throws on list[1].
+    /// The special string has the form "name:value". A string without a colon throws on parts[1].
     /// </summary>
     public void parseSpecialStr()
     {
         int mgDmgPerc = PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc();
         
-        string[] list;
-        list = specialStr.Split(':');
-        potionFuncionName = list[0];
-        param = PersistentSingleton<SDDataManager>.Instance.getInteger(list[1]);
+        string[] parts;
+        parts = specialStr.Split(':');
+        potionFuncionName = parts[0];
+        param = PersistentSingleton<SDDataManager>.Instance.getInteger(parts[1]);
 
         // Potion strength scales with the magic-damage bonus percentage. For example, a param of
         // 50 at 20% becomes 60.

@@ -69,42 +69,42 @@ public class RTPageController : MonoBehaviour
 	/// </summary>
 	public void showUnlockItem(int num, SDConstants.UnlockItemType type = SDConstants.UnlockItemType.Handheld)
 	{
-		int num2 = SDConstants.bagMaxNumPerPage;
+		int pageLimit = SDConstants.bagMaxNumPerPage;
 		// Materials may use the whole page, other types only equipNumPerPage slots; rows past that
 		// limit are hidden below.
 		if (type != SDConstants.UnlockItemType.Material)
 		{
-			num2 = SDConstants.equipNumPerPage;
+			pageLimit = SDConstants.equipNumPerPage;
 		}
 		for (int i = 0; i < SDConstants.bagMaxNumPerPage; i++)
 		{
 			if (i % 4 == 0)
 			{
-				RTSingleBagGroup componentInParent = this.items[i].transform.GetComponentInParent<RTSingleBagGroup>();
-				if (componentInParent != null)
+				RTSingleBagGroup bagGroup = this.items[i].transform.GetComponentInParent<RTSingleBagGroup>();
+				if (bagGroup != null)
 				{
-					componentInParent.type = type;
+					bagGroup.type = type;
 					// Only the row starting exactly at num shows unlock controls, e.g. num 8 shows
 					// them on the row of slots 8 to 11.
 					if (i >= num && i < num + 1)
 					{
-						componentInParent.showUnlockItems(num);
+						bagGroup.showUnlockItems(num);
 					}
 					else if (i >= num + 4)
 					{
-						componentInParent.hideUnlockItems();
-						componentInParent.hideBgImage();
+						bagGroup.hideUnlockItems();
+						bagGroup.hideBgImage();
 					}
 					else
 					{
-						componentInParent.hideUnlockItems();
+						bagGroup.hideUnlockItems();
 					}
 					// Runs after the branches above and overrides them for rows past the per-type
 					// page limit.
-					if (i > num2)
+					if (i > pageLimit)
 					{
-						componentInParent.hideUnlockItems();
-						componentInParent.hideBgImage();
+						bagGroup.hideUnlockItems();
+						bagGroup.hideBgImage();
 					}
 				}
 			}
@@ -188,8 +188,8 @@ public class RTPageController : MonoBehaviour
 				this.items[i].InitEmpty();
 			}
 		}
-		int num2 = PersistentSingleton<SDDataManager>.Instance.getStoneUnlockedNum();
-		this.showUnlockItem(num2, SDConstants.UnlockItemType.Stone);
+		int stoneUnlockedNum = PersistentSingleton<SDDataManager>.Instance.getStoneUnlockedNum();
+		this.showUnlockItem(stoneUnlockedNum, SDConstants.UnlockItemType.Stone);
 	}
 
 	public void showMaterials()
@@ -230,12 +230,12 @@ public class RTPageController : MonoBehaviour
 			this.items[i].gameObject.SetActive(true);
 			if (num < SDConstants.materialTypeNum)
 			{
-				int num2 = PersistentSingleton<SDGameManager>.Instance.dropMaterials[i];
-				if (num2 > 0)
+				int dropNum = PersistentSingleton<SDGameManager>.Instance.dropMaterials[i];
+				if (dropNum > 0)
 				{
 					result = true;
 					// Material ids follow slot order: drop index i maps to id i + 10001.
-					this.items[i].InitDropMaterial(i + 10001, num2);
+					this.items[i].InitDropMaterial(i + 10001, dropNum);
 				}
 				else
 				{
@@ -259,8 +259,8 @@ public class RTPageController : MonoBehaviour
 		int currentLevel = PersistentSingleton<SDGameManager>.Instance.currentLevel;
 		// One extra potion per ten floors, e.g. level 35 gives (34)/10 = 3 potions filling the
 		// last three slots.
-		int num = (currentLevel - 1) / 10;
-		for (int i = SDConstants.bagMaxNumPerPage - num; i < SDConstants.bagMaxNumPerPage; i++)
+		int potionNum = (currentLevel - 1) / 10;
+		for (int i = SDConstants.bagMaxNumPerPage - potionNum; i < SDConstants.bagMaxNumPerPage; i++)
 		{
 			this.items[i].gameObject.SetActive(true);
 			int mountainDropItemId = this.getMountainDropItemId();
@@ -278,9 +278,9 @@ public class RTPageController : MonoBehaviour
 	/// </summary>
 	public int getMountainDropItemId()
 	{
-		int num = 0;
-		List<int> list = new List<int>();
-		List<int> list2 = new List<int>
+		int itemId = 0;
+		List<int> candidateIds = new List<int>();
+		List<int> weights = new List<int>
 		{
 			5,
 			3,
@@ -297,13 +297,13 @@ public class RTPageController : MonoBehaviour
 		};
 		for (int i = 0; i < 12; i++)
 		{
-			for (int j = 0; j < list2[i]; j++)
+			for (int j = 0; j < weights[i]; j++)
 			{
-				list.Add(10078 + i);
+				candidateIds.Add(10078 + i);
 			}
 		}
-		num = list[UnityEngine.Random.Range(0, list.Count)];
-		return num;
+		itemId = candidateIds[UnityEngine.Random.Range(0, candidateIds.Count)];
+		return itemId;
 	}
 
 	public void showProps()

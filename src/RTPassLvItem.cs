@@ -149,8 +149,8 @@ public class RTPassLvItem : MonoBehaviour
 		}
 		if (this.isRewardReceived)
 		{
-			string message2 = SDGameManager.T("已领取");
-			SLPopoutController.CreatePopoutMessage(message2, 901, null);
+			string message = SDGameManager.T("已领取");
+			SLPopoutController.CreatePopoutMessage(message, 901, null);
 			return;
 		}
 		// The claimed flag is set before the reward is granted, so a second tap is blocked even
@@ -177,8 +177,8 @@ public class RTPassLvItem : MonoBehaviour
 		}
 		else if (this.type == SDConstants.SignUpType.ElfStone)
 		{
-			string message3 = string.Format(SDGameManager.T("获得{0}次元灵石"), this.rewardNum);
-			SLPopoutController.CreatePopoutMessage(message3, 901, null);
+			string message = string.Format(SDGameManager.T("获得{0}次元灵石"), this.rewardNum);
+			SLPopoutController.CreatePopoutMessage(message, 901, null);
 			PersistentSingleton<SDDataManager>.Instance.addElfStoneNum(new Number(this.rewardNum));
 			this.initPassLvRewardItem();
 		}
@@ -238,58 +238,57 @@ public class RTPassLvItem : MonoBehaviour
 
 	public void getRandomRareKnight(int rarity)
 	{
-		int integer = PersistentSingleton<SDDataManager>.Instance.getInteger(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("MMddHHmmss"));
-		List<int> list = PersistentSingleton<SDDataManager>.Instance.getUnlockedCareers();
+		List<int> careers = PersistentSingleton<SDDataManager>.Instance.getUnlockedCareers();
 		if (PersistentSingleton<SDGameManager>.Instance.DEBUG_UNLOCK_ALL_CAREER)
 		{
-			list = new List<int>();
+			careers = new List<int>();
 			for (int i = 0; i < 9; i++)
 			{
-				list.Add(i);
+				careers.Add(i);
 			}
 		}
-		int count = list.Count;
+		int count = careers.Count;
 		// Picks a random career from the unlocked list, which must not be empty.
-		int num = list[UnityEngine.Random.Range(0, count)];
-		List<Dictionary<string, string>> list2 = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("knight" + num);
-		int num2 = 3;
+		int career = careers[UnityEngine.Random.Range(0, count)];
+		List<Dictionary<string, string>> list2 = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("knight" + career);
+		int star = 3;
 		// For rarity 3 the two rolls are independent and the 5-star roll comes second, so it wins
 		// when both hit: about 3% five-star and about 17.5% four-star.
 		if (rarity == 3)
 		{
 			if (UnityEngine.Random.Range(0, 100) < 18)
 			{
-				num2 = 4;
+				star = 4;
 			}
 			if (UnityEngine.Random.Range(0, 100) < 3)
 			{
-				num2 = 5;
+				star = 5;
 			}
 		}
 		else if (rarity == 5)
 		{
-			num2 = 5;
+			star = 5;
 		}
 		else
 		{
 			if (UnityEngine.Random.Range(0, 100) < 20)
 			{
-				num2 = 4;
+				star = 4;
 			}
 			if (UnityEngine.Random.Range(0, 100) < 5)
 			{
-				num2 = 5;
+				star = 5;
 			}
 		}
 		// Hero id encodes the career and star band, e.g. career 2 with 4 stars gives 200000 plus a
 		// value in [60000, 80000).
-		int id = num * 100000 + UnityEngine.Random.Range(20000 * (num2 - 1), 20000 * num2);
-		Number a = this.getRandomExpByLevel(num2);
-		RTHeroInfo component = this.activityPanel.rareHeroInfoPanel.GetComponent<RTHeroInfo>();
-		component.currentSelectHeroId = id;
-		component.currentSelectHeroExp = a;
-		component.currentSelectHeroLv = num2;
-		component.initHeroInfoPanel();
+		int id = career * 100000 + UnityEngine.Random.Range(20000 * (star - 1), 20000 * star);
+		Number exp = this.getRandomExpByLevel(star);
+		RTHeroInfo heroInfo = this.activityPanel.rareHeroInfoPanel.GetComponent<RTHeroInfo>();
+		heroInfo.currentSelectHeroId = id;
+		heroInfo.currentSelectHeroExp = exp;
+		heroInfo.currentSelectHeroLv = star;
+		heroInfo.initHeroInfoPanel();
 	}
 
 	/// <summary>
@@ -299,30 +298,30 @@ public class RTPassLvItem : MonoBehaviour
 	public Number getRandomExpByLevel(int lv)
 	{
 		Number result = Number.Zero;
-		int num = 0;
+		int exp = 0;
 		int mainCastleLevel = PersistentSingleton<SDDataManager>.Instance.getMainCastleLevel();
-		int num2 = 10000;
+		int maxExp = 10000;
 		if (lv == 1)
 		{
-			num = UnityEngine.Random.Range(0, Mathf.Min(100, num2));
+			exp = UnityEngine.Random.Range(0, Mathf.Min(100, maxExp));
 		}
 		else if (lv == 2)
 		{
-			num = UnityEngine.Random.Range(100, Mathf.Min(325, num2));
+			exp = UnityEngine.Random.Range(100, Mathf.Min(325, maxExp));
 		}
 		else if (lv == 3)
 		{
-			num = UnityEngine.Random.Range(325, Mathf.Min(675, num2));
+			exp = UnityEngine.Random.Range(325, Mathf.Min(675, maxExp));
 		}
 		else if (lv == 4)
 		{
-			num = UnityEngine.Random.Range(675, Mathf.Min(1750, num2));
+			exp = UnityEngine.Random.Range(675, Mathf.Min(1750, maxExp));
 		}
 		else if (lv == 5)
 		{
-			num = UnityEngine.Random.Range(1750, Mathf.Min(2475, num2));
+			exp = UnityEngine.Random.Range(1750, Mathf.Min(2475, maxExp));
 		}
-		result = new Number(string.Empty + num);
+		result = new Number(string.Empty + exp);
 		return result;
 	}
 }

@@ -53,28 +53,28 @@ public class RTPotionDetail : MonoBehaviour
 	/// </summary>
 	public void initPotionDetail()
 	{
-		List<Dictionary<string, string>> list = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("potion");
-		for (int i = 0; i < list.Count; i++)
+		List<Dictionary<string, string>> potionTable = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("potion");
+		for (int i = 0; i < potionTable.Count; i++)
 		{
-			Dictionary<string, string> dictionary = list[i];
-			if (PersistentSingleton<SDDataManager>.Instance.getInteger(dictionary["id"]) == this.currPotion.itemId)
+			Dictionary<string, string> row = potionTable[i];
+			if (PersistentSingleton<SDDataManager>.Instance.getInteger(row["id"]) == this.currPotion.itemId)
 			{
-				this.itemImg.sprite = Resources.Load<Sprite>("Sprites/PotionImage/" + dictionary["image"]);
+				this.itemImg.sprite = Resources.Load<Sprite>("Sprites/PotionImage/" + row["image"]);
 				this.itemName.text = SDGameManager.T("POTION_NAME_" + this.currPotion.itemId);
-				int integer = PersistentSingleton<SDDataManager>.Instance.getInteger(dictionary["rarity"]);
+				int rarity = PersistentSingleton<SDDataManager>.Instance.getInteger(row["rarity"]);
 				// Rarity from the table is 1-based, while the frame sprite array is 0-based.
-				this.frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[integer - 1];
-				this.levelText.text = SDGameManager.T("LV.") + dictionary["level"];
-				this.specialStr = dictionary["special"];
-				this.target = dictionary["target"];
+				this.frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.equipFrameSps[rarity - 1];
+				this.levelText.text = SDGameManager.T("LV.") + row["level"];
+				this.specialStr = row["special"];
+				this.target = row["target"];
 				this.itemDes.text = "DES:XXXXX";
 				if (this.currPotion.itemLevel > 1)
 				{
 					Text text = this.itemName;
 					text.text = text.text + SDGameManager.T("LV.") + this.currPotion.itemLevel;
 				}
-				string address = SDGameManager.T(dictionary["des"]);
-				this.itemDes.text = PersistentSingleton<SDDataManager>.Instance.GetPotionDes(address, this.specialStr, false);
+				string des = SDGameManager.T(row["des"]);
+				this.itemDes.text = PersistentSingleton<SDDataManager>.Instance.GetPotionDes(des, this.specialStr, false);
 				this.itemNum.text = "X" + this.currPotion.itemNum;
 				this.useBtn.gameObject.SetActive(true);
 				break;
@@ -122,63 +122,63 @@ public class RTPotionDetail : MonoBehaviour
 	public void parseSpecialStr()
 	{
 		int mgDmgPerc = PersistentSingleton<SDDataManager>.Instance.getMgDmgPerc();
-		string[] array = this.specialStr.Split(new char[]
+		string[] parts = this.specialStr.Split(new char[]
 		{
 			'|'
 		});
-		if (array.Length == 1)
+		if (parts.Length == 1)
 		{
-			string[] array2 = array[0].Split(new char[]
+			string[] nameAndValues = parts[0].Split(new char[]
 			{
 				':'
 			});
-			this.battleManager.potionFuncionName = array2[0];
-			string[] array3 = array2[1].Split(new char[]
+			this.battleManager.potionFuncionName = nameAndValues[0];
+			string[] values = nameAndValues[1].Split(new char[]
 			{
 				','
 			});
-			if (array3.Length == 1)
+			if (values.Length == 1)
 			{
-				this.battleManager.param1 = new Number(array3[0]);
-				if (array2[0] != "addHPPercentage")
+				this.battleManager.param1 = new Number(values[0]);
+				if (nameAndValues[0] != "addHPPercentage")
 				{
 					this.battleManager.param1 *= 1f + (float)mgDmgPerc / 100f;
 				}
 			}
 			else
 			{
-				this.battleManager.param1 = new Number(array3[0]);
+				this.battleManager.param1 = new Number(values[0]);
 				// 9999 and the addDef and blind effects keep their first value unscaled.
-				if (this.battleManager.param1 != new Number("9999") && array2[0] != "addDef" && array2[0] != "blind")
+				if (this.battleManager.param1 != new Number("9999") && nameAndValues[0] != "addDef" && nameAndValues[0] != "blind")
 				{
 					this.battleManager.param1 *= 1f + (float)mgDmgPerc / 100f;
 				}
-				this.battleManager.param2 = new Number(array3[1]);
+				this.battleManager.param2 = new Number(values[1]);
 			}
 		}
-		else if (array.Length == 2)
+		else if (parts.Length == 2)
 		{
-			string[] array4 = array[0].Split(new char[]
+			string[] firstPart = parts[0].Split(new char[]
 			{
 				':'
 			});
 			// A two-part potion whose first effect is addHP runs as the combined addHpAndMp
 			// effect.
-			if (array4[0] == "addHP")
+			if (firstPart[0] == "addHP")
 			{
 				this.battleManager.potionFuncionName = "addHpAndMp";
 			}
 			else
 			{
-				this.battleManager.potionFuncionName = array4[0];
+				this.battleManager.potionFuncionName = firstPart[0];
 			}
-			this.battleManager.param1 = new Number(array4[1]);
+			this.battleManager.param1 = new Number(firstPart[1]);
 			this.battleManager.param1 *= 1f + (float)mgDmgPerc / 100f;
-			string[] array5 = array[1].Split(new char[]
+			string[] secondPart = parts[1].Split(new char[]
 			{
 				':'
 			});
-			this.battleManager.param2 = new Number(array5[1]);
+			this.battleManager.param2 = new Number(secondPart[1]);
 			this.battleManager.param2 *= 1f + (float)mgDmgPerc / 100f;
 		}
 	}

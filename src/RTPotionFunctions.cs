@@ -15,7 +15,7 @@ public class RTPotionFunctions: MonoBehaviour
         RTHeal rp = gameObject.GetComponent("RTHeal") as RTHeal;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTHeal>() as RTHeal;
+            rp = gameObject.AddComponent<RTHeal>();
         }
         //加血
         rp.PotionStartSkill(currentActionUnit,potionTargetUnit,param1);
@@ -24,11 +24,11 @@ public class RTPotionFunctions: MonoBehaviour
 
     public void addMp(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1)
     {
-        RTAddHpMp rp = new RTAddHpMp();
+        RTAddHpMp rp;
         rp = gameObject.GetComponent("RTAddHpMp") as RTAddHpMp;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTAddHpMp>() as RTAddHpMp;
+            rp = gameObject.AddComponent<RTAddHpMp>();
         }
         // Number.Zero fills the first amount, so only param1 reaches the hp-and-mp effect. That
         // component is the same one addHpAndMp uses.
@@ -40,7 +40,7 @@ public class RTPotionFunctions: MonoBehaviour
         RTHpRegen rp = gameObject.GetComponent("RTHpRegen") as RTHpRegen;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTHpRegen>() as RTHpRegen;
+            rp = gameObject.AddComponent<RTHpRegen>();
         }
         // Only param2 is converted to int; param1 stays a Number.
         rp.PotionStartSkill(currentActionUnit,potionTargetUnit,param1, param2.ConvertNumberToInt(param2));
@@ -49,11 +49,11 @@ public class RTPotionFunctions: MonoBehaviour
 
     public void mpRegenPerTurn(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1, Number param2)
     {
-        RTMpRegen rp = new RTMpRegen();
+        RTMpRegen rp;
         rp = gameObject.GetComponent("RTMpRegen") as RTMpRegen;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTMpRegen>() as RTMpRegen;
+            rp = gameObject.AddComponent<RTMpRegen>();
         }
 
         // Unlike hpRegenPerTurn, both values are converted to int here.
@@ -63,22 +63,22 @@ public class RTPotionFunctions: MonoBehaviour
 
     public void addHpAndMp(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1, Number param2)
     {
-        RTAddHpMp rp = new RTAddHpMp();
+        RTAddHpMp rp;
         rp = gameObject.GetComponent("RTAddHpMp") as RTAddHpMp;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTAddHpMp>() as RTAddHpMp;
+            rp = gameObject.AddComponent<RTAddHpMp>();
         }
         rp.PotionStartSkill(currentActionUnit,potionTargetUnit,param1,param2);
     }
 
     public void revive(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1, Number param2)
     {
-        RTRevive rp = new RTRevive();
+        RTRevive rp;
         rp = gameObject.GetComponent("RTRevive") as RTRevive;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTRevive>() as RTRevive;
+            rp = gameObject.AddComponent<RTRevive>();
         }
 
         rp.PotionStartSkill(currentActionUnit,potionTargetUnit,param1, param2);
@@ -86,11 +86,11 @@ public class RTPotionFunctions: MonoBehaviour
 
     public void poison(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1, Number param2)
     {
-        RTPoison rp = new RTPoison();
+        RTPoison rp;
         rp = gameObject.GetComponent("RTPoison") as RTPoison;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTPoison>() as RTPoison;
+            rp = gameObject.AddComponent<RTPoison>();
         }
 
         // A fixed Number of 1 goes ahead of param1, and param2 is passed as an int.
@@ -99,11 +99,11 @@ public class RTPotionFunctions: MonoBehaviour
 
     public void damage(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1)
     {
-        RTBoom rp = new RTBoom();
+        RTBoom rp;
         rp = gameObject.GetComponent("RTBoom") as RTBoom;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTBoom>() as RTBoom;
+            rp = gameObject.AddComponent<RTBoom>();
         }
         rp.PotionStartSkill(currentActionUnit,potionTargetUnit,param1);
     }
@@ -113,44 +113,44 @@ public class RTPotionFunctions: MonoBehaviour
     /// </summary>
     public void damageAll(SDBattleUnit currentActionUnit, Number param1)
     {
-        RTStorm rp = new RTStorm();
+        RTStorm rp;
         rp = gameObject.GetComponent("RTStorm") as RTStorm;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTStorm>() as RTStorm;
+            rp = gameObject.AddComponent<RTStorm>();
         }
         rp.PotionStartSkill(currentActionUnit,param1);
     }
 
     public void poisonAll(SDBattleUnit currentActionUnit, Number param1,Number param2)
     {
-        RTPoisonAll rp = new RTPoisonAll();
+        RTPoisonAll rp;
         rp = gameObject.GetComponent("RTPoisonAll") as RTPoisonAll;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTPoisonAll>() as RTPoisonAll;
+            rp = gameObject.AddComponent<RTPoisonAll>();
         }
         rp.PotionStartSkill(currentActionUnit, param1,param2.ConvertNumberToInt(param2));
     }
 
     public void addStr(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1, Number param2)
     {
-        RTAddStr rp = new RTAddStr();
+        RTAddStr rp;
         rp = gameObject.GetComponent("RTAddStr") as RTAddStr;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTAddStr>() as RTAddStr;
+            rp = gameObject.AddComponent<RTAddStr>();
         }
         rp.PotionStartSkill(currentActionUnit,potionTargetUnit,param1,param2.ConvertNumberToInt(param2));
     }
 
     public void addDef(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1, Number param2)
     {
-        RTAddDef rp = new RTAddDef();
+        RTAddDef rp;
         rp = gameObject.GetComponent("RTAddDef") as RTAddDef;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTAddDef>() as RTAddDef;
+            rp = gameObject.AddComponent<RTAddDef>();
         }
         // Sends the target's current DEF plus param1, not param1 alone. For example, DEF 40 and
         // param1 5 send 45.
@@ -159,33 +159,33 @@ public class RTPotionFunctions: MonoBehaviour
 
     public void blind(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1, Number param2)
     {
-        RTBlind rp = new RTBlind();
+        RTBlind rp;
         rp = gameObject.GetComponent("RTBlind") as RTBlind;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTBlind>() as RTBlind;
+            rp = gameObject.AddComponent<RTBlind>();
         }
         rp.PotionStartSkill(currentActionUnit,potionTargetUnit,param1.ConvertNumberToInt(param1),param2.ConvertNumberToInt(param2));
     }
 
     public void killSelfPoisonAll(SDBattleUnit currentActionUnit, Number param1, Number param2)
     {
-        RTKillSelfPoisonAll rp = new RTKillSelfPoisonAll();
+        RTKillSelfPoisonAll rp;
         rp = gameObject.GetComponent("RTKillSelfPoisonAll") as RTKillSelfPoisonAll;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTKillSelfPoisonAll>() as RTKillSelfPoisonAll;
+            rp = gameObject.AddComponent<RTKillSelfPoisonAll>();
         }
         rp.PotionStartSkill(currentActionUnit,param1,param2.ConvertNumberToInt(param2));
     }
 
     public void DamageSelfAndRandomEnemy(SDBattleUnit currentActionUnit, Number param1, Number param2)
     {
-        RTDamageSelfAndRandomEnemy rp = new RTDamageSelfAndRandomEnemy();
+        RTDamageSelfAndRandomEnemy rp;
         rp = gameObject.GetComponent("RTDamageSelfAndRandomEnemy") as RTDamageSelfAndRandomEnemy;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTDamageSelfAndRandomEnemy>() as RTDamageSelfAndRandomEnemy;
+            rp = gameObject.AddComponent<RTDamageSelfAndRandomEnemy>();
         }
         // Both params are passed on as Numbers without conversion.
         rp.PotionStartSkill(currentActionUnit,param1,param2);
@@ -193,16 +193,16 @@ public class RTPotionFunctions: MonoBehaviour
 
     public void hpRegenPercentage(SDBattleUnit currentActionUnit, SDBattleUnit potionTargetUnit, Number param1, Number param2)
     {
-        RTHeal rp = new RTHeal();
+        RTHeal rp;
         rp = gameObject.GetComponent("RTHeal") as RTHeal;
         if (rp == null)
         {
-            rp = gameObject.AddComponent<RTHeal>() as RTHeal;
+            rp = gameObject.AddComponent<RTHeal>();
         }
         // param1 is read as a percentage of the target's MaxHp and converted to a whole number
         // first. For example, MaxHp 2000 and param1 15 give 2000 * 15 / 100 = 300. That amount
         // goes through the same RTHeal component as addHp.
-        Number num1 = potionTargetUnit._hpController.MaxHp * (float)param1.ConvertNumberToInt(param1) / 100.0f;
-        rp.PotionStartSkill(currentActionUnit,potionTargetUnit,num1);
+        Number healAmount = potionTargetUnit._hpController.MaxHp * (float)param1.ConvertNumberToInt(param1) / 100.0f;
+        rp.PotionStartSkill(currentActionUnit,potionTargetUnit,healAmount);
     }
 }

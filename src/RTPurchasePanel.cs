@@ -1179,7 +1179,7 @@ PersistentSingleton<SDGameManager>.Instance.channelType == SDConstants.ChannelTy
         string pimg = string.Empty;
         string pname = string.Empty;
         int pstar = 0;
-        int plevel = 0;
+        int ptype = 0;
         List<Dictionary<string, string>> configData = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV(fileName);
         for (int i = 0; i < configData.Count; i++)
         {
@@ -1192,7 +1192,7 @@ PersistentSingleton<SDGameManager>.Instance.channelType == SDConstants.ChannelTy
                 // getEquipType returns the equipment subtype enum as an int, and that value is
                 // passed as the last argument to the add calls. The star value comes from the
                 // "level" column.
-                plevel = getEquipType(fileName, id);
+                ptype = getEquipType(fileName, id);
                 break;
             }
         }
@@ -1203,15 +1203,15 @@ PersistentSingleton<SDGameManager>.Instance.channelType == SDConstants.ChannelTy
         {
             if (bonusType == SDConstants.BonusType.Handheld)
             {
-                PersistentSingleton<SDDataManager>.Instance.addHandheld(id, pstar, 0, plevel);
+                PersistentSingleton<SDDataManager>.Instance.addHandheld(id, pstar, 0, ptype);
             }
             else if (bonusType == SDConstants.BonusType.Armor)
             {
-                PersistentSingleton<SDDataManager>.Instance.addArmor(id, pstar, 0, plevel);
+                PersistentSingleton<SDDataManager>.Instance.addArmor(id, pstar, 0, ptype);
             }
             else if (bonusType == SDConstants.BonusType.Stone)
             {
-                PersistentSingleton<SDDataManager>.Instance.addStone(id, pstar, 0, plevel);
+                PersistentSingleton<SDDataManager>.Instance.addStone(id, pstar, 0, ptype);
             }
         }
 
@@ -1303,7 +1303,7 @@ PersistentSingleton<SDGameManager>.Instance.channelType == SDConstants.ChannelTy
     /// </summary>
     public int getEquipType(string fileName, int id)
     {
-        int pstar = 0;
+        int ptype = 0;
         List<Dictionary<string, string>> configData = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV(fileName);
         for (int i = 0; i < configData.Count; i++)
         {
@@ -1311,14 +1311,14 @@ PersistentSingleton<SDGameManager>.Instance.channelType == SDConstants.ChannelTy
             if (row["id"] == id.ToString())
             {
                 if (fileName == "armor")
-                    pstar = (int)PersistentSingleton<SDDataManager>.Instance.getArmorTypeByString(row["type"]);
+                    ptype = (int)PersistentSingleton<SDDataManager>.Instance.getArmorTypeByString(row["type"]);
                 else if (fileName == "handheld")
-                    pstar = (int)PersistentSingleton<SDDataManager>.Instance.getHandheldTypeByString(row["type"]);
+                    ptype = (int)PersistentSingleton<SDDataManager>.Instance.getHandheldTypeByString(row["type"]);
                 else if (fileName == "stone")
-                    pstar = (int)PersistentSingleton<SDDataManager>.Instance.getStoneTypeByString(row["type"]);
+                    ptype = (int)PersistentSingleton<SDDataManager>.Instance.getStoneTypeByString(row["type"]);
             }
         }
-        return pstar;
+        return ptype;
     }
 
     void Update()

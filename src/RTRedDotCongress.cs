@@ -50,12 +50,12 @@ public class RTRedDotCongress : RTBasicRedDotController
 
 				mission = targetDetail ["mission"];
 				if (targetDetail ["type"] == "items") {
-					string[] array = targetDetail ["mission"].Split (',');
-					reqTargetNum = PersistentSingleton<SDDataManager>.Instance.getInteger (array [2]);
-					if (array [0] == "material") {
-						currTargetNum = PersistentSingleton<SDDataManager>.Instance.getMaterialNum (PersistentSingleton<SDDataManager>.Instance.getInteger (array [1]));
-					} else if (array [0] == "potion") {
-						currTargetNum = PersistentSingleton<SDDataManager>.Instance.getPotionNum (PersistentSingleton<SDDataManager>.Instance.getInteger (array [1]));
+					string[] missionFields = targetDetail ["mission"].Split (',');
+					reqTargetNum = PersistentSingleton<SDDataManager>.Instance.getInteger (missionFields [2]);
+					if (missionFields [0] == "material") {
+						currTargetNum = PersistentSingleton<SDDataManager>.Instance.getMaterialNum (PersistentSingleton<SDDataManager>.Instance.getInteger (missionFields [1]));
+					} else if (missionFields [0] == "potion") {
+						currTargetNum = PersistentSingleton<SDDataManager>.Instance.getPotionNum (PersistentSingleton<SDDataManager>.Instance.getInteger (missionFields [1]));
 					}
 				} else {
 					currTargetNum = PersistentSingleton<SDDataManager>.Instance.getTargetProgressNum (npcId);
@@ -75,7 +75,7 @@ public class RTRedDotCongress : RTBasicRedDotController
 	}
 
 	public int getTagetReqNum(string targetMission){
-		string[] array = targetMission.Split(',');
-		return PersistentSingleton<SDDataManager>.Instance.getInteger(array[2]);
+		string[] missionFields = targetMission.Split(',');
+		return PersistentSingleton<SDDataManager>.Instance.getInteger(missionFields[2]);
 	}
 }

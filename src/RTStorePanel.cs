@@ -67,13 +67,13 @@ public class RTStorePanel : MonoBehaviour
     /// back.
     /// </summary>
     public bool checkLastGetEquipTime(){
-        bool flag = false;
+        bool isNewDay = false;
         string lastRefreshTime = PersistentSingleton<SDDataManager>.Instance.settingData.randomGoodsRefreshTime;
         string currentTime = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMdd");
         if(lastRefreshTime != currentTime){
-            flag = true;
+            isNewDay = true;
         }
-        return flag;
+        return isNewDay;
     
     }
 
@@ -95,10 +95,10 @@ public class RTStorePanel : MonoBehaviour
     /// </summary>
     public void refreshGoods(){
         Debug.Log("refreshGoods");
-        int n = PersistentSingleton<SDDataManager>.Instance.getInteger(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("MMddHHmmss"));
+        int n;
 
 
-        for (int i = 0; i < (int)SDConstants.storeItemsNum; i++)
+        for (int i = 0; i < SDConstants.storeItemsNum; i++)
         {
             n = PersistentSingleton<SDDataManager>.Instance.getInteger(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("MMddHHmmss"));
             // The seed comes from the clock to the second plus the slot index, so each slot in one
@@ -198,11 +198,11 @@ public class RTStorePanel : MonoBehaviour
 
     public bool checkMeetForgeLevel(int lv, int minLv, int maxLv){
 
-        bool flag = false;
+        bool inRange = false;
         if(lv >= minLv && lv <= maxLv){
-            flag = true;
+            inRange = true;
         }
-        return flag;
+        return inRange;
 
     }
 
@@ -260,7 +260,7 @@ public class RTStorePanel : MonoBehaviour
     /// Rebuilds every slot view from saved goods, so it must run after setGood to show a new roll.
     /// </summary>
     public void updateGoods(){
-        for(int i = 0; i < (int)SDConstants.storeItemsNum; i++){
+        for(int i = 0; i < SDConstants.storeItemsNum; i++){
             GDEGoodData goods = PersistentSingleton<SDDataManager>.Instance.getGood(i);
             storeItems[i].itemIndex = i; 
             storeItems[i].isSold = goods.isSold;

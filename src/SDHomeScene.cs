@@ -424,8 +424,8 @@ public class SDHomeScene : MonoBehaviour {
 	public void KnightsNumberChanged(){
 		int num = PersistentSingleton<SDDataManager>.Instance.GetHeroOwned().Count;
 
-		int inUse = PersistentSingleton<SDDataManager>.Instance.getMaxKnightHireNum();
-		string knightsNum = num + "/" + inUse;
+		int maxHireNum = PersistentSingleton<SDDataManager>.Instance.getMaxKnightHireNum();
+		string knightsNum = num + "/" + maxHireNum;
 		knightNumText.text = string.Format(SDGameManager.T("A_HireKnights"),knightsNum); 
 	}
 

@@ -49,7 +49,7 @@ public class SLGameObjectPool : MonoBehaviour
 		pool.RemoveAll(item => item == null);
 		while (pool.Count < count)
 		{
-			GameObject obj = Instantiate(prefab, transform) as GameObject;
+			GameObject obj = Instantiate(prefab, transform);
 			obj.SetActive(false);
 			pool.Add(obj);
 		}
