@@ -84,8 +84,8 @@ public class RTGooglePlayManager : MonoBehaviour {
 		string sceneName =  UnityEngine.SceneManagement.SceneManager.GetActiveScene().name ;
 		if( sceneName == "GameScene" || sceneName == "HomeScene" )
 		{
-			string str2 = SDGameManager.T("点击“好的”后会自动上传当前账号的存档，上传成功后会自动回到游戏开始页，再进行账号切换。") ;
-			SLPopoutController.CreatePopoutAlert(string.Empty, str2, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, (c, d) =>
+			string msg = SDGameManager.T("点击“好的”后会自动上传当前账号的存档，上传成功后会自动回到游戏开始页，再进行账号切换。") ;
+			SLPopoutController.CreatePopoutAlert(string.Empty, msg, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, (c, d) =>
 				{
 					if (d == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 					{
@@ -146,7 +146,6 @@ public class RTGooglePlayManager : MonoBehaviour {
 					if( current == null )
 					{
 						Debug.Log("Nora uploadData current data not exist ") ;
-						Number coin = Number.Zero;
 						AVObject saveData = new AVObject( "gameData" ) ;
 						saveData.Add("userName", PersistentSingleton<SDGameManager>.Instance.lastZYLoginAccount) ;
 						// coin is always written as 0, both here and when updating an existing
@@ -175,7 +174,6 @@ public class RTGooglePlayManager : MonoBehaviour {
 					else
 					{
 						Debug.Log("Nora uploadData current data exist ") ;
-						Number coin = Number.Zero ;
 						current["userName"] =  PersistentSingleton<SDGameManager>.Instance.lastZYLoginAccount;
 						current["coin"] = 0 ;
 						current["onlineTime"] = PersistentSingleton<SDDataManager>.Instance.GetPlayerOnlineTime( ) ;
@@ -201,7 +199,6 @@ public class RTGooglePlayManager : MonoBehaviour {
 				else
 				{
 					Debug.Log("Nora uploadData not exist ") ;
-					Number coin = Number.Zero;
 					AVObject saveData = new AVObject( "gameData" ) ;
 					saveData.Add("userName", PersistentSingleton<SDGameManager>.Instance.lastZYLoginAccount) ;
 					saveData.Add("coin", 0) ;

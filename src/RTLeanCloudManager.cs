@@ -300,16 +300,16 @@ public class RTLeanCloudManager : MonoBehaviour {
 					return;
 				}
 				
-				// do stuff with todoFolders
+				// do stuff with results
 				Debug.Log("download result"+t.Result);
 				// 这个 Result 一定要线程完成后才能通过，所以无需担心卡UI线程。
-				var todoFolders = t.Result;
+				var results = t.Result;
 
 				// A missing record or a null result set is reported as a failure instead of
 				// resetting local data.
-				if (todoFolders!=null)
+				if (results!=null)
 				{
-					var enumerator = todoFolders.GetEnumerator();
+					var enumerator = results.GetEnumerator();
 					
 					enumerator.MoveNext();
 					var currentPlayerMaped = enumerator.Current;

@@ -320,26 +320,26 @@ public class RTMainTarget : MonoBehaviour
 			if(sceneIndex >= 0 && sceneIndex<scenes.Length){
 				PersistentSingleton<UIEffectManager>.Instance.showAnimFadeIn (scenes[sceneIndex]);
 				if (sceneIndex == 0) {
-					RTHirePanel t = scenes[sceneIndex].GetComponent<RTHirePanel> ();
-					t.initHirePanel ();
+					RTHirePanel hirePanel = scenes[sceneIndex].GetComponent<RTHirePanel> ();
+					hirePanel.initHirePanel ();
 				} else if (sceneIndex == 1) {
-					RTTrainPanel t = scenes[sceneIndex].GetComponent<RTTrainPanel> ();
-					t.initTrainPanel ();
+					RTTrainPanel trainPanel = scenes[sceneIndex].GetComponent<RTTrainPanel> ();
+					trainPanel.initTrainPanel ();
 				} else if (sceneIndex == 2) {
-					SDLevelSelect t = scenes [sceneIndex].GetComponent<SDLevelSelect> ();
-					t.initLevelSelect ();
-					t.resetScollViewPosition (0.1f);
+					SDLevelSelect levelSelect = scenes [sceneIndex].GetComponent<SDLevelSelect> ();
+					levelSelect.initLevelSelect ();
+					levelSelect.resetScollViewPosition (0.1f);
 				} else if (sceneIndex == 3) {
-					RTForgePanel t = scenes [sceneIndex].GetComponent<RTForgePanel> ();
-					t.initForgePanel ();
+					RTForgePanel forgePanel = scenes [sceneIndex].GetComponent<RTForgePanel> ();
+					forgePanel.initForgePanel ();
 					// The forge opens directly on the handheld tab.
-					t.forgeHandheldBtnTapped();
+					forgePanel.forgeHandheldBtnTapped();
 				} else if (sceneIndex == 4) {
-					RTDecorationPanel t =  scenes [sceneIndex].GetComponent<RTDecorationPanel> ();
-					t.initDecoration();
+					RTDecorationPanel decorationPanel =  scenes [sceneIndex].GetComponent<RTDecorationPanel> ();
+					decorationPanel.initDecoration();
 				}else if (sceneIndex == 5) {
-					RTTargetPanel t =  scenes [sceneIndex].GetComponent<RTTargetPanel> ();
-					t.initTargetPanel ();
+					RTTargetPanel targetPanel =  scenes [sceneIndex].GetComponent<RTTargetPanel> ();
+					targetPanel.initTargetPanel ();
 				}   
 			}
 		}

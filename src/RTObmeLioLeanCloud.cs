@@ -51,10 +51,10 @@ public class RTObmeLioLeanCloud : MonoBehaviour
                 {
                     IEnumerator<AVObject> e = result.GetEnumerator();
                     e.MoveNext();
-                    AVObject d = e.Current;
-                    if (d != null)
+                    AVObject record = e.Current;
+                    if (record != null)
                     {
-                        gameDataFetched = d;
+                        gameDataFetched = record;
                         savingData = true;
                     }
                     else
@@ -132,31 +132,31 @@ public class RTObmeLioLeanCloud : MonoBehaviour
                     isUploadingData = false;
                     return;
                 }
-                AVObject d = null;
+                AVObject record = null;
                 if (t.Result != null)
                 {
                     IEnumerator<AVObject> e = t.Result.GetEnumerator();
                     e.MoveNext();
-                    d = e.Current;
+                    record = e.Current;
                 }
-                if (d == null)
+                if (record == null)
                 {
-                    d = new AVObject("gameData");
+                    record = new AVObject("gameData");
                 }
-                d["userName"] = userId;
-                d["coin"] = 0;
-                d["onlineTime"] = onlineTime;
-                d["gem"] = gem;
-                d["GDEData"] = gdesaveStr;
-                d["firstTimePass100"] = firstTimePass100;
-                d["firstTimePass500"] = firstTimePass500;
-                d["tut_reborn"] = tut_reborn;
-                d["tut_ending"] = tut_ending;
-                d["JobsLockState"] = jobsLocked;
-                d["ForgeLockState"] = forgeLocked;
-                d["mainMissionProgress"] = missionPro;
-                d["tut_reborn_enter_congress"] = tut_reborn_congress;
-                d.SaveAsync().ContinueWith(t2 =>
+                record["userName"] = userId;
+                record["coin"] = 0;
+                record["onlineTime"] = onlineTime;
+                record["gem"] = gem;
+                record["GDEData"] = gdesaveStr;
+                record["firstTimePass100"] = firstTimePass100;
+                record["firstTimePass500"] = firstTimePass500;
+                record["tut_reborn"] = tut_reborn;
+                record["tut_ending"] = tut_ending;
+                record["JobsLockState"] = jobsLocked;
+                record["ForgeLockState"] = forgeLocked;
+                record["mainMissionProgress"] = missionPro;
+                record["tut_reborn_enter_congress"] = tut_reborn_congress;
+                record.SaveAsync().ContinueWith(t2 =>
                 {
                     if (t2.IsCanceled || t2.IsFaulted)
                     {

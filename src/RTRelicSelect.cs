@@ -94,27 +94,27 @@ public class RTRelicSelect : MonoBehaviour {
 			lvNum = 0;
 		str += SDGameManager.T("ElfStone_CurrLv")+maxPassLv+"->"+SDGameManager.T("ElfStone")+getTextColor("green",lvNum+"")+"\n";
 		int star5NumKnights = PersistentSingleton<SDDataManager>.Instance.getStar5KnightsNum();
-		int num1 = star5NumKnights/2;
-		str += SDGameManager.T("ElfStone_5StarKnightsNum")+star5NumKnights+"->"+SDGameManager.T("ElfStone")+getTextColor("green",num1+"")+"\n";
+		int star5KnightStones = star5NumKnights/2;
+		str += SDGameManager.T("ElfStone_5StarKnightsNum")+star5NumKnights+"->"+SDGameManager.T("ElfStone")+getTextColor("green",star5KnightStones+"")+"\n";
 		int star5MaxLvKnights = PersistentSingleton<SDDataManager>.Instance.getStar5MaxLvKnightsNum();
-		int num2 = star5MaxLvKnights;
-		str += SDGameManager.T("ElfStone_MaxLvKnightsNum")+star5MaxLvKnights+"->"+SDGameManager.T("ElfStone")+getTextColor("green",num2+"")+"\n";
+		int maxLvKnightStones = star5MaxLvKnights;
+		str += SDGameManager.T("ElfStone_MaxLvKnightsNum")+star5MaxLvKnights+"->"+SDGameManager.T("ElfStone")+getTextColor("green",maxLvKnightStones+"")+"\n";
 		Number coin = PersistentSingleton<SDDataManager>.Instance.GetCoin();
-		Number num3 = coin/1000f/1000f;
+		Number goldStones = coin/1000f/1000f;
 		// Gold term is one stone per million coins, capped at 100.
-		if(num3 > 100) num3 = new Number(100);
-		str += SDGameManager.T("ElfStone_GoldNum")+coin+"->"+SDGameManager.T("ElfStone")+getTextColor("green",num3+"")+"\n";
+		if(goldStones > 100) goldStones = new Number(100);
+		str += SDGameManager.T("ElfStone_GoldNum")+coin+"->"+SDGameManager.T("ElfStone")+getTextColor("green",goldStones+"")+"\n";
 		int guildLv = PersistentSingleton<SDDataManager>.Instance.getMainCastleLevel();
-		int num4 = guildLv/3;
-		str += SDGameManager.T("ElfStone_GuildNum")+guildLv+"->"+SDGameManager.T("ElfStone")+getTextColor("green",num4+"")+"\n";
+		int guildStones = guildLv/3;
+		str += SDGameManager.T("ElfStone_GuildNum")+guildLv+"->"+SDGameManager.T("ElfStone")+getTextColor("green",guildStones+"")+"\n";
 		int potionNum = PersistentSingleton<SDDataManager>.Instance.getAchievementDataByType("forgePotion");
-		int num5 = potionNum/30;
-		str += SDGameManager.T("ElfStone_ForgePotionNum")+potionNum+"->"+SDGameManager.T("ElfStone")+getTextColor("green",num5+"")+"\n";
+		int potionStones = potionNum/30;
+		str += SDGameManager.T("ElfStone_ForgePotionNum")+potionNum+"->"+SDGameManager.T("ElfStone")+getTextColor("green",potionStones+"")+"\n";
 		int maxEquipNum = PersistentSingleton<SDDataManager>.Instance.getStar5EquipmentsNum();
-		int num6 = maxEquipNum/10;
-		str += SDGameManager.T("ElfStone_MaxLvEquipNum")+maxEquipNum+"->"+SDGameManager.T("ElfStone")+getTextColor("green",num6+"")+"\n";
+		int equipStones = maxEquipNum/10;
+		str += SDGameManager.T("ElfStone_MaxLvEquipNum")+maxEquipNum+"->"+SDGameManager.T("ElfStone")+getTextColor("green",equipStones+"")+"\n";
 
-		elfStoneNum = lvNum + num1 + num2 + num3 + num4 + num5 + num6;
+		elfStoneNum = lvNum + star5KnightStones + maxLvKnightStones + goldStones + guildStones + potionStones + equipStones;
 
 		// Multiplier is one plus one per ten levels past 100, e.g. level 135 gives ×4; integer
 		// division means levels 91 to 109 all give ×1, and levels 90 and below give ×0, so no
@@ -188,28 +188,27 @@ public class RTRelicSelect : MonoBehaviour {
     }
 
     public void addElfStone(){
-		Number number = Number.Zero;
+		Number elfStoneNum = Number.Zero;
 		int maxPassLv = PersistentSingleton<SDDataManager>.Instance.GetMaxPassLevel();
 		int lvNum = maxPassLv - 100 + 10;
 		if(lvNum < 0)
 			lvNum = 0;
 		int star5NumKnights = PersistentSingleton<SDDataManager>.Instance.getStar5KnightsNum();
-		int num1 = star5NumKnights/2;
+		int star5KnightStones = star5NumKnights/2;
 		int star5MaxLvKnights = PersistentSingleton<SDDataManager>.Instance.getStar5MaxLvKnightsNum();
-		int num2 = star5MaxLvKnights;
+		int maxLvKnightStones = star5MaxLvKnights;
 		Number coin = PersistentSingleton<SDDataManager>.Instance.GetCoin();
-		Number num3 = coin/1000f/1000f;
-		if(num3 > 100) num3 = new Number(100);
+		Number goldStones = coin/1000f/1000f;
+		if(goldStones > 100) goldStones = new Number(100);
 		int guildLv = PersistentSingleton<SDDataManager>.Instance.getMainCastleLevel();
-		int num4 = guildLv/3;
+		int guildStones = guildLv/3;
 		int potionNum = PersistentSingleton<SDDataManager>.Instance.getAchievementDataByType("forgePotion");
-		int num5 = potionNum/30;
+		int potionStones = potionNum/30;
 		int maxEquipNum = PersistentSingleton<SDDataManager>.Instance.getStar5EquipmentsNum();
-		int num6 = maxEquipNum/10;
-		number = lvNum + num1 + num2 + num3 + num4 + num5 + num6;
-		int dimension = PersistentSingleton<SDDataManager>.Instance.GetDimension();
-		number *= (float)Mathf.Max(0,(maxPassLv - 100)/10 + 1);
-		PersistentSingleton<SDDataManager>.Instance.addElfStoneNum(number);
+		int equipStones = maxEquipNum/10;
+		elfStoneNum = lvNum + star5KnightStones + maxLvKnightStones + goldStones + guildStones + potionStones + equipStones;
+		elfStoneNum *= (float)Mathf.Max(0,(maxPassLv - 100)/10 + 1);
+		PersistentSingleton<SDDataManager>.Instance.addElfStoneNum(elfStoneNum);
 	}
 
 	public void closeBtnTapped(){

@@ -136,10 +136,10 @@ public class RTSaveManager : MonoBehaviour{
     public void getCodeBtnTapped()
     {
         string lastGetCodeTimes = PersistentSingleton<SDDataManager>.Instance.playerData.lastGetCodeTimes;
-        string text = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMdd");
-        if (lastGetCodeTimes != text)
+        string today = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMdd");
+        if (lastGetCodeTimes != today)
         {
-            PersistentSingleton<SDDataManager>.Instance.playerData.lastGetCodeTimes = text;
+            PersistentSingleton<SDDataManager>.Instance.playerData.lastGetCodeTimes = today;
             PersistentSingleton<SDDataManager>.Instance.playerData.getCodeTimes = 0;
         }
         if (PersistentSingleton<SDDataManager>.Instance.playerData.getCodeTimes < 5)
@@ -194,7 +194,7 @@ public class RTSaveManager : MonoBehaviour{
                         }
                         bool result = t2.Result;
                         Debug.Log("pelnolix code result:" + result);
-                        PersistentSingleton<SDDataManager>.Instance.playerData.lastLoginPhoneNumber = (string)this.phoneText.text;
+                        PersistentSingleton<SDDataManager>.Instance.playerData.lastLoginPhoneNumber = this.phoneText.text;
                         this.checkUserLogInState();
                         this.closeLoginPanel();
                     });
@@ -404,9 +404,9 @@ public class RTSaveManager : MonoBehaviour{
                 IEnumerable<AVObject> result = t.Result;
                 if (result != null)
                 {
-                    IEnumerator<AVObject> enumerator2 = result.GetEnumerator();
-                    enumerator2.MoveNext();
-                    AVObject current = enumerator2.Current;
+                    IEnumerator<AVObject> enumerator = result.GetEnumerator();
+                    enumerator.MoveNext();
+                    AVObject current = enumerator.Current;
                     if (current != null)
                     {
                         Debug.Log("checkLastUploadDataTime current data exist ");
@@ -444,9 +444,9 @@ public class RTSaveManager : MonoBehaviour{
                         if (result != null)
                         {
                             Debug.Log("checkLastUploadData exist");
-                            IEnumerator<AVObject> enumerator2 = result.GetEnumerator();
-                            enumerator2.MoveNext();
-                            AVObject current = enumerator2.Current;
+                            IEnumerator<AVObject> enumerator = result.GetEnumerator();
+                            enumerator.MoveNext();
+                            AVObject current = enumerator.Current;
                             if (current == null)
                             {
                                 Debug.Log("checkLastUploadDataTime current data not exist ");
@@ -716,16 +716,14 @@ public class RTSaveManager : MonoBehaviour{
                     if (result != null)
                     {
                         Debug.Log("uploadData exist");
-                        IEnumerator<AVObject> enumerator2 = result.GetEnumerator();
-                        enumerator2.MoveNext();
-                        AVObject current = enumerator2.Current;
-                        Number number3;
+                        IEnumerator<AVObject> enumerator = result.GetEnumerator();
+                        enumerator.MoveNext();
+                        AVObject current = enumerator.Current;
                         
                         if (current == null)
                         {
                             Debug.Log("uploadData current data not exist ");
 
-                            number3 = Number.Zero;
                             AVObject avObject = new AVObject("gameData");
                             avObject.Add("userName", this.getUserUniqId());
                             avObject.Add("coin", 0);
@@ -750,7 +748,6 @@ public class RTSaveManager : MonoBehaviour{
                         {
                             Debug.Log("uploadData current data exist ");
 
-                            number3 = Number.Zero;
                             current["userName"] = getUserUniqId();
                             current["coin"] = 0;
                             current["onlineTime"] = PersistentSingleton<SDDataManager>.Instance.GetPlayerOnlineTime();
@@ -775,7 +772,6 @@ public class RTSaveManager : MonoBehaviour{
                     {
                         Debug.Log("uploadData not exist ");
 
-                        Number number2 = Number.Zero;
                         AVObject avObject = new AVObject("gameData");
                         avObject.Add("userName",getUserUniqId());
                         avObject.Add("coin", 0);
@@ -833,9 +829,9 @@ public class RTSaveManager : MonoBehaviour{
                 IEnumerable<AVObject> result = t.Result;
                 if (result != null)
                 {
-                    IEnumerator<AVObject> enumerator2 = result.GetEnumerator();
-                    enumerator2.MoveNext();
-                    AVObject current = enumerator2.Current;
+                    IEnumerator<AVObject> enumerator = result.GetEnumerator();
+                    enumerator.MoveNext();
+                    AVObject current = enumerator.Current;
                     if (current != null)
                     {
                         gameDataFetched = current;
@@ -982,9 +978,9 @@ public class RTSaveManager : MonoBehaviour{
                     IEnumerable<AVObject> result = t.Result;
                     if (result != null)
                     {
-                        IEnumerator<AVObject> enumerator2 = result.GetEnumerator();
-                        enumerator2.MoveNext();
-                        AVObject current = enumerator2.Current;
+                        IEnumerator<AVObject> enumerator = result.GetEnumerator();
+                        enumerator.MoveNext();
+                        AVObject current = enumerator.Current;
                         if (current == null)
                         {
                             //首次试玩用户
@@ -1093,9 +1089,9 @@ public class RTSaveManager : MonoBehaviour{
                 IEnumerable<AVObject> result = t.Result;
                 if (result != null)
                 {
-                    IEnumerator<AVObject> enumerator2 = result.GetEnumerator();
-                    enumerator2.MoveNext();
-                    AVObject current = enumerator2.Current;
+                    IEnumerator<AVObject> enumerator = result.GetEnumerator();
+                    enumerator.MoveNext();
+                    AVObject current = enumerator.Current;
                     if (current == null)
                     {
                         downloadDataFailFlag = true;
@@ -1138,9 +1134,9 @@ public class RTSaveManager : MonoBehaviour{
                 IEnumerable<AVObject> result = t.Result;
                 if (result != null)
                 {
-                    IEnumerator<AVObject> enumerator2 = result.GetEnumerator();
-                    enumerator2.MoveNext();
-                    AVObject current = enumerator2.Current;
+                    IEnumerator<AVObject> enumerator = result.GetEnumerator();
+                    enumerator.MoveNext();
+                    AVObject current = enumerator.Current;
                     if (current == null)
                     {
                         downloadDataFailFlag = true;
@@ -1189,9 +1185,9 @@ public class RTSaveManager : MonoBehaviour{
                 IEnumerable<AVObject> result = t.Result;
                 if (result != null)
                 {
-                    IEnumerator<AVObject> enumerator2 = result.GetEnumerator();
-                    enumerator2.MoveNext();
-                    AVObject current = enumerator2.Current;
+                    IEnumerator<AVObject> enumerator = result.GetEnumerator();
+                    enumerator.MoveNext();
+                    AVObject current = enumerator.Current;
                     if (current == null)
                     {
                         downloadDataFailFlag = true;
@@ -1220,7 +1216,7 @@ public class RTSaveManager : MonoBehaviour{
     public void getGem(int num){
 
         string mscontent = "<color=#FFFFFF>②</color>" + num;
-        SLPopoutController.CreateGemRewardsPopoutAlert(SDGameManager.T("YouGetRewards"), mscontent, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, (Action<SLPopoutController, SLPopoutController.PopoutWindowAlertActionType>)null, "Windows/PopoutGemRewardConfirmCon");
+        SLPopoutController.CreateGemRewardsPopoutAlert(SDGameManager.T("YouGetRewards"), mscontent, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, null, "Windows/PopoutGemRewardConfirmCon");
         PersistentSingleton<SDDataManager>.Instance.ChangeGem(num);
     }
 
@@ -1246,6 +1242,6 @@ public class RTSaveManager : MonoBehaviour{
 
     public void popOutMsg(string msg){
         string content = msg;
-        SLPopoutController.CreatePopoutAlert(string.Empty, content, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, (Action<SLPopoutController, SLPopoutController.PopoutWindowAlertActionType>)null, string.Empty);
+        SLPopoutController.CreatePopoutAlert(string.Empty, content, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, null, string.Empty);
     }
 }

@@ -191,12 +191,12 @@ public class RTSingleCharge : MonoBehaviour {
 		SDDataManager.Instance.addArmor (armorGoodId,level,0,getEquipType ("armor", armorGoodId),1);
 		SDDataManager.Instance.addStone (stoneGoodId,level,0,getEquipType ("stone", stoneGoodId),1);
 	
-		string str1 =SDGameManager.T("YouGetRewards")+" "+getEquipNameById("handheld",handheldGoodId);
-		SLPopoutController.CreatePopoutMessage (str1, 901, null);
-		string str2 = SDGameManager.T("YouGetRewards")+" "+getEquipNameById("armor",armorGoodId);
-		SLPopoutController.CreatePopoutMessage (str2, 901, null);
-		string str3 = SDGameManager.T("YouGetRewards")+" "+getEquipNameById("stone",stoneGoodId);
-		SLPopoutController.CreatePopoutMessage (str3, 901, null);
+		string handheldMsg =SDGameManager.T("YouGetRewards")+" "+getEquipNameById("handheld",handheldGoodId);
+		SLPopoutController.CreatePopoutMessage (handheldMsg, 901, null);
+		string armorMsg = SDGameManager.T("YouGetRewards")+" "+getEquipNameById("armor",armorGoodId);
+		SLPopoutController.CreatePopoutMessage (armorMsg, 901, null);
+		string stoneMsg = SDGameManager.T("YouGetRewards")+" "+getEquipNameById("stone",stoneGoodId);
+		SLPopoutController.CreatePopoutMessage (stoneMsg, 901, null);
 
 	}
 	public void getElfStone (int num)
@@ -240,23 +240,23 @@ public class RTSingleCharge : MonoBehaviour {
 	/// </summary>
 	public int getEquipType (String fileName, int id)
 	{
-		int index = 0;
+		int equipType = 0;
 		List<Dictionary<string,string>> list = SDDataManager.Instance.ReadFromCSV (fileName);
 		for (int i = 0; i < list.Count; i++) {
 			Dictionary<string,string> dict = list [i];
 
 			if (dict ["id"] == id.ToString()) {
 				if (fileName == "armor") {
-					index = (int)SDDataManager.Instance.getArmorTypeByString(dict["type"]);
+					equipType = (int)SDDataManager.Instance.getArmorTypeByString(dict["type"]);
 				} else if (fileName == "handheld") {
-					index = (int)SDDataManager.Instance.getHandheldTypeByString(dict["type"]);
+					equipType = (int)SDDataManager.Instance.getHandheldTypeByString(dict["type"]);
 				} else if (fileName == "stone") {
 				 
-					index = (int)SDDataManager.Instance.getStoneTypeByString(dict["type"]);
+					equipType = (int)SDDataManager.Instance.getStoneTypeByString(dict["type"]);
 				}
 			}
 		}
-		return index;
+		return equipType;
 	}
 
 	public string getEquipNameById (string filename, int itemId)
@@ -320,8 +320,6 @@ public class RTSingleCharge : MonoBehaviour {
 
 	public  void getRandomRareKnight (int rarity)
 	{
-		int seed = SDDataManager.Instance.getInteger (SDDataManager.Instance.getMyCurrTime ().ToString ("MMddHHmmss"));
-
 		List<int> list = SDDataManager.Instance.getUnlockedCareers ();
 		if (SDGameManager.Instance.DEBUG_UNLOCK_ALL_CAREER) {
 			// The debug flag replaces the unlocked list with careers 0 to 8.
@@ -334,7 +332,6 @@ public class RTSingleCharge : MonoBehaviour {
 		int size = list.Count;
 		int career = list [UnityEngine.Random.Range (0, size)];
 		List<Dictionary<string, string>> knightList = SDDataManager.Instance.ReadFromCSV ("knight" + career);
-		List<int> oneStarList = new List<int> ();
 		int lv = rarity;
 
 		// The hero id is career * 100000 plus a random value in the rarity band; a 4-star hero of

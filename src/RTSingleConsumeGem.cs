@@ -193,22 +193,22 @@ public class RTSingleConsumeGem : MonoBehaviour {
 	public int getEquipType(String fileName, int id)
 	{
 		// Stays 0 when no row has the id.
-		int index = 0;
+		int equipType = 0;
 		List<Dictionary<string,string>> list = SDDataManager.Instance.ReadFromCSV (fileName);
 		for (int i = 0; i < list.Count; i++) {
 			Dictionary<string,string> dict = list [i];
 
 			if (dict ["id"] == id.ToString()) {
 				if (fileName == "armor") {
-					index = (int)SDDataManager.Instance.getArmorTypeByString(dict["type"]);
+					equipType = (int)SDDataManager.Instance.getArmorTypeByString(dict["type"]);
 				} else if (fileName == "handheld") {
-					index = (int)SDDataManager.Instance.getHandheldTypeByString(dict["type"]);
+					equipType = (int)SDDataManager.Instance.getHandheldTypeByString(dict["type"]);
 				} else if (fileName == "stone") {
-					index = (int)SDDataManager.Instance.getStoneTypeByString(dict["type"]);
+					equipType = (int)SDDataManager.Instance.getStoneTypeByString(dict["type"]);
 				}
 			}
 		}
-		return index;
+		return equipType;
 	}
 	public int getInteger (string s) {
 		//check if string could be convert into integer
