@@ -56,10 +56,10 @@ public class RTAdsController : MonoBehaviour
 		// the ad plays directly.
 		if (rewardAdsCount > 0) {
 			if (type != SDConstants.AdsRewardType.Gem5 && type != SDConstants.AdsRewardType.Gem10) {
-				SLPopoutController.PurchasePopoutAds1 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController arg1, SLPopoutController.PopoutWindowAlertActionType arg2) {
-					if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
+				SLPopoutController.PurchasePopoutAds1 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) {
+					if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
 						getRewardByTicket ();
-					} else if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnCancel) {
+					} else if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnCancel) {
 						Umeng.Analytics.Event ("adsClick", type.ToString ());
 						Umeng.Analytics.Event ("adsSuccess", type.ToString ());
 						showAds (type);
@@ -67,10 +67,10 @@ public class RTAdsController : MonoBehaviour
 					}
 				}, "");
 			} else {
-				SLPopoutController.PurchasePopoutAds1 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController arg1, SLPopoutController.PopoutWindowAlertActionType arg2) {
-					if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
+				SLPopoutController.PurchasePopoutAds1 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) {
+					if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
 						getRewardByTicket ();
-					} else if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnCancel) {
+					} else if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnCancel) {
 						Umeng.Analytics.Event ("adsClick", type.ToString ());
 						Umeng.Analytics.Event ("adsSuccess", type.ToString ());
 						showAds (type);
@@ -98,15 +98,15 @@ public class RTAdsController : MonoBehaviour
 	public bool checkAdsAvailable ()
 	{
 		PersistentSingleton<SDGameManager>.Instance.type = type;
-		bool flag = false;
+		bool isReady = false;
 		if (isRewardAdsReady ()) {
 			Debug.Log ("DEV=====ADS ready type:" + type.ToString ());
-			flag = true;
+			isReady = true;
 		} else {
 			adsNotReady ();
 			Debug.Log ("DEV=====ADS not ready type:" + type.ToString ());
 		}
-		return flag;
+		return isReady;
 	}
 
 	public void DEBUG_ADS ()
@@ -131,28 +131,28 @@ public class RTAdsController : MonoBehaviour
 		if (rewardAdsCount > 0) {
 			
 			if (type != SDConstants.AdsRewardType.Gem5 && type != SDConstants.AdsRewardType.Gem10) {
-				SLPopoutController.PurchasePopoutAds1 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController arg1, SLPopoutController.PopoutWindowAlertActionType arg2) {
-					if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
+				SLPopoutController.PurchasePopoutAds1 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) {
+					if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
 						getRewardByTicket ();
-					} else if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnCancel) {
+					} else if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnCancel) {
 					}
 				}, "");
 			} else {
-				SLPopoutController.PurchasePopoutAds1 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController arg1, SLPopoutController.PopoutWindowAlertActionType arg2) {
-					if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
+				SLPopoutController.PurchasePopoutAds1 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) {
+					if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
 						getRewardByTicket ();
-					} else if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnCancel) {
+					} else if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnCancel) {
 					}
 				}, "");
 			}
 		} else {
 			if (type != SDConstants.AdsRewardType.Gem5 && type != SDConstants.AdsRewardType.Gem10) {
-				SLPopoutController.PurchasePopoutAds2 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController arg1, SLPopoutController.PopoutWindowAlertActionType arg2) {
-					if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
+				SLPopoutController.PurchasePopoutAds2 ("", "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) {
+					if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
 						// With zero tickets this ends in the "not enough" message from
 						// getRewardByTicket.
 						getRewardByTicket ();
-					} else if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnConfirm2) {
+					} else if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm2) {
 						getRewardByGem ();
 					} 
 				}, "");
@@ -323,8 +323,8 @@ public class RTAdsController : MonoBehaviour
 				if (PersistentSingleton<SDGameManager>.Instance.channelType==SDConstants.ChannelType.OBMELIO) {
 					message="获得大量金币";
 				}
-				SLPopoutController.CreateFreeCoinPopoutAlert (message, rewardNum + "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController arg1, SLPopoutController.PopoutWindowAlertActionType arg2) {
-					if (arg2 == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
+				SLPopoutController.CreateFreeCoinPopoutAlert (message, rewardNum + "", 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, delegate(SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) {
+					if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm) {
 						type = SDConstants.AdsRewardType.FreeCoin;
 						// The local amount shadows the field. This copies the amount shown in the
 						// popup into the field and the game manager.

@@ -109,16 +109,16 @@ public class RTAndroidBackController : PersistentSingleton<RTAndroidBackControll
 			SLLoadingSceneController.loadingScenePreAnimationName = string.Empty;
 		}else if (scenename == "Open")
 		{
-			SLPopoutController.CreatePopoutAlert(string.Empty,  SDGameManager.T("ASK_QUIT_GAME"), 901,  true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (SLPopoutController c, SLPopoutController.PopoutWindowAlertActionType d) => {
-				if (d == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
+			SLPopoutController.CreatePopoutAlert(string.Empty,  SDGameManager.T("ASK_QUIT_GAME"), 901,  true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) => {
+				if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 				{
 					Debug.Log("==========================QUIT");
 					Application.Quit();
 				}
 			}, "con");
 		}else if(scenename == "GameScene"){
-			SLPopoutController.CreatePopoutAlert(string.Empty,  SDGameManager.T("BACK_HOME_HINT"), 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (SLPopoutController c, SLPopoutController.PopoutWindowAlertActionType d) => {
-				if (d == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
+			SLPopoutController.CreatePopoutAlert(string.Empty,  SDGameManager.T("BACK_HOME_HINT"), 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) => {
+				if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 				{
 					clearStack();
 					SLLoadingSceneController.loadingScenePreAnimationName = string.Empty;

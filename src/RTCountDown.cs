@@ -29,8 +29,6 @@ public class RTCountDown : MonoBehaviour {
 			return;
 		}
 
-		string currDate = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHHmmss");
-
 		string refreshTime=PlayerPrefs.GetString(TAG+"RefreshTime", "19700101000000");
 
 
@@ -52,8 +50,8 @@ public class RTCountDown : MonoBehaviour {
 			refreshBtnState(false);
 			// Example: 300 s since the last refresh with refreshDuration 1200 leaves 900 s, shown
 			// as 00:15:00.
-			int d=(refreshDuration-(int)ts.TotalSeconds);
-			remainT=d;
+			int remainSec=(refreshDuration-(int)ts.TotalSeconds);
+			remainT=remainSec;
 		}
 	}
 	// Update is called once per frame
@@ -68,10 +66,10 @@ public class RTCountDown : MonoBehaviour {
 		int hour=((int)remainT)/3600;
 		int minute=((int)remainT)%3600/60;
 		int second=((int)remainT)%60;
-		string c = ""+(hour<10?"0":"")+ hour+":"+(minute<10?"0":"")+ minute+":"+(second<10?"0":"")+second;
+		string timeStr = ""+(hour<10?"0":"")+ hour+":"+(minute<10?"0":"")+ minute+":"+(second<10?"0":"")+second;
 		if(cdTimeText!=null)
 		{
-			cdTimeText.text=c;
+			cdTimeText.text=timeStr;
 		}
 
 		// remainT stays at or below zero after this, so the button is re-enabled on every later
@@ -125,15 +123,13 @@ public class RTCountDown : MonoBehaviour {
 		TimeSpan ts=dateTimeNow.Subtract(refreshDate);
 
 		int mod =refreshDuration>0?((int)ts.TotalSeconds)%refreshDuration:0;
-		int n=refreshDuration>0?((int)ts.TotalSeconds)/refreshDuration:0;
 
 		if(mod<0)
 			mod=0;
-		int d=refreshDuration-mod;
+		int remainSec=refreshDuration-mod;
 
-		remainT=d;
+		remainT=remainSec;
 
-		DateTime updateDate= refreshDate.AddSeconds(n*refreshDuration);
 		PlayerPrefs.SetString(TAG+"RefreshTime",currDate);
 		remainT=SDConstants.knightsRefreshSeconds;
 	}

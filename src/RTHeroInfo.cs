@@ -83,8 +83,6 @@ public class RTHeroInfo : SDBasicProperty
 
         int heroId = currentSelectHeroId;
 
-        Number heroExp = currentSelectHeroExp;
-
         int heroCareerType = PersistentSingleton<SDDataManager>.Instance.getHeroCareerById(heroId);
 
         setHero();
@@ -125,8 +123,6 @@ public class RTHeroInfo : SDBasicProperty
         {
             knightStars.initStarByStarNum(currentSelectHeroLv);
         }
-
-        Number heroGoldRate = _hero.GoldRate;
 
         // The gem price is always zero here, so hiring costs only gold.
         buyprice_gem = 0;

@@ -114,7 +114,6 @@ public class RTHirePanel : MonoBehaviour
 
     public void showEmployers()
     {
-        string currTime = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHHmmss");
         string refreshTime = PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime;
         DateTime refreshDate = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime();
         // An empty stored time leaves refreshDate at now. The span is then zero and the timer
@@ -170,7 +169,6 @@ public class RTHirePanel : MonoBehaviour
         int remainSec = knightRefreshDuration - remainder;
 
         remainT = remainSec;
-        DateTime newDate = refreshLastDate.AddSeconds(devider * knightRefreshDuration);
 
         // The stored refresh time becomes the current time, and the countdown restarts at the full
         // refresh period whatever was computed above.
@@ -194,8 +192,6 @@ public class RTHirePanel : MonoBehaviour
     public void refreshEmployers()
     {
         Debug.Log ("refreshEmployers");
-        int randomSeed = PersistentSingleton<SDDataManager>.Instance.getInteger(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("MMddHHmmss"));
-
         List<int> currentUnlockedCareers = PersistentSingleton<SDDataManager>.Instance.getUnlockedCareers();
         if (PersistentSingleton<SDGameManager>.Instance.DEBUG_UNLOCK_ALL_CAREER)
         {
@@ -616,8 +612,6 @@ public class RTHirePanel : MonoBehaviour
 
     public void getRandomRareKnight(int rarity)
     {
-        int randomSeed = PersistentSingleton<SDDataManager>.Instance.getInteger(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("MMddHHmmss"));
-
         List<int> currentUnlockedCareers = PersistentSingleton<SDDataManager>.Instance.getUnlockedCareers();
         if (PersistentSingleton<SDGameManager>.Instance.DEBUG_UNLOCK_ALL_CAREER)
         {
@@ -633,7 +627,6 @@ public class RTHirePanel : MonoBehaviour
         int rndCareerIndex = currentUnlockedCareers[UnityEngine.Random.Range(0, careerNum)];
 
         List<Dictionary<string, string>> rows = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("knight" + rndCareerIndex);
-        List<int> starIds = new List<int>();
 
         int starNum = 3;
         if (rarity == 3)
@@ -959,7 +952,6 @@ public class RTHirePanel : MonoBehaviour
             int rndCareerIndex = currentUnlockedCareers[UnityEngine.Random.Range(0, careerNum)];
 
             List<Dictionary<string, string>> rows = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("knight" + rndCareerIndex);
-            List<int> starIds = new List<int>();
 
             int starNum = 3;
 
@@ -1008,7 +1000,6 @@ public class RTHirePanel : MonoBehaviour
             heroInfo.name,
             0);
 
-            int equipRarity = heroInfo.starNum;
             heroObj.addRelicEffect();
 
 

@@ -32,10 +32,10 @@ public class RTHireTenPanel : MonoBehaviour
 
         for (int i=0; i<10; i++)
         {
-            GameDataEditor.GDEHeroData h = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode(knights[i]);
-            pageController.items[i].InitBattleHero(h);
+            GameDataEditor.GDEHeroData hero = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode(knights[i]);
+            pageController.items[i].InitBattleHero(hero);
             // Level 5 marks a rare hero; only those get the delayed light.
-            if(h.lv == 5)
+            if(hero.lv == 5)
                 StartCoroutine(IEShowAnim(lightsAnim[i]));
         }
     }
@@ -47,8 +47,8 @@ public class RTHireTenPanel : MonoBehaviour
     {
         for (int i=0; i<10; i++)
         {
-            GameDataEditor.GDEHeroData h = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode(pageController.items[i].itemHashcode);
-            pageController.items[i].InitBattleHero(h);
+            GameDataEditor.GDEHeroData hero = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode(pageController.items[i].itemHashcode);
+            pageController.items[i].InitBattleHero(hero);
         }
     }
 

@@ -48,13 +48,13 @@ public class RTHomeSkin : MonoBehaviour
         if (d == 0)
             return;
         
-        int a = Mathf.Min(d*15,255);
-        this.imgBg.color = new Color32(255,255,255, (byte)a);
-        this.imgTower.color = new Color32(255, 255, 255, (byte)a);
-        this.imgSend.color = new Color32(255, 255, 255, (byte)a);
-        this.imgStore.color = new Color32(255, 255, 255, (byte)a);
-        this.imgKnights.color = new Color32(255, 255, 255, (byte)a);
-        this.imgWeaponshop.color = new Color32(255, 255, 255, (byte)a);
+        int alpha = Mathf.Min(d*15,255);
+        this.imgBg.color = new Color32(255,255,255, (byte)alpha);
+        this.imgTower.color = new Color32(255, 255, 255, (byte)alpha);
+        this.imgSend.color = new Color32(255, 255, 255, (byte)alpha);
+        this.imgStore.color = new Color32(255, 255, 255, (byte)alpha);
+        this.imgKnights.color = new Color32(255, 255, 255, (byte)alpha);
+        this.imgWeaponshop.color = new Color32(255, 255, 255, (byte)alpha);
 
 
         // Every decoration is hidden first so only the newly picked group stays visible.

@@ -192,15 +192,12 @@ public class RTHousePanel : MonoBehaviour
         }
 
         // The count rises as soon as the run starts, before the scene loads.
-        int enterTime = 0;
         if(HOUSETAG == "HUT")
         {
-            enterTime = PersistentSingleton<SDDataManager>.Instance.settingData.EnterTimeHUT;
             PersistentSingleton<SDDataManager>.Instance.settingData.EnterTimeHUT++;
         }
         else if(HOUSETAG == "MOUNTAIN")
         {
-            enterTime = PersistentSingleton<SDDataManager>.Instance.settingData.EnterTimeMOUNTAIN;
             PersistentSingleton<SDDataManager>.Instance.settingData.EnterTimeMOUNTAIN++;
         }
 

@@ -87,7 +87,7 @@ public class RTInvitePanel : MonoBehaviour
 
     public void inputCode()
     {
-        string a = code.text;
+        string enteredCode = code.text;
 
         // Codes are only accepted after best level 150 is reached.
         if(PersistentSingleton<SDDataManager>.Instance.GetNewBestLevel() < 150)
@@ -98,7 +98,7 @@ public class RTInvitePanel : MonoBehaviour
         }
 
         // A valid code is exactly 12 characters and not the player's own.
-        if (a == null || a.Length != 12 || a == this.myInviteCode)
+        if (enteredCode == null || enteredCode.Length != 12 || enteredCode == this.myInviteCode)
         {
             this.inputCodeHint.text = SDGameManager.T("Invite_3");
         }
@@ -111,7 +111,7 @@ public class RTInvitePanel : MonoBehaviour
             }
             else
             {
-                this.saveManager.inputInviterCode(a);
+                this.saveManager.inputInviterCode(enteredCode);
             }
         }
     }

@@ -18,7 +18,7 @@ public class RTKnightStar : MonoBehaviour
 		starPrefab.gameObject.SetActive(false);
 		while (stars.Count < starNum)
 		{
-			GameObject star = (GameObject)Instantiate(starPrefab.gameObject, transform);
+			GameObject star = Instantiate(starPrefab.gameObject, transform);
 			stars.Add(star);
 		}
 		for (int i = 0; i < stars.Count; i++)

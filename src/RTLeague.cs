@@ -53,7 +53,7 @@ public class RTLeague : MonoBehaviour
 			{
 				continue;
 			}
-			GameObject employerObj = (GameObject)Instantiate(employerPrefab.gameObject, employersParent);
+			GameObject employerObj = Instantiate(employerPrefab.gameObject, employersParent);
 			employerObj.SetActive(true);
 			int career = PersistentSingleton<SDDataManager>.Instance.getHeroCareerById(employerData.employerId);
 			employerObj.GetComponent<CharacterModelController>().initCharacterModelById(employerData.employerId, (SDConstants.CharacterAnimType)career, SDConstants.KNIGHTS_MODLE_RATIO, true);

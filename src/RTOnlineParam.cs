@@ -104,7 +104,7 @@ public class RTOnlineParam : MonoBehaviour {
 			} else {
 				transform.transform.gameObject.SetActive (defaultShowState);
 			}
-		}catch(System.Exception ex)
+		}catch(System.Exception)
 		{
 			Debug.Log("Ivan catch exception param");
 			transform.transform.gameObject.SetActive (defaultShowState);
@@ -169,7 +169,7 @@ public class RTOnlineParam : MonoBehaviour {
 			} else {
 				transform.transform.gameObject.SetActive (defaultShowState);
 			}
-		}catch(System.Exception ex)
+		}catch(System.Exception)
 		{
 			transform.transform.gameObject.SetActive (defaultShowState);
 		}

@@ -24,20 +24,20 @@ public class RTRateController : MonoBehaviour {
 		{
 			string msgContent=SDGameManager.T("RATE_CONTENT");
 
-            SLPopoutController.RatePopout(string.Empty, msgContent, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (SLPopoutController c, SLPopoutController.PopoutWindowAlertActionType ty) =>
+            SLPopoutController.RatePopout(string.Empty, msgContent, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (SLPopoutController controller, SLPopoutController.PopoutWindowAlertActionType actionType) =>
 			{
-				if (ty == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
+				if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 				{
 					//do something when confirm tapped
 					goToRate();
 				}
-				else if (ty == SLPopoutController.PopoutWindowAlertActionType.OnCancel)
+				else if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnCancel)
 				{
 					//do something when cancel tapped
 					PersistentSingleton<SDDataManager>.Instance.settingData.InfiniteKniightRateState=1;
 					string feedbackContent =SDGameManager.T("RATE_FEEDBACK_CONTENT");
-					SLPopoutController.FeedbackPopout(string.Empty, feedbackContent, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (SLPopoutController fc, SLPopoutController.PopoutWindowAlertActionType fty) => {
-						if (fty == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
+					SLPopoutController.FeedbackPopout(string.Empty, feedbackContent, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel, (SLPopoutController feedbackController, SLPopoutController.PopoutWindowAlertActionType feedbackActionType) => {
+						if (feedbackActionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 						{
 							//do something when confirm tapped
 							goToSendFeedBack();

@@ -85,14 +85,14 @@ public class RTRebatePanel : MonoBehaviour {
 		}
 
 
-		// date2 starts as the current time so that if TryParseExact fails it is not left at the
+		// endDate starts as the current time so that if TryParseExact fails it is not left at the
 		// default date.
 		string endTime = PersistentSingleton<SDDataManager>.Instance.playerData.gemConsumEndTime;
-		DateTime date2 = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime(); 
-		// TryParseExact overwrites date2 with DateTime.MinValue on failure, so a bad or empty end
+		DateTime endDate = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime(); 
+		// TryParseExact overwrites endDate with DateTime.MinValue on failure, so a bad or empty end
 		// time gives a hugely negative span and the countdown stays at the expired text.
-		DateTime.TryParseExact(endTime,"yyyyMMddHHmmss",CultureInfo.CurrentCulture,DateTimeStyles.None,out date2);
-		TimeSpan span = date2.Subtract(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime());
+		DateTime.TryParseExact(endTime,"yyyyMMddHHmmss",CultureInfo.CurrentCulture,DateTimeStyles.None,out endDate);
+		TimeSpan span = endDate.Subtract(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime());
 		cdTimeText.text = SDGameManager.T("活动已到期");
 		// Truncated to whole seconds; a negative value stops Update from counting, so the expired
 		// text set above stays on screen.

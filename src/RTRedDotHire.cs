@@ -11,9 +11,7 @@ public class RTRedDotHire : RTBasicRedDotController
     /// </summary>
     public override void CheckRedDot()
     {
-		int refreshSeconds = SDConstants.knightsRefreshSeconds;
 		hideRedDot();
-		string myTime = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHHmmss");
 		string goodsRefreshTime = PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime;
 		DateTime goodsRefreshTimeD = DateTime.ParseExact(goodsRefreshTime, "yyyyMMddHHmmss", CultureInfo.CurrentCulture);
 		DateTime gameTime = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime();

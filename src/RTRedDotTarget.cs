@@ -31,7 +31,7 @@ public class RTRedDotTarget : RTBasicRedDotController
 
 			List<Dictionary<string, string>> shopDatas = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("target");
 			for (int j=0; j<shopDatas.Count; j++) {
-				Dictionary<string, string> shopData = shopDatas [j] as Dictionary<string, string>;
+				Dictionary<string, string> shopData = shopDatas [j];
 				// If no CSV row matches the first target's id, the label keeps its previous text.
 				if (PersistentSingleton<SDDataManager>.Instance.getInteger (shopData ["id"]) == targets [0].id) {
 					string descriptionStr = SDGameManager.T(shopData ["description"]);

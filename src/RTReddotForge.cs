@@ -33,7 +33,7 @@ public class RTReddotForge : RTBasicRedDotController
 		// the previous type.
 		for(int i=0;i<4;i++){
 			for (int k=0;k<shopDatas.Count;k++) {
-				Dictionary<string, string> shopData = shopDatas [k] as Dictionary<string, string>;
+				Dictionary<string, string> shopData = shopDatas [k];
 				if (PersistentSingleton<SDDataManager>.Instance.getInteger (shopData ["level"]) == level) {
 					if (PersistentSingleton<SDDataManager>.Instance.getInteger (shopData ["type"]) == i) { 
 						parseMaterials (shopData ["materials"]);

@@ -106,7 +106,6 @@ public class RTRedDotLeague : RTBasicRedDotController
 				if(shopData["type"] =="items"){
 					string[] missionSplits = shopData["mission"].Split(',');
 					reqNum = PersistentSingleton<SDDataManager>.Instance.getInteger(missionSplits[2]);
-					int reqId = 0;
 					if(missionSplits[0] =="material"){
 						haveNum = PersistentSingleton<SDDataManager>.Instance.getMaterialNum(PersistentSingleton<SDDataManager>.Instance.getInteger(missionSplits[1]));
 					}else if(missionSplits[0] =="potion"){

@@ -54,12 +54,12 @@ public class RTRewardWeekly : MonoBehaviour {
 
 
 	public string getNextRewardTime(){
-		string t1 = PersistentSingleton<SDDataManager>.Instance.settingData.lastSubscribedWeeklyRewardTime;
+		string lastRewardTime = PersistentSingleton<SDDataManager>.Instance.settingData.lastSubscribedWeeklyRewardTime;
 		DateTime date = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime(); 
-		if(t1.Length > 0){
+		if(lastRewardTime.Length > 0){
 			// On a parse failure date becomes DateTime.MinValue, so the shown date becomes
 			// 0001-01-08.
-			DateTime.TryParseExact(t1,"yyyyMMdd",CultureInfo.CurrentCulture,DateTimeStyles.None,out date);
+			DateTime.TryParseExact(lastRewardTime,"yyyyMMdd",CultureInfo.CurrentCulture,DateTimeStyles.None,out date);
 		}
 
 		DateTime newDate = date.AddDays(7);
@@ -130,8 +130,6 @@ public class RTRewardWeekly : MonoBehaviour {
 		var careerId = unlockedCareerList[UnityEngine.Random.Range(0,count)]; 
 		List<Dictionary<string,string>> unlockedKnightData = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("knight"+careerId);
 		
-		var knightIdList = new List<int>();
-		
 		int maxUnlockLv = 4;
 		if(UnityEngine.Random.Range(0,100) < 20)
 		{
@@ -152,20 +150,19 @@ public class RTRewardWeekly : MonoBehaviour {
 	/// Int ranges exclude the upper bound; level 3 is 596 to 674. Any other level returns zero.
 	/// </summary>
 	public Number getRandomExpByLevel(int maxUnlockLv){
-		Number number = Number.Zero;
-		Number level1 = new Number("100");  
+		Number randomExp = Number.Zero;
 		if(maxUnlockLv == 1){                               
-			number = new Number(""+UnityEngine.Random.Range(0,100));
+			randomExp = new Number(""+UnityEngine.Random.Range(0,100));
 		}else if(maxUnlockLv == 2){
-			number = new Number(""+UnityEngine.Random.Range(71,325));
+			randomExp = new Number(""+UnityEngine.Random.Range(71,325));
 		}else if(maxUnlockLv == 3){
-			number = new Number(""+UnityEngine.Random.Range(596,675));
+			randomExp = new Number(""+UnityEngine.Random.Range(596,675));
 		}else if(maxUnlockLv == 4){
-			number = new Number(""+UnityEngine.Random.Range(676,3050));
+			randomExp = new Number(""+UnityEngine.Random.Range(676,3050));
 		}else if(maxUnlockLv == 5){
-			number = new Number(""+UnityEngine.Random.Range(3051,5950));
+			randomExp = new Number(""+UnityEngine.Random.Range(3051,5950));
 		}
 
-		return number;
+		return randomExp;
 	}
 }

@@ -194,8 +194,6 @@ public class RTSettingPanel : MonoBehaviour {
 
     public void testBytesToString() {
         byte[] byteArr = new byte[] { 0x82, 0xC8, 0xEA ,0x17 };
-        string resultStr = Encoding.UTF8.GetString(byteArr);
-        byte[] dd = Encoding.UTF8.GetBytes(resultStr);
 
         string str = BitConverter.ToString(byteArr);//调用内置转化成16进制字符串show:2f-3a-42
         string[] strArr = str.Split('-');
@@ -203,10 +201,6 @@ public class RTSettingPanel : MonoBehaviour {
         for (int i = 0; i < strArr.Length; i++) {
             newbyteArr[i] = Convert.ToByte(strArr[i], 16);//再使用内置方法转化成10进制
         }
-
-        
-        string result1 = Convert.ToBase64String(byteArr);
-        byte[] newaaaaBytes = Convert.FromBase64String(result1);
     }
 
     /// <summary>

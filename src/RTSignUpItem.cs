@@ -353,7 +353,6 @@ public class RTSignUpItem : MonoBehaviour {
     /// when both succeed.
     /// </summary>
     public void getRandomRareKnight(int rarity) {
-        int seed = PersistentSingleton<SDDataManager>.Instance.getInteger(PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("MMddHHmmss"));
         List<int> unlockedCareerList = PersistentSingleton<SDDataManager>.Instance.getUnlockedCareers();
         if (PersistentSingleton<SDGameManager>.Instance.DEBUG_UNLOCK_ALL_CAREER) {
             unlockedCareerList = new List<int>();

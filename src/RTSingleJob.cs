@@ -191,7 +191,6 @@ public class RTSingleJob : MonoBehaviour {
             unlockText.gameObject.SetActive(false);
 
             // 启动矿点任务
-            string currTimeStr = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHHmmss");
             string startTimeStr = PersistentSingleton<SDDataManager>.Instance.getJobsStartTime((int)jobsType);//YYYYMMDDHHmmSS
             DateTime startDateTime = DateTime.ParseExact(startTimeStr, "yyyyMMddHHmmss", System.Globalization.CultureInfo.CurrentCulture);
             DateTime currDateTime = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime();
@@ -544,14 +543,14 @@ public class RTSingleJob : MonoBehaviour {
     public IEnumerator IEShowCoinAnim(Transform coinImg) {
         // Each coin image needs a CanvasGroup. The coin fades in at freeCoin for 0.2 s, flies to
         // the panel's gold target for 0.5 s, then fades out while scaling up.
-        CanvasGroup c = coinImg.GetComponent<CanvasGroup>();
-        c.alpha = 0;
-        c.DOFade(1f, 0.2f);
+        CanvasGroup coinCg = coinImg.GetComponent<CanvasGroup>();
+        coinCg.alpha = 0;
+        coinCg.DOFade(1f, 0.2f);
         coinImg.position = freeCoin.position;
         yield return new WaitForSeconds(0.2f);
         coinImg.DOMove(jobsPanel.goldTarget.position, 0.5f);
         yield return new WaitForSeconds(0.5f);
-        c.DOFade(0f, 0.2f);
+        coinCg.DOFade(0f, 0.2f);
         coinImg.DOScale(new Vector3(1.3f, 1.3f, 1f), 0.2f);
     }
 

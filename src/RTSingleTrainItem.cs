@@ -29,30 +29,30 @@ public class RTSingleTrainItem : MonoBehaviour {
 	public void InitKnight(int heroHashcode){
 		removeBtn.gameObject.SetActive (true);
 		addBtn.gameObject.SetActive (false);
-		GameDataEditor.GDEHeroData temp = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode (heroHashcode);
-		itemId = temp.id;
-		itemHashcode = temp.hashCode;
-		itemExp = new Number(temp.n_exp);
+		GameDataEditor.GDEHeroData ownedHero = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode (heroHashcode);
+		itemId = ownedHero.id;
+		itemHashcode = ownedHero.hashCode;
+		itemExp = new Number(ownedHero.n_exp);
 
-		SDDataManager.ROHeroData heroData = PersistentSingleton<SDDataManager>.Instance.GetHeroDataByID (temp.id,temp.starNumUpgradeTimes);
+		SDDataManager.ROHeroData heroData = PersistentSingleton<SDDataManager>.Instance.GetHeroDataByID (ownedHero.id,ownedHero.starNumUpgradeTimes);
 		int targetKnightStarNum = trainPanel.trainKnightStarNum;
 		int targetKnightLevel = trainPanel.trainKnightLevel;
-		int level = PersistentSingleton<SDDataManager>.Instance.getLevelByExp(new Number(temp.n_exp));
+		int level = PersistentSingleton<SDDataManager>.Instance.getLevelByExp(new Number(ownedHero.n_exp));
 		// The experience this hero gives is computed from its own level, exp and star number
 		// together with the target hero's level and star number read from the train panel.
-		itemTrainExp = getTrainExp (level, new Number(temp.n_exp), heroData.starNum, targetKnightLevel, targetKnightStarNum);
+		itemTrainExp = getTrainExp (level, new Number(ownedHero.n_exp), heroData.starNum, targetKnightLevel, targetKnightStarNum);
 
 		SDConstants.CharacterAnimType careerType = (SDConstants.CharacterAnimType)PersistentSingleton<SDDataManager>.Instance.getHeroCareerById(itemId);
 		itemImg.initCharacterModel (itemHashcode, careerType, SDConstants.KNIGHTS_MODLE_RATIO);
 		levelText.gameObject.SetActive (true);
 		// The frame index adds base rarity and star upgrades, minus one, so a hero with lv 1 and
 		// no upgrades uses frame 0.
-		frameImg.sprite = (Sprite)PersistentSingleton<SLEffectManager>.Instance.rarityFrameSps[temp.lv + temp.starNumUpgradeTimes - 1];
-		careerImg.sprite = (Sprite)PersistentSingleton<SLEffectManager>.Instance.careerIconSps[(int)careerType];
-        PersistentSingleton<SDDataManager>.Instance.addRareKnightTag(careerImg, temp.id, 0.64f);
+		frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.rarityFrameSps[ownedHero.lv + ownedHero.starNumUpgradeTimes - 1];
+		careerImg.sprite = PersistentSingleton<SLEffectManager>.Instance.careerIconSps[(int)careerType];
+        PersistentSingleton<SDDataManager>.Instance.addRareKnightTag(careerImg, ownedHero.id, 0.64f);
         levelText.text = string.Empty + level;
 		if (nameText) {
-			nameText.text = SDGameManager.T(temp.name);
+			nameText.text = SDGameManager.T(ownedHero.name);
 		}
 	}
 
@@ -68,11 +68,11 @@ public class RTSingleTrainItem : MonoBehaviour {
 
 
 		Number numOfPercentage = exp / 10f;
-		Number a = new Number (5);
+		Number minLevelAdd = new Number (5);
 
 		Number levelAdd = numOfPercentage;
-		if (a > numOfPercentage) {
-			levelAdd = a;
+		if (minLevelAdd > numOfPercentage) {
+			levelAdd = minLevelAdd;
 		}
         trainExp = levelAdd * 2f + (int)Mathf.Pow(6, starNum);
         return trainExp;
@@ -84,12 +84,12 @@ public class RTSingleTrainItem : MonoBehaviour {
 	/// </summary>
 	public void initEmpty(){
 		itemId = 0;
-		frameImg.sprite = (Sprite)PersistentSingleton<SLEffectManager>.Instance.rarityFrameSps[0];
+		frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.rarityFrameSps[0];
 		removeBtn.gameObject.SetActive (false);
 		levelText.gameObject.SetActive (false);
 		addBtn.gameObject.SetActive (true);
 		itemImg.setEmptyCharacterModel ();
-		careerImg.sprite = (Sprite)Resources.Load<Sprite>("Sprites/empty");
+		careerImg.sprite = Resources.Load<Sprite>("Sprites/empty");
 
         PersistentSingleton<SDDataManager>.Instance.addRareKnightTag(careerImg, 0, 1f);
     }

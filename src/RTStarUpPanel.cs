@@ -100,7 +100,7 @@ public class RTStarUpPanel : MonoBehaviour {
 		for (int i = 0; i < data.Count; i++) {
 			Dictionary<string,string> tempDic = data [i];
 			if (PersistentSingleton<SDDataManager>.Instance.getInteger (tempDic ["id"]) == badgeId) {
-				badgeImg.sprite = (Sprite)Resources.Load<Sprite> ("Sprites/Material_assets/material" + badgeId);
+				badgeImg.sprite = Resources.Load<Sprite> ("Sprites/Material_assets/material" + badgeId);
 				badgeOwnNum = PersistentSingleton<SDDataManager>.Instance.getMaterialNum (badgeId);
 				badgeReqNumText.text =  "X"+badgeReqNum;
 				badgeOwnNumText.text =  String.Format(SDGameManager.T("MaterialNumOwned"), getTextColor(badgeReqNum, badgeOwnNum));
@@ -130,28 +130,28 @@ public class RTStarUpPanel : MonoBehaviour {
 		skills = new List<string>();
 		trainKnightPanel.gameObject.SetActive (true);
 		emptyKnightPanel.gameObject.SetActive (false);
-		GameDataEditor.GDEHeroData temp = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode (heroHashcode);
+		GameDataEditor.GDEHeroData ownedHero = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode (heroHashcode);
 		int heroId = PersistentSingleton<SDDataManager>.Instance.getHeroIdByHashCode (heroHashcode);
 
-		SDDataManager.ROHeroData heroData = PersistentSingleton<SDDataManager>.Instance.GetHeroDataByID (heroId,temp.starNumUpgradeTimes);
+		SDDataManager.ROHeroData heroData = PersistentSingleton<SDDataManager>.Instance.GetHeroDataByID (heroId,ownedHero.starNumUpgradeTimes);
 
 		readHeroData (heroHashcode);
 		// The second read uses starNumUpgradeTimes + 1 to preview the next rank's base stats.
 		readHeroData (heroHashcode,false);
 
-		traiKnightHashcode = temp.hashCode;
+		traiKnightHashcode = ownedHero.hashCode;
 		itemLevel = heroData.starNum;
-		SDConstants.CharacterAnimType careerType = (SDConstants.CharacterAnimType)PersistentSingleton<SDDataManager>.Instance.getHeroCareerById(temp.id);
+		SDConstants.CharacterAnimType careerType = (SDConstants.CharacterAnimType)PersistentSingleton<SDDataManager>.Instance.getHeroCareerById(ownedHero.id);
 		itemImg.initCharacterModel (heroHashcode, careerType, SDConstants.KNIGHTS_BIG_MODLE_RATIO);
 		levelText.gameObject.SetActive (true);
 		// starNum is expected to be at least 1, since starNum - 1 indexes the frame array.
 		frameImg.sprite = PersistentSingleton<SLEffectManager>.Instance.rarityBigFrameSps[heroData.starNum-1];
 		careerImg.sprite = PersistentSingleton<SLEffectManager>.Instance.careerIconSps[(int)careerType];
         if (knightWakeNum != null) {
-            knightWakeNum.initWakeNum(temp.wakeNum);
+            knightWakeNum.initWakeNum(ownedHero.wakeNum);
         }
-        PersistentSingleton<SDDataManager>.Instance.addRareKnightTag(careerImg, temp.id,1f);
-		levelText.text = SDGameManager.T("LV.") + PersistentSingleton<SDDataManager>.Instance.getLevelByExp(new Number(temp.n_exp))+"/<color=#DC9B3FFF>"+PersistentSingleton<SDDataManager>.Instance.getMaxLvByRarity(itemLevel)+"</color>";
+        PersistentSingleton<SDDataManager>.Instance.addRareKnightTag(careerImg, ownedHero.id,1f);
+		levelText.text = SDGameManager.T("LV.") + PersistentSingleton<SDDataManager>.Instance.getLevelByExp(new Number(ownedHero.n_exp))+"/<color=#DC9B3FFF>"+PersistentSingleton<SDDataManager>.Instance.getMaxLvByRarity(itemLevel)+"</color>";
 		if (nameText) {
 			nameText.text = SDGameManager.T(heroData.name);
 		}
@@ -315,13 +315,13 @@ public class RTStarUpPanel : MonoBehaviour {
 	public string getTextColor(Number addNum, Number num){
 
 
-		string temp = string.Empty;
+		string colorText = string.Empty;
 		if (addNum > 0) {
-			temp = "<color=#68C26CFF>"+ num +"</color>";
+			colorText = "<color=#68C26CFF>"+ num +"</color>";
 		} else {
-			temp = string.Empty+ num;
+			colorText = string.Empty+ num;
 		}
-		return temp;
+		return colorText;
 	}
 
 	/// <summary>
@@ -331,13 +331,13 @@ public class RTStarUpPanel : MonoBehaviour {
 	public string getTextColor(int addNum, int num){
 
 
-		string temp = string.Empty;
+		string colorText = string.Empty;
 		if (addNum > 0) {
-			temp = "<color=#68C26CFF>"+ new Number(num) +"</color>";
+			colorText = "<color=#68C26CFF>"+ new Number(num) +"</color>";
 		} else {
-			temp = string.Empty+ new Number(num);
+			colorText = string.Empty+ new Number(num);
 		}
-		return temp;
+		return colorText;
 	}
 
 	public void createBadgeMaterialDropHint(){
@@ -371,8 +371,8 @@ public class RTStarUpPanel : MonoBehaviour {
 		
 		skills = new List<string> ();
 
-		SDConstants.CareerType temp = (SDConstants.CareerType)careerType;
-		if (temp == SDConstants.CareerType.Soldier) {
+		SDConstants.CareerType career = (SDConstants.CareerType)careerType;
+		if (career == SDConstants.CareerType.Soldier) {
 			skills.Add ("Taunt");
 			if (level >= 2) {
 				skills.Add ("Block");
@@ -380,7 +380,7 @@ public class RTStarUpPanel : MonoBehaviour {
 			if (level >= 3) {
 				skills.Add ("Slash");
 			}
-		} else if (temp == SDConstants.CareerType.Mage) {
+		} else if (career == SDConstants.CareerType.Mage) {
 			skills.Add ("Fireball");
 			if (level >= 2) {
 				skills.Add ("Storm");
@@ -389,7 +389,7 @@ public class RTStarUpPanel : MonoBehaviour {
 				skills.Add ("EnergyBlast");
 			}
 
-		} else if (temp == SDConstants.CareerType.Priest) {
+		} else if (career == SDConstants.CareerType.Priest) {
 			skills.Add ("Heal");
 			if (level >= 2) {
 				skills.Add ("Purify");
@@ -397,7 +397,7 @@ public class RTStarUpPanel : MonoBehaviour {
 			if (level >= 3) {
 				skills.Add ("GroupHeal");
 			}
-		} else if (temp == SDConstants.CareerType.Archer) {
+		} else if (career == SDConstants.CareerType.Archer) {
 			skills.Add ("AOEArrow");
 			if (level >= 2) {
 				skills.Add ("Shoot");
@@ -405,7 +405,7 @@ public class RTStarUpPanel : MonoBehaviour {
 			if (level >= 3) {
 				skills.Add ("FireArrow");
 			}
-		} else if (temp == SDConstants.CareerType.Paladin) {
+		} else if (career == SDConstants.CareerType.Paladin) {
 			skills.Add ("Bless");
 			if (level >= 2) {
 				skills.Add ("Shield");
@@ -413,7 +413,7 @@ public class RTStarUpPanel : MonoBehaviour {
 			if (level >= 3) {
 				skills.Add ("Punish");
 			}
-		} else if (temp == SDConstants.CareerType.Thief) {
+		} else if (career == SDConstants.CareerType.Thief) {
 			skills.Add ("Sneak");
 			if (level >= 2) {
 				skills.Add ("Hide");
@@ -421,7 +421,7 @@ public class RTStarUpPanel : MonoBehaviour {
 			if (level >= 3) {
 				skills.Add ("Poison");
 			}
-		} else if (temp == SDConstants.CareerType.Tramp) {
+		} else if (career == SDConstants.CareerType.Tramp) {
 			skills.Add ("Drunk");
 			if (level >= 2) {
 				skills.Add ("Duel");
@@ -429,7 +429,7 @@ public class RTStarUpPanel : MonoBehaviour {
 			if (level >= 3) {
 				skills.Add ("Bullshit");
 			}
-		} else if (temp == SDConstants.CareerType.Elf) {
+		} else if (career == SDConstants.CareerType.Elf) {
 			skills.Add ("Protect");
 			if (level >= 2) {
 				skills.Add ("Cure");
@@ -437,7 +437,7 @@ public class RTStarUpPanel : MonoBehaviour {
 			if (level >= 3) {
 				skills.Add ("Sleep");
 			}
-		} else if (temp == SDConstants.CareerType.Angel) {
+		} else if (career == SDConstants.CareerType.Angel) {
 			skills.Add ("HeavenSword");
 			if (level >= 2) {
 				skills.Add ("Immortality");

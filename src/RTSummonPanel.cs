@@ -35,8 +35,8 @@ public class RTSummonPanel : MonoBehaviour {
 		|| PersistentSingleton<SDDataManager>.Instance.checkStoneUnequipedUpToMaxNum(false)
 		|| PersistentSingleton<SDDataManager>.Instance.checkPotionUpToMaxNum(2)
 		){
-			string temp = SDGameManager.T("Inventory_Full_Buy");
-            SLPopoutController.CreatePopoutMessage(temp, 901, null);
+			string message = SDGameManager.T("Inventory_Full_Buy");
+            SLPopoutController.CreatePopoutMessage(message, 901, null);
 			return;
 		}
 	}
@@ -64,8 +64,8 @@ public class RTSummonPanel : MonoBehaviour {
 	}
 
 	public void summonInfoBtnTapped(){
-		 string temp = SDGameManager.T("SpecialOfferInfo");
-		SLPopoutController.CreatePopoutAlert(String.Empty,temp, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, null, String.Empty);
+		 string message = SDGameManager.T("SpecialOfferInfo");
+		SLPopoutController.CreatePopoutAlert(String.Empty,message, 901, true, SLPopoutController.PopoutWindowAlertType.ConfrimMessage, null, String.Empty);
 		return;
 	}
 	

@@ -319,9 +319,9 @@ public class RTTrainPanel : MonoBehaviour
 				string message = SDGameManager.T("KnightsInBattle");
 				SLPopoutController.CreatePopoutAlert(string.Empty, message, 901, true,
 					SLPopoutController.PopoutWindowAlertType.ConfrimOrCancel,
-					(c, pt) =>
+					(controller, actionType) =>
 					{
-						if (pt == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
+						if (actionType == SLPopoutController.PopoutWindowAlertActionType.OnConfirm)
 						{
 							//弹出框的点击响应事件
 							startTrain();

@@ -248,25 +248,25 @@ public class SDBasicSkillController : MonoBehaviour
 
 	public virtual bool isSkillAvailable ()
 	{
-		bool r = false;
+		bool isAvailable = false;
 
 		if (useOnceTimePerFight) {
 			if (isUsed)
-				r = false;
+				isAvailable = false;
 			else
-				r = true;
+				isAvailable = true;
 		}
 
 			Number currentMp_ = _apController._battleManager.currentActionUnit._mpController.CurrentMp;
 			
 		// A spent use-once skill or too little MP makes the skill unavailable.
 		if (new Number (string.Empty + ConsumeMpPerTime) > currentMp_ || (useOnceTimePerFight && isUsed)) {
-				r = false;
+				isAvailable = false;
 			} else {
-				r = true;
+				isAvailable = true;
 			}
 
-		return r;
+		return isAvailable;
 	}
         
 	public virtual bool isSkillMeetConditionToAutoRelease ()
@@ -276,12 +276,12 @@ public class SDBasicSkillController : MonoBehaviour
 
 	public bool ifMeetProbability (float prob)
 	{
-		bool r = false;
+		bool passed = false;
 		// prob is 0 to 1. Zero or less never passes.
 		if (Random.Range (0f, 1f) < prob) {
-			r = true;
+			passed = true;
 		}
-		return r;
+		return passed;
 	}
 	#endregion
 }

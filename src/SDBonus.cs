@@ -211,7 +211,7 @@ public class SDBonus : MonoBehaviour {
 		}
         // Tier is level / 20, clamped to 1..10. Example: level 45 gives tier 2, level 5 gives 1,
         // level 400 gives 10.
-        int level = (int)(curLevel / 20) > 10 ? 10 : (int)(curLevel / 20);
+        int level = curLevel / 20 > 10 ? 10 : curLevel / 20;
         if(level <= 0){
           level = 1;
         }
@@ -259,7 +259,7 @@ public class SDBonus : MonoBehaviour {
         List<Dictionary<string, string>> data = PersistentSingleton<SDDataManager>.Instance.ReadFromCSV("potion");
         List<Dictionary<string, string>> newData = new List<Dictionary<string, string>>();
         int curLevel = PersistentSingleton<SDGameManager>.Instance.currentLevel;
-        int level = (int)(curLevel / 20) > 5 ? 5 : (int)(curLevel / 20);
+        int level = curLevel / 20 > 5 ? 5 : curLevel / 20;
         if(level <= 0){
           level = 1;
         }

@@ -35,7 +35,7 @@ public class SDHeroCardItem : MonoBehaviour
 		itemPrefab.gameObject.SetActive(false);
 		for (int i = 0; i < heroes.Count; i++)
 		{
-			GameObject itemObj = (GameObject)Instantiate(itemPrefab.gameObject, content);
+			GameObject itemObj = Instantiate(itemPrefab.gameObject, content);
 			itemObj.SetActive(true);
 			itemObj.transform.localScale = Vector3.one;
 			itemObj.GetComponent<SDHeroCardItem>().InitBattleHero(heroes[i]);

@@ -995,7 +995,7 @@ public class SDHeroDetail : SDBasicProperty
         GameDataEditor.GDEHeroData heroData = PersistentSingleton<SDDataManager>.Instance.GetHeroOwnedByHashcode(heroHashcode);
         if (heroData.equipedArmor == null || heroData.equipedArmor.equipId == 0)
         {
-            List<GameDataEditor.GDEArmorData> armors = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipArmorsByCareerType((CareerType)careerType, true);
+            List<GameDataEditor.GDEArmorData> armors = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipArmorsByCareerType(careerType, true);
             if (armors != null && armors.Count > 0)
             {
                 GameDataEditor.GDEArmorData autoEquipArmorData = armors[0];
@@ -1005,7 +1005,7 @@ public class SDHeroDetail : SDBasicProperty
         }
         if (heroData.equipedMasterHand == null || heroData.equipedMasterHand.equipId == 0)
         {
-            List<GameDataEditor.GDEHandheldData> handhelds = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipHandheldsByCareerType((CareerType)careerType, true);
+            List<GameDataEditor.GDEHandheldData> handhelds = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipHandheldsByCareerType(careerType, true);
             if (handhelds != null && handhelds.Count > 0)
             {
                 GameDataEditor.GDEHandheldData autoEquipHandheldData = handhelds[0];
@@ -1017,7 +1017,7 @@ public class SDHeroDetail : SDBasicProperty
         {
             // The list is fetched again instead of reusing the main-hand list, so this query runs
             // after the main-hand equip has been made.
-            List<GameDataEditor.GDEHandheldData> handhelds = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipHandheldsByCareerType((CareerType)careerType, true);
+            List<GameDataEditor.GDEHandheldData> handhelds = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipHandheldsByCareerType(careerType, true);
             if (handhelds != null && handhelds.Count > 0)
             {
                 GameDataEditor.GDEHandheldData autoEquipHandheldData = handhelds[0];
@@ -1027,7 +1027,7 @@ public class SDHeroDetail : SDBasicProperty
         }
         if (heroData.equipedStone1 == null || heroData.equipedStone1.equipId == 0)
         {
-            List<GameDataEditor.GDEStoneData> stones = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipStonesByCareerType((CareerType)careerType, true);
+            List<GameDataEditor.GDEStoneData> stones = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipStonesByCareerType(careerType, true);
             if (stones != null && stones.Count > 0)
             {
                 GameDataEditor.GDEStoneData autoEquipStoneData = stones[0];
@@ -1041,7 +1041,7 @@ public class SDHeroDetail : SDBasicProperty
         {
             if (heroData.equipedStone2 == null || heroData.equipedStone2.equipId == 0)
             {
-                List<GameDataEditor.GDEStoneData> stones = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipStonesByCareerType((CareerType)careerType, true);
+                List<GameDataEditor.GDEStoneData> stones = PersistentSingleton<SDDataManager>.Instance.GetAllUnequipStonesByCareerType(careerType, true);
                 if (stones != null && stones.Count > 0)
                 {
                     GameDataEditor.GDEStoneData autoEquipStoneData = stones[0];

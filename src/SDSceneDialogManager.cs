@@ -93,7 +93,6 @@ public class SLDialogManager : MonoBehaviour
 
     public void OnGameControllerFocus()
     {
-		List<Button> bs =  new List<Button>(this.transform.GetComponentsInChildren<Button>());
     }
     public void OnGameControllerLostFocus()
     {

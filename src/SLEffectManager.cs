@@ -44,7 +44,7 @@ public class SLEffectManager : PersistentSingleton<SLEffectManager>
 
 	private void playEffect(GameObject effect, Vector3 pos)
 	{
-		GameObject obj = Instantiate(effect) as GameObject;
+		GameObject obj = Instantiate(effect);
 		obj.transform.position = pos;
 		obj.SetActive(true);
 		Destroy(obj, effectTime);
