@@ -81,12 +81,17 @@ public class RTHireHalfHour : MonoBehaviour {
     }
 
     public void saveCurrentRefreshTime() {
+        PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime = getCurrentRefreshSlot();
+
+    }
+
+    /// <summary>The half hour now, in the form employersRefreshTime is saved in: yyyyMMddHH + 0000 or 3000.</summary>
+    private string getCurrentRefreshSlot() {
         string str = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHH");
         int nowMinute = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().Minute;
         if (PersistentSingleton<SDDataManager>.Instance.getInteger(nowMinute.ToString()) >= 30) str += "3000";
         else str += "0000";
-        PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime = str;
-
+        return str;
     }
     public int getNextRefreshTime() {
         int nextTime = 0;
@@ -115,8 +120,7 @@ public class RTHireHalfHour : MonoBehaviour {
             else str = str + ":" + (60 - nowSecond);
         }
         //refresh logic
-        string currentSlotStr = PersistentSingleton<SDDataManager>.Instance.getMyCurrTime().ToString("yyyyMMddHH") + (nowMinute >= 30 ? "3000" : "0000");
-        if (currentSlotStr != PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime) {
+        if (getCurrentRefreshSlot() != PersistentSingleton<SDDataManager>.Instance.settingData.employersRefreshTime) {
             saveCurrentRefreshTime();
             refreshEmployers();
             if (heroInfo.gameObject.activeSelf) {
