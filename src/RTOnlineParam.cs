@@ -15,7 +15,7 @@ public class RTOnlineParam : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		if (PersistentSingleton<SDGameManager>.Instance.channelType != SDConstants.ChannelType.OFFICIAL || PersistentSingleton<SDGameManager>.Instance.channelType != SDConstants.ChannelType.OBMELIO ) {
+		if (PersistentSingleton<SDGameManager>.Instance.channelType != SDConstants.ChannelType.OFFICIAL && PersistentSingleton<SDGameManager>.Instance.channelType != SDConstants.ChannelType.OBMELIO ) {
 			refreshState ();
 		}
 	}

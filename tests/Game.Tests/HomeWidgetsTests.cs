@@ -177,6 +177,12 @@ namespace Game.Tests
 			Environment.SetEnvironmentVariable("GAME_ONLINE_PARAMS", file);
 			try
 			{
+				// The official channel keeps the scene's state.
+				StartHome();
+				GameObject official = OnlineParam(0, false);
+				Engine.RunFrame();
+				Assert.True(official.activeSelf);
+				Session.Stop();
 				StartHome("TAPTAP");
 				// Below level 20 the default holds without asking.
 				GameObject early = OnlineParam(0, false);
