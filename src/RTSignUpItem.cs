@@ -95,11 +95,12 @@ public class RTSignUpItem : MonoBehaviour {
 
         isCurrGetRewardDay = false;
         // If the player already signed in today, the count is stepped back by one so that today's
-        // slot stays the current one and shows as received.
+        // slot stays the current one and shows as received. The count then wraps to the 7-day cycle.
         if (firstSignUpTime == currTime.ToString("yyyyMMdd"))
         {
             currSignUpTimes--;
         }
+        currSignUpTimes %= 7;
 
         // Compares the adjusted count with this slot: an equal slot is today's, a lower count
         // means the slot is still ahead, and a higher count means it was already claimed.
@@ -230,8 +231,11 @@ public class RTSignUpItem : MonoBehaviour {
             return;
         }
 
-        // The count is raised before the reward is granted, once for every reward kind.
-        PersistentSingleton<SDDataManager>.Instance.settingData.signUpTimes += 1;
+        // The count is raised before the reward is granted; the hero reward (getKnight) raises it
+        // only once the hero can be hired.
+        if (type != SDConstants.SignUpType.Knight) {
+            PersistentSingleton<SDDataManager>.Instance.settingData.signUpTimes += 1;
+        }
 
         getSignUpReward();
     }
@@ -313,8 +317,9 @@ public class RTSignUpItem : MonoBehaviour {
             signUpPanel = GetComponentInParent<RTSignUpPanel>();
         }
         // A hero is granted only when another one can be hired; otherwise a guild-full message is
-        // shown (getReawrd has already counted the day).
+        // shown and nothing is counted.
         if (PersistentSingleton<SDDataManager>.Instance.checkIfCanHireKnight()) {
+            PersistentSingleton<SDDataManager>.Instance.settingData.signUpTimes += 1;
             initSignUpItem();
 
             PersistentSingleton<SDDataManager>.Instance.settingData.SignUpDone=1;

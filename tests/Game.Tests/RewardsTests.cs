@@ -47,6 +47,15 @@ namespace Game.Tests
 			Run("tap RTSignUpPanel.getSignUpReward");
 			Assert.Equal(gems + 5, DM.GetGem());
 
+			// After its seventh claim the seven-day cycle starts again from its first day.
+			DM.settingData.allSignUpTimes = 7;
+			DM.settingData.lastSignUpTime = Day(1);
+			Run("tap RTSignUpPanel.initSignUpPanel");
+			coins = DM.GetCoin();
+			Run("tap RTSignUpPanel.getSignUpReward");
+			Assert.Equal((coins + 10000).ToString(), DM.GetCoin().ToString());
+			Assert.Equal(8, DM.settingData.allSignUpTimes);
+
 			// Day 7 of the daily scheme: six days claimed, the first six days ago.
 			DM.settingData.firstDaySignUpTime = Day(6);
 			DM.settingData.signUpTimes = 6;
@@ -55,6 +64,13 @@ namespace Game.Tests
 			Run("tap RTSignUpPanel.btnTappedByIndex 1");
 			var panel = Find<RTSignUpPanel>();
 			Assert.True(panel.signUpItems[6].isCurrGetRewardDay);
+			// A full guild keeps the hero and the day for later.
+			int maxKnights = DM.getMaxKnightHireNum();
+			DM.setMaxKnightHireNum(knights);
+			Run("tap RTSignUpPanel.getSignUpReward");
+			Assert.Equal(6, DM.settingData.signUpTimes);
+			Assert.False(panel.signUpItems[6].isRewardReceived);
+			DM.setMaxKnightHireNum(maxKnights);
 			Run("tap RTSignUpPanel.getSignUpReward");
 			Run("wait 1");
 			Assert.Equal(knights + 1, DM.getCurrentHireNum());
