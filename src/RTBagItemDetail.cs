@@ -873,7 +873,7 @@ public class RTBagItemDetail : MonoBehaviour
     /// </summary>
     public void sellOneBtnTapped()
     {
-        if (sellPrice == 0)
+        if (sellPrice == 0 || bagItem.itemNum <= 0)
         {
             return;
         }
@@ -1052,6 +1052,10 @@ public class RTBagItemDetail : MonoBehaviour
         if (bagItem.itemNum >= 50)
         {
             PersistentSingleton<SDDataManager>.Instance.consumeMaterial(bagItem.itemId, 50);
+            // The open panel's count and sell labels follow, so a sale afterwards sells only what
+            // is left.
+            bagItem.itemNum -= 50;
+            refreshBtnStates();
             int rareKnightId = 0;
             if (bagItem.itemId == 10068)
             {

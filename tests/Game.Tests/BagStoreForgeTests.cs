@@ -113,6 +113,11 @@ namespace Game.Tests
 			Run("tap RTBagPanel.bagTypeBtnTapped 7");
 			Run("tap RTSingleBagItem.BtnTapped");
 			Run("tap RTBagItemDetail.summonBtnTapped");
+			// The open panel sells no stone that the summon took.
+			Assert.False(detail.sellAllBtn.gameObject.activeSelf);
+			Number coins = DM.GetCoin();
+			Run("tap RTBagItemDetail.sellOneBtnTapped");
+			Assert.Equal(coins, DM.GetCoin());
 			Run("wait 2");
 			Assert.Equal(0, DM.getMaterialNum(10068));
 			Assert.True(DM.checkHeroOwned(10000001));
