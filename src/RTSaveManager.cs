@@ -26,6 +26,8 @@ public class RTSaveManager : MonoBehaviour{
 
     private bool getLastUploadTimeFail;
 
+    private bool downloadLimitFlag;
+
     private bool savingData;
 
     private AVObject gameDataFetched;
@@ -477,8 +479,7 @@ public class RTSaveManager : MonoBehaviour{
                                         {
                                             if (downloadTimes >= 2)
                                             {
-                                                popOutMsg(SDGameManager.T("一天只能同步两次数据"));
-                                                hideLoading();
+                                                downloadLimitFlag = true;
                                                 lastUploadTime = string.Empty;
                                             }
                                             else
@@ -548,6 +549,10 @@ public class RTSaveManager : MonoBehaviour{
             hideLoading();
             getLastUploadTimeFail = false;
             createNoDownloadTimePopout();
+        }else if(downloadLimitFlag){
+            hideLoading();
+            downloadLimitFlag = false;
+            popOutMsg(SDGameManager.T("一天只能同步两次数据"));
         }else if(savingData){
             savingData = false;
             if (gameDataFetched != null)
@@ -1225,7 +1230,7 @@ public class RTSaveManager : MonoBehaviour{
         string str = string.Empty;
          for(int i=0;i<12;i++){
 
-            int rand=SDDataManager.Rand(0,pattern.Length, 1, DateTime.Now.Millisecond+i);
+            int rand=SDDataManager.Rand(0,pattern.Length, 1, Guid.NewGuid().GetHashCode());
             str+=pattern[rand];
         }
         return str;

@@ -232,6 +232,8 @@ namespace Game.Tests
 			Assert.True(panel.gameObject.activeInHierarchy);
 			string codeA = panel.myInviteCode;
 			Assert.Equal(12, codeA.Length);
+			// Codes made in the same instant differ.
+			Assert.Equal(20, Enumerable.Range(0, 20).Select(i => Save.GetRandomInviteCode()).Distinct().Count());
 			Assert.Equal(codeA, Record(PhoneA).Get<string>("inviteCode"));
 			Assert.Equal("Invite_11" + codeA, panel.myCodeText.text);
 			Assert.Equal(0, panel.inviteNum);
@@ -301,6 +303,9 @@ namespace Game.Tests
 			Assert.Equal(2, Record(PhoneA).Get<int>("downloadTimes"));
 			Run("tap RTSaveManager.downloladBtnTapped");
 			Assert.Contains("一天只能同步两次数据", Popups());
+			Run("tap RTSaveManager.downloladBtnTapped");
+			Assert.Equal(2, Popups().Count(p => p == "一天只能同步两次数据"));
+			Assert.DoesNotContain(Popups(), p => p.Contains("ac_data_updateTime"));
 			Assert.Equal(2, Record(PhoneA).Get<int>("downloadTimes"));
 
 			// The next day the count starts again.
